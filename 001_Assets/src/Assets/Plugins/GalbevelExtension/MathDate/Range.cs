@@ -1,0 +1,16 @@
+using System;
+using Assets.Plugins.GalbevelExtension.MathDate;
+
+namespace Assets.Plugins.GalbevelExtension.MathDate
+{
+    /// <summary>
+    /// Non-generic shorthand; min and max go unchanged to Range&lt;object&gt;.
+    /// </summary>
+    public class Range:Range<object>
+    {
+        public Range(object min, object max):base(min,max)
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Assets.Plugins.GalbevelUI.GalbevelUIComponents;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Assets.Plugins.GalbevelUI.GalbevelUIComponents
+{
+    [AddComponentMenu("GalbevelUI/GalbevelUIVirtualJoystick")]
+    public partial class GalbevelUIVirtualJoystick : GalbevelUIComponent , IEventSystemHandler , IMoveHandler
+    {
+    }
+
+}

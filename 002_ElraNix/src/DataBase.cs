@@ -1,0 +1,13 @@
+using iBoxDB.LocalServer;
+using UnityEngine;
+
+public class DataBase : MonoBehaviour {
+    void Start () {
+	}
+
+	void Update () {
+
+    }
+
+   
+}

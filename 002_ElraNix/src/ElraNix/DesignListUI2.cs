@@ -1,0 +1,29 @@
+using UnityEngine;
+using BestHTTP;
+using LitJson;
+using ElraNix.DataNotConfuser;
+using MaterialUI;
+using LegacyAPI;
+using com.iboxdb.localserver;
+
+namespace ElraNix
+{
+    /// <summary>
+    /// This is the shared design list. It differs from its base only in the URL it loads.
+    /// </summary>
+    public class DesignListUI2 : VirtualListUI2<HouseListData>
+    {
+        public static DesignListUI2 instance;
+
+        public void Awake()
+        {
+            // The last instance to wake wins. Other screens reach the list through this field.
+            instance = this;
+        }
+
+        public override string getLoadUrl()
+        {
+            return UrlManager.GetDesignListUrl();
+        }
+    }
+}

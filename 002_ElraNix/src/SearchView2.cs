@@ -1,0 +1,31 @@
+using ElraNix;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class SearchView2 : MonoBehaviour
+{
+    public static SearchView2 instance = null;
+
+    public Text m_Text;
+
+    public InputField m_InputField;
+    void Start()
+    {
+        instance = this;
+    }
+
+    public void DoSearch()
+    {
+        // Setting the name and calling refreshUI reloads the list with the new search text.
+        print("改变检索条件" + m_Text.text);
+        ProductListUI2.instance.
+            SetSearchName(m_Text.text);
+        ProductListUI2.instance.refreshUI();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,29 @@
+using UIMange;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace UIMange
+{
+    /// <summary>
+    /// Panel that only shows a sprite. It turns each frame to match the camera's yaw.
+    /// </summary>
+    public class UIFurnitureInfo : UI
+    {
+        public static UIFurnitureInfo instantiate;
+        public Image m_ImgInfo;
+
+        void Awake()
+        {
+            instantiate = this;
+            gameObject.SetActive(false);
+        }
+        void Update()
+        {
+            UpdateRotation();
+        }
+        public void ShowInfo(Sprite info)
+        {
+            m_ImgInfo.sprite = info;
+        }
+    }
+}
