@@ -93,7 +93,7 @@ public class RunScript : MonoBehaviour
             async.allowSceneActivation = false;
             while (async.progress < 0.9f)
             {
-                toProgress = (int)async.progress * 100;
+                toProgress = (int)(async.progress * 100);
                 yield return new WaitForEndOfFrame();
             }
             toProgress = 100;

@@ -461,7 +461,7 @@ namespace PelteVio
                 async.allowSceneActivation = false;
                 while (async.progress < 0.9f)
                 {
-                    toProgress = (int)async.progress * 100;
+                    toProgress = (int)(async.progress * 100);
                     yield return new WaitForEndOfFrame();
                 }
                 toProgress = 100;

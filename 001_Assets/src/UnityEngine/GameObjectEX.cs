@@ -104,6 +104,9 @@ namespace UnityEngine
             // With no renderers, the colliders removed above are not replaced.
             if(rs.Length == 0)
             {
+                mTran.position = mpos;
+                mTran.rotation = mrot;
+                mTran.localScale = mcale;
                 return;
             }
             center /= rs.Length;
@@ -192,6 +195,9 @@ namespace UnityEngine
             }
             if (rs.Length == 0)
             {
+                mTran.position = mpos;
+                mTran.rotation = mrot;
+                mTran.localScale = mcale;
                 return true;
             }
             center /= rs.Length;
@@ -202,6 +208,9 @@ namespace UnityEngine
             }
 
             var offsetY = bounds.min.y;
+            mTran.position = mpos;
+            mTran.rotation = mrot;
+            mTran.localScale = mcale;
             if (Mathf.Abs(offsetY) <precise)
             {
                 return true;
@@ -245,6 +254,9 @@ namespace UnityEngine
             }
             if (rs.Length == 0)
             {
+                mTran.position = mpos;
+                mTran.rotation = mrot;
+                mTran.localScale = mcale;
                 return;
             }
             center /= rs.Length;
@@ -259,6 +271,9 @@ namespace UnityEngine
             {
                 child.Translate(0, -offsetY, 0);
             });
+            mTran.position = mpos;
+            mTran.rotation = mrot;
+            mTran.localScale = mcale;
         }
 
         /// <summary>
@@ -297,6 +312,9 @@ namespace UnityEngine
             }
             if (rs.Length == 0)
             {
+                mTran.position = mpos;
+                mTran.rotation = mrot;
+                mTran.localScale = mcale;
                 return new Bounds(Vector3.zero,Vector3.zero);
             }
             center /= rs.Length;
@@ -305,6 +323,9 @@ namespace UnityEngine
             {
                 bounds.Encapsulate(r.bounds);
             }
+            mTran.position = mpos;
+            mTran.rotation = mrot;
+            mTran.localScale = mcale;
             return bounds;
         }
     }

@@ -9,8 +9,8 @@ namespace UnityEngine
     public class MainThread : MonoBehaviour
     {
         /// <summary>
-        /// Captured in Init, which Unity calls on the main thread for
-        /// RuntimeInitializeOnLoadMethod.
+        /// Captured in Init, which Unity calls on the main thread before the first scene loads, so scripts may
+        /// call Invok from Awake.
         /// </summary>
         static Thread threadMain = null;
         static MainThread instense = null;
@@ -32,7 +32,6 @@ namespace UnityEngine
                 {
                     callback();
                 }
-                thread.Interrupt();
             }
         }
 
@@ -51,7 +50,6 @@ namespace UnityEngine
                 {
                     callback();
                 }
-                thread.Interrupt();
             }
 
         }
@@ -62,7 +60,7 @@ namespace UnityEngine
         static Queue<Task> tasks = new Queue<Task>();
 
         ///请在初始化时调用
-        [RuntimeInitializeOnLoadMethod]
+        [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
         public static void Init()
         {
             // Only the first call creates the host; DontDestroyOnLoad keeps it across scene loads,

@@ -274,13 +274,9 @@ namespace UnityEngine
         public bool IsCancel = false;
         public void Cancel()
         {
+            // The download loop sees the flag after its current block and stops; the temp and task
+            // files stay on disk.
             IsCancel = true;
-            if (thread_download != null)
-            {
-                // Abort raises ThreadAbortException in the worker, which the lambda in Start
-                // catches and logs; the temp and task files stay on disk.
-                thread_download.Abort("取消下载");
-            }
             if (OnEndEvent != null)
             {
                 OnEndEvent(this, EventArgs.Empty);
@@ -451,10 +447,16 @@ namespace UnityEngine
             int osize = 0;
             do
             {
-                while (IsPauseed)
+                while (IsPauseed && !IsCancel)
                 {
                     System.Threading.Thread.Sleep(100);
                     downLoadSpeed = 0;
+                }
+                if (IsCancel)
+                {
+                    responseStream.Close();
+                    fs.Close();
+                    return;
                 }
                 DateTime before = DateTime.Now;
                 osize = responseStream.Read(bytes, 0, byteSize);
@@ -551,8 +553,8 @@ namespace UnityEngine
 			var filename = uri.Substring (uri.IndexOf ('/'));
 			var path = GetCacheFilePath (downLoadDir, filename);
 			var task = WWWTask.GetTask (uri, path,true);
-			// Blocks the calling thread until the download ends; the task is never started here,
-			// so some other caller must call Start.
+			task.Start ();
+			// Blocks the calling thread until the download ends.
 			while(!task.IsEnded)
 			{
 				Thread.Sleep (100);
@@ -585,6 +587,7 @@ namespace UnityEngine
 			var filename = uri.Substring (uri.IndexOf ('/'));
 			var path = GetCacheFilePath (downLoadDir, filename);
 			var task = WWWTask.GetTask (uri, path,true);
+			task.Start ();
 
 	        // A background thread polls for the end and then runs the callback on that thread, not
 	        // Unity's main thread.
@@ -623,10 +626,10 @@ namespace UnityEngine
         }
         public static void AllTask_Cancel()
         {
-            // Cancel fires OnEndEvent, which removes entries from the dictionary being enumerated.
-            foreach (var item in allWWWTask)
+            // Cancel fires OnEndEvent, which removes entries from the dictionary, so a copy is enumerated.
+            foreach (var item in new List<WWWTask>(allWWWTask.Values))
             {
-                item.Value.Cancel();
+                item.Cancel();
             }
         }
         #endregion

@@ -13,4 +13,19 @@ namespace Assets.Plugins.GalbevelExtension.MathDate
             
         }
     }
+
+    /// <summary>
+    /// A closed interval from Min to Max.
+    /// </summary>
+    public class Range<T>
+    {
+        public T Min;
+        public T Max;
+
+        public Range(T min, T max)
+        {
+            this.Min = min;
+            this.Max = max;
+        }
+    }
 }

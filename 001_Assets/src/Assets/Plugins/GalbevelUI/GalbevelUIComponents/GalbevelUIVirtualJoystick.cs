@@ -9,6 +9,13 @@ namespace Assets.Plugins.GalbevelUI.GalbevelUIComponents
     [AddComponentMenu("GalbevelUI/GalbevelUIVirtualJoystick")]
     public partial class GalbevelUIVirtualJoystick : GalbevelUIComponent , IEventSystemHandler , IMoveHandler
     {
+        /// <summary>
+        /// Keeps the last move vector in the resource bag.
+        /// </summary>
+        public void OnMove(AxisEventData eventData)
+        {
+            this["MoveVector"] = eventData.moveVector;
+        }
     }
 
 }

@@ -1,6 +1,5 @@
 using Assets.Plugins.GalbevelObjectPlacement.Scripts.Targets;
 using Assets.Plugins.GalbevelUI.GalbevelUIDialogs;
-using RuleArea.Core;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

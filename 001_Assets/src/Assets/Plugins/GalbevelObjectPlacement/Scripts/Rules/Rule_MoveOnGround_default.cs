@@ -1,5 +1,4 @@
 using Assets.Plugins.GalbevelObjectPlacement.Scripts.Targets;
-using RuleArea.Core;
 using RuntimeGizmos;
 using System.Collections;
 using System.Collections.Generic;

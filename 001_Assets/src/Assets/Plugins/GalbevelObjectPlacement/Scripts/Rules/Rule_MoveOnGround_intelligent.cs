@@ -2,12 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Plugins.GalbevelObjectPlacement.Scripts.Core;
 using Assets.Plugins.GalbevelObjectPlacement.Scripts.Targets;
 using RuntimeGizmos;
 using Assets.Plugins.GalbevelObjectPlacement.Scripts.Interface;
 using UnityEngine;
-using Assets.Plugins.UGUIHelper;
 using Assets.Plugins.GalbevelLineTools;
 using Vectrosity;
 

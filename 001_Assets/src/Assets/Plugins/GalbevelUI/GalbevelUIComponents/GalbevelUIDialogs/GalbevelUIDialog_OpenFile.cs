@@ -1,5 +1,4 @@
 using Assets.Plugins.GalbevelUI.GalbevelUIComponents;
-using Assets.Scripts.GameFramework_3;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -18,6 +17,17 @@ namespace Assets.Plugins.GalbevelUI.GalbevelUIComponents.GalbevelUIDialogs
 
         private List<string> filePaths = new List<string>();
         private List<string> selectedFilePaths = new List<string>();
+
+        /// <summary>
+        /// Waits while the dialog is shown.
+        /// </summary>
+        public override CustomYieldInstruction WaitForDown
+        {
+            get
+            {
+                return new Wait(() => Visitable);
+            }
+        }
 
     }
 }

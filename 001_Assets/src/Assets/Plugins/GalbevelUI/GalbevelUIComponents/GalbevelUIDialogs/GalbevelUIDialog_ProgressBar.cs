@@ -1,5 +1,4 @@
 using Assets.Plugins.GalbevelUI.GalbevelUIComponents;
-using Assets.Scripts.GameFramework_3;
 using UnityEngine;
 
 namespace Assets.Plugins.GalbevelUI.GalbevelUIComponents.GalbevelUIDialogs
@@ -8,5 +7,15 @@ namespace Assets.Plugins.GalbevelUI.GalbevelUIComponents.GalbevelUIDialogs
     
     public partial class GalbevelUIDialog_ProgressBar : GalbevelUIDialog
     {
+        /// <summary>
+        /// Waits while the dialog is shown.
+        /// </summary>
+        public override CustomYieldInstruction WaitForDown
+        {
+            get
+            {
+                return new Wait(() => Visitable);
+            }
+        }
     }
 }

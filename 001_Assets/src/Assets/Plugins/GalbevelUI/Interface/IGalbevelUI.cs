@@ -1,0 +1,10 @@
+namespace Assets.Plugins.GalbevelUI.Interface
+{
+    public interface IGalbevelUI
+    {
+    }
+
+    public interface IGalbevelUIComponent
+    {
+    }
+}

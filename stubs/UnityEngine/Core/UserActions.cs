@@ -1,0 +1,226 @@
+// Stand-in for the user at the Unity player: finds objects by path, clicks, types, picks, presses keys and moves the
+// mouse through the event system and Input, and prints what the screen and the scene show (see DESIGN.md, "The start").
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace UnityEngine
+{
+    public static class UserActions
+    {
+        /// <summary>A path of names from a root, or a name unique among active objects; name[n] is the n-th active sibling of that name.</summary>
+        public static GameObject Find(string target)
+        {
+            var parts = target.Trim().Split('/');
+            if (parts.Length == 1)
+            {
+                int index;
+                var name = Part(parts[0], out index);
+                var all = GameObject.AllObjects.Where(g => g.name == name && g.activeInHierarchy).ToList();
+                if (index >= 0) return index < all.Count ? all[index] : throw new ArgumentException("no " + target);
+                if (all.Count == 1) return all[0];
+                throw new ArgumentException(all.Count == 0 ? "no active object named '" + name + "'" : "'" + name + "' is not unique (" + all.Count + " objects); give a path");
+            }
+            IEnumerable<Transform> level = SceneManagement.SceneManager.LiveRoots().Where(g => g.activeInHierarchy).Select(g => g.transform);
+            Transform found = null;
+            foreach (var p in parts)
+            {
+                int index;
+                var name = Part(p, out index);
+                var matches = level.Where(t => t.name == name && t.gameObject.activeInHierarchy).ToList();
+                if (matches.Count == 0) throw new ArgumentException("no active '" + name + "' in " + target);
+                found = matches[Math.Max(0, Math.Min(index, matches.Count - 1))];
+                if (index >= matches.Count) throw new ArgumentException("no " + p + " in " + target);
+                level = found.children;
+            }
+            return found.gameObject;
+        }
+
+        static string Part(string p, out int index)
+        {
+            var m = Regex.Match(p, @"^(.*)\[(\d+)\]$");
+            index = m.Success ? int.Parse(m.Groups[2].Value) : -1;
+            return m.Success ? m.Groups[1].Value : p;
+        }
+
+        static PointerEventData Pointer(int button)
+        {
+            return new PointerEventData(EventSystem.current)
+            {
+                button = (PointerEventData.InputButton)button,
+                position = Input.mousePosition,
+                clickCount = 1,
+                clickTime = Time.unscaledTime,
+                eligibleForClick = true
+            };
+        }
+
+        /// <summary>Pointer enter, down, up, click and exit on the object, as the event system sends them for a click.</summary>
+        public static void Click(GameObject target, int button = 0)
+        {
+            var data = Pointer(button);
+            data.pointerEnter = target;
+            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerEnterHandler);
+            var down = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
+            if (down == null) down = ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
+            data.pointerPress = down;
+            data.rawPointerPress = target;
+            if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(ExecuteEvents.GetEventHandler<ISelectHandler>(target), data);
+            ExecuteEvents.Execute(down, data, ExecuteEvents.pointerUpHandler);
+            var click = ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
+            if (click != null && click == down) ExecuteEvents.Execute(click, data, ExecuteEvents.pointerClickHandler);
+            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerExitHandler);
+        }
+
+        /// <summary>Only the pointer going down (or up) on the object: the halves of a press.</summary>
+        public static void PointerDown(GameObject target, int button = 0)
+        {
+            ExecuteEvents.ExecuteHierarchy(target, Pointer(button), ExecuteEvents.pointerDownHandler);
+        }
+        public static void PointerUp(GameObject target, int button = 0)
+        {
+            ExecuteEvents.ExecuteHierarchy(target, Pointer(button), ExecuteEvents.pointerUpHandler);
+        }
+
+        public static void Type(GameObject target, string text)
+        {
+            var field = target.GetComponent<InputField>();
+            if (field == null) throw new ArgumentException(target.name + " has no InputField");
+            Click(target);
+            field.TypeText(text);
+        }
+
+        public static void Select(GameObject target, int index)
+        {
+            var dd = target.GetComponent<Dropdown>();
+            if (dd == null) throw new ArgumentException(target.name + " has no Dropdown");
+            Click(target);
+            dd.Pick(index);
+        }
+
+        /// <summary>Mouse over 3D objects: what the event system does with the camera's PhysicsRaycaster each frame.</summary>
+        static GameObject hovered, pressed;
+        internal static void ProcessPointer()
+        {
+            var cam = Camera.main;
+            GameObject hit = null;
+            RaycastResult rr = new RaycastResult();
+            if (cam != null && EventSystem.pointerOverUI == null)
+            {
+                var rc = cam.GetComponent<PhysicsRaycaster>();
+                if (rc != null && rc.isActiveAndEnabled)
+                {
+                    var results = new List<RaycastResult>();
+                    rc.Raycast(new PointerEventData(EventSystem.current) { position = Input.mousePosition }, results);
+                    if (results.Count > 0) { rr = results[0]; hit = rr.gameObject; }
+                }
+            }
+            for (int button = 0; button < 3; button++)
+            {
+                var data = Pointer(button);
+                data.pointerCurrentRaycast = rr;
+                if (button == 0 && hit != hovered)
+                {
+                    if (hovered != null) ExecuteEvents.ExecuteHierarchy(hovered, data, ExecuteEvents.pointerExitHandler);
+                    hovered = hit;
+                    if (hit != null) ExecuteEvents.ExecuteHierarchy(hit, data, ExecuteEvents.pointerEnterHandler);
+                }
+                if (Input.GetMouseButtonDown(button) && hit != null)
+                {
+                    data.pointerPressRaycast = rr;
+                    pressed = ExecuteEvents.ExecuteHierarchy(hit, data, ExecuteEvents.pointerDownHandler);
+                    if (pressed == null) pressed = ExecuteEvents.GetEventHandler<IPointerClickHandler>(hit);
+                }
+                if (Input.GetMouseButtonUp(button) && pressed != null)
+                {
+                    var p = pressed;
+                    pressed = null;
+                    ExecuteEvents.Execute(p, data, ExecuteEvents.pointerUpHandler);
+                    if (hit != null && ExecuteEvents.GetEventHandler<IPointerClickHandler>(hit) == p) ExecuteEvents.Execute(p, data, ExecuteEvents.pointerClickHandler);
+                }
+            }
+        }
+        internal static void Reset() { hovered = pressed = null; EventSystem.pointerOverUI = null; }
+
+        public static string PathOf(GameObject go)
+        {
+            var names = new List<string>();
+            for (var t = go.transform; t != null; t = t.parent)
+            {
+                var siblings = (t.parent == null ? SceneManagement.SceneManager.LiveRoots().Select(g => g.transform) : t.parent.children)
+                    .Where(s => s.name == t.name && s.gameObject.activeInHierarchy).ToList();
+                names.Add(siblings.Count > 1 ? t.name + "[" + siblings.IndexOf(t) + "]" : t.name);
+            }
+            names.Reverse();
+            return string.Join("/", names);
+        }
+
+        /// <summary>One line for each active object under a canvas that shows something: path, then what it shows.</summary>
+        public static string Screen()
+        {
+            var sb = new StringBuilder();
+            foreach (var root in SceneManagement.SceneManager.LiveRoots())
+                ScreenLines(root.transform, false, sb);
+            return sb.ToString();
+        }
+
+        static void ScreenLines(Transform t, bool underCanvas, StringBuilder sb)
+        {
+            var go = t.gameObject;
+            if (!go.activeInHierarchy) return;
+            var canvas = go.GetComponent<Canvas>();
+            if (canvas != null && canvas.enabled) underCanvas = true;
+            var group = go.GetComponent<CanvasGroup>();
+            if (group != null && group.enabled && group.alpha <= 0) return;
+            if (underCanvas)
+            {
+                var shows = new List<string>();
+                var field = go.GetComponent<InputField>();
+                var text = go.GetComponent<Text>();
+                if (field != null) shows.Add("[" + field.text + "]");
+                else if (text != null && text.enabled && !string.IsNullOrEmpty(text.text) && !(t.parent != null && IsFieldLabel(t.parent, text)))
+                    shows.Add("\"" + text.text.Replace("\n", "\\n") + "\"");
+                var toggle = go.GetComponent<Toggle>();
+                if (toggle != null && toggle.enabled) shows.Add(toggle.isOn ? "[x]" : "[ ]");
+                var dd = go.GetComponent<Dropdown>();
+                if (dd != null && dd.enabled) shows.Add("<Dropdown " + (dd.options.Count > dd.value ? dd.options[dd.value].text : "") + ">");
+                var button = go.GetComponent<Button>();
+                if (button != null && button.enabled) shows.Add(button.IsInteractable() ? "<Button>" : "<Button disabled>");
+                var image = go.GetComponent<Image>();
+                if (image != null && image.enabled && image.sprite != null) shows.Add("(" + image.sprite.name + ")");
+                var raw = go.GetComponent<RawImage>();
+                if (raw != null && raw.enabled && raw.texture != null) shows.Add("(" + raw.texture.name + " " + raw.texture.width + "x" + raw.texture.height + ")");
+                if (shows.Count > 0) sb.Append(PathOf(go)).Append(' ').Append(string.Join(" ", shows)).Append('\n');
+            }
+            foreach (var c in t.children.ToArray()) ScreenLines(c, underCanvas, sb);
+        }
+
+        static bool IsFieldLabel(Transform parent, Text text)
+        {
+            var f = parent.GetComponent<InputField>();
+            return f != null && (f.textComponent == text || f.placeholder == text && !string.IsNullOrEmpty(f.text));
+        }
+
+        /// <summary>One line for each active object outside the canvases: path and world position.</summary>
+        public static string Scene()
+        {
+            var sb = new StringBuilder();
+            foreach (var root in SceneManagement.SceneManager.LiveRoots()) SceneLines(root.transform, sb);
+            return sb.ToString();
+        }
+
+        static void SceneLines(Transform t, StringBuilder sb)
+        {
+            if (!t.gameObject.activeInHierarchy || t.GetComponent<Canvas>() != null || t is RectTransform) return;
+            var p = t.position;
+            sb.Append(PathOf(t.gameObject)).Append(" (")
+              .Append(string.Join(", ", new[] { p.x, p.y, p.z }.Select(v => v.ToString("0.00", CultureInfo.InvariantCulture)))).Append(")\n");
+            foreach (var c in t.children.ToArray()) SceneLines(c, sb);
+        }
+    }
+}

@@ -1,0 +1,22 @@
+// Stand-in for Unity's Ray (UnityEngine): origin plus a direction that is always normalized.
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Ray
+    {
+        [SerializeField] private Vector3 m_Origin;
+        [SerializeField] private Vector3 m_Direction;
+
+        public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
+
+        public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
+        public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
+
+        public Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
+
+        public override string ToString() => string.Format("Origin: {0}, Dir: {1}", m_Origin, m_Direction);
+        public string ToString(string format) => string.Format("Origin: {0}, Dir: {1}", m_Origin.ToString(format), m_Direction.ToString(format));
+    }
+}
