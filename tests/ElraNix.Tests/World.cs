@@ -22,13 +22,14 @@ namespace ElraNix.Tests
         }
 
         /// <summary>Starts as the player does: the init methods of the project, then the scene (or none).</summary>
-        public static void Start(string scene = null)
+        public static void Start(string scene = null, Action beforeScene = null)
         {
             HeadlessPlayer.Reset();
             lock (Log) Log.Clear();
             Folder = Path.Combine(Path.GetTempPath(), "elranix-tests", Guid.NewGuid().ToString("N"));
             Application.persistentDataPath = Path.Combine(Folder, "persistent");
             Application.dataPath = Path.Combine(Folder, "data");
+            if (beforeScene != null) beforeScene();
             HeadlessPlayer.Start(new[] { typeof(Debuger).Assembly }, scene);
         }
 
@@ -36,6 +37,19 @@ namespace ElraNix.Tests
         public static void Frames(int n = 1) { HeadlessPlayer.RunFrames(n); }
         public static void Wait(float seconds) { HeadlessPlayer.RunFor(seconds); }
         public static bool Until(Func<bool> condition, float seconds = 10) { return HeadlessPlayer.RunUntil(condition, seconds); }
+        /// <summary>Runs frames until the condition holds, waiting in real time for other threads; false after the time is up.</summary>
+        public static bool UntilReal(Func<bool> condition, int milliseconds = 10000)
+        {
+            var end = DateTime.UtcNow.AddMilliseconds(milliseconds);
+            while (!condition())
+            {
+                if (DateTime.UtcNow > end) return false;
+                HeadlessPlayer.Frame();
+                System.Threading.Thread.Sleep(5);
+            }
+            return true;
+        }
+
         public static void Click(string target) { UserActions.Click(Find(target)); HeadlessPlayer.Frame(); }
 
         public static bool Logged(string part)

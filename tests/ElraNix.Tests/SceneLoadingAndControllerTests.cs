@@ -1,0 +1,75 @@
+using System.IO;
+using PelteVio;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace ElraNix.Tests
+{
+    public class SceneLoadingAndControllerTests
+    {
+        const string Bundle = "{\"name\": \"ar\", \"scenes\": {\"ARRoom\": [{\"name\": \"Room\", \"children\": [{\"name\": \"Floor\"}]}]}}";
+
+        static void WriteBundle()
+        {
+            Directory.CreateDirectory(Application.streamingAssetsPath);
+            File.WriteAllText(Application.streamingAssetsPath + "/JXRD_D_p.assetBundle", Bundle);
+        }
+
+        [Fact]
+        public void RunScriptLoadsTheBundledSceneAndKeepsTheARRoot()
+        {
+            World.Start("RunScriptTest", WriteBundle);
+            Assert.True(World.Until(() => SceneManager.GetActiveScene().name == "ARRoom", 10));
+            Assert.NotNull(GameObject.Find("Room/Floor"));
+            Assert.NotNull(GameObject.Find("AR"));
+            Assert.Null(GameObject.Find("Runner"));
+        }
+
+        [Fact]
+        public void UIManagerLoadsTheARSceneFromItsBundle()
+        {
+            World.Start(null, WriteBundle);
+            var host = new GameObject("host");
+            Object.DontDestroyOnLoad(host);
+            host.AddComponent<CoroutineHost>().StartCoroutine(
+                GalbevelUIManager.Instance.LoadArScene("file://" + Application.streamingAssetsPath + "/JXRD_D_p.assetBundle"));
+            Assert.True(World.Until(() => SceneManager.GetActiveScene().name == "ARRoom", 10));
+            Assert.NotNull(GameObject.Find("Room"));
+            Assert.NotNull(GameObject.Find("host"));
+        }
+
+        [Fact]
+        public void ControllersDoTheirPerFrameWork()
+        {
+            World.Start("Controllers");
+            var glow = World.Find("Glow").GetComponent<HighlightableObject>();
+            Input.SetKey(KeyCode.Tab, true);
+            World.Frames(1);
+            Input.SetKey(KeyCode.Tab, false);
+            Assert.True(glow.isConstantOn);
+            World.Wait(0.5f);
+            Assert.Equal(1f, glow.transitionValue);
+            Input.SetKey(KeyCode.Z, true);
+            World.Frames(1);
+            Input.SetKey(KeyCode.Z, false);
+            Assert.False(glow.isConstantOn);
+            Assert.Equal(0f, glow.transitionValue);
+
+            Assert.True(World.Find("Wall").GetComponent<HighlightableObject>().occluder);
+            Assert.False(World.Find("Occluder").GetComponent<HighlightableObject>().occluder);
+
+            var spectrum = World.Find("Spectrum").GetComponent<HighlightableObject>();
+            var before = spectrum.constantColor;
+            World.Frames(10);
+            Assert.NotEqual(before, spectrum.constantColor);
+            Assert.Equal(1f, spectrum.transitionValue);
+
+            World.Wait(1f);
+            Assert.InRange(World.Find("Spinner").transform.eulerAngles.y, 40f, 60f);
+            var mover = World.Find("Mover").transform.position;
+            Assert.Equal(1f + 2f * Mathf.Sin(1.2f * Time.time), mover.x, 3);
+            Assert.Equal(0f, mover.y);
+        }
+    }
+}
