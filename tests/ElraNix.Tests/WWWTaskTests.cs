@@ -38,11 +38,11 @@ namespace ElraNix.Tests
             {
                 HttpListenerContext ctx;
                 try { ctx = await listener.GetContextAsync(); } catch (Exception) { return; }
-                _ = Task.Run(() => Serve(ctx));
+                _ = Serve(ctx);
             }
         }
 
-        void Serve(HttpListenerContext ctx)
+        async Task Serve(HttpListenerContext ctx)
         {
             try
             {
@@ -57,8 +57,8 @@ namespace ElraNix.Tests
                 ctx.Response.ContentLength64 = file.Length - start;
                 for (long i = start; i < file.Length; i += 4096)
                 {
-                    ctx.Response.OutputStream.Write(file, (int)i, (int)Math.Min(4096, file.Length - i));
-                    Thread.Sleep(5);
+                    await ctx.Response.OutputStream.WriteAsync(file, (int)i, (int)Math.Min(4096, file.Length - i));
+                    await Task.Delay(5);
                 }
                 ctx.Response.Close();
             }
@@ -86,10 +86,11 @@ namespace ElraNix.Tests
                 task.Start();
                 Assert.True(SpinWait.SpinUntil(() => task.nowLenth > 20 * 1024, 10000));
                 task.Pause();
-                Thread.Sleep(150);
-                long paused = task.nowLenth;
-                Thread.Sleep(300);
+                long paused;
+                int tries = 0;
+                do { paused = task.nowLenth; Thread.Sleep(300); } while (paused != task.nowLenth && ++tries < 10);
                 Assert.Equal(paused, task.nowLenth);
+                Assert.True(paused < data.Length);
                 Assert.InRange(task.Progress, 0.01f, 0.99f);
                 task.Start();
                 Assert.True(SpinWait.SpinUntil(() => task.IsEnded, 20000));
@@ -101,7 +102,7 @@ namespace ElraNix.Tests
                 first.Start();
                 Assert.True(SpinWait.SpinUntil(() => first.nowLenth > 40 * 1024, 10000));
                 first.Cancel();
-                Thread.Sleep(200);
+                Assert.True(first.thread_download.Join(10000));
                 long saved = first.nowLenth;
                 Assert.False(first.IsEnded);
                 Assert.False(File.Exists(second));
