@@ -192,7 +192,7 @@ public class BriefProductInfoView2 : UIInterface, IPointerUpHandler, IPointerDow
     }
 
     /// <summary>
-    /// Maps the model manager's state onto the button: Nothing and LoadWithError allow a download,
+    /// Maps the model manager's state onto the button: NotStart and LoadWithError allow a download,
     /// NotLoadButCached and Loaded allow placing the model.
     /// </summary>
     private void InitDownloadState()
@@ -216,7 +216,7 @@ public class BriefProductInfoView2 : UIInterface, IPointerUpHandler, IPointerDow
             {
                 LoadingStateFunc();
             }
-            else if (modelLoadingState == LoadingState.Nothing)
+            else if (modelLoadingState == LoadingState.NotStart)
             {
                 NotStartStateFunc();
             }
@@ -261,7 +261,7 @@ public class BriefProductInfoView2 : UIInterface, IPointerUpHandler, IPointerDow
             {
                 LoadingStateFunc();
             }
-            else if (modelLoadingState == LoadingState.Nothing)
+            else if (modelLoadingState == LoadingState.NotStart)
             {
                 isStartDownload = true;
                 LoadingStateFunc();

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Galbevel.Tools;
 using UnityEngine.UI;
 
 namespace DataManager

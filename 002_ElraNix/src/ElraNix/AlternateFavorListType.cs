@@ -1,6 +1,5 @@
 using UnityEngine;
 using DataManager;
-using Galbevel.Tools;
 using UnityEngine.UI;
 using ElraNix;
 using ElraNix.DataNotConfuser;

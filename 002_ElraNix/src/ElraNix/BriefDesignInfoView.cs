@@ -64,6 +64,15 @@ namespace ElraNix {
             }
         }
 
+        /// <summary>
+        /// Drops the house this view shows.
+        /// </summary>
+        public void RemoveHouseBaseData () {
+            mUIData = null;
+            basedata = null;
+            mHouseId = string.Empty;
+        }
+
         void setHouseBaseData () {
             try {
                 bool state = false;

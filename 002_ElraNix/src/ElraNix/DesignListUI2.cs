@@ -3,8 +3,6 @@ using BestHTTP;
 using LitJson;
 using ElraNix.DataNotConfuser;
 using MaterialUI;
-using LegacyAPI;
-using com.iboxdb.localserver;
 
 namespace ElraNix
 {

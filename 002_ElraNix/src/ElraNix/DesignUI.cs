@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using System;
 using MaterialUI;
 using ElraNix;
+using ElraNix.DataNotConfuser;
 
 namespace ElraNix {
     /// <summary>

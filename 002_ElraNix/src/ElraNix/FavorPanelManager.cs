@@ -54,7 +54,7 @@ namespace ElraNix
         private GameObject mProductLine;
 
         [SerializeField]
-        private List<BriefDesignInfoView2> views = null;
+        private List<BriefDesignInfoView> views = null;
 
 
 

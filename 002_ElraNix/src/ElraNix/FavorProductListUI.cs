@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using ElraNix.UI;
 using ElraNix.DataNotConfuser;
-using Debuger = Debuger;
 
 namespace ElraNix
 {

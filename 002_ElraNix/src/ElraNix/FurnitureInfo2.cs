@@ -34,7 +34,7 @@ namespace ElraNix {
 		private Vector3 mFinalPosition;  //最终放置的位置
 		//延迟隐藏判断
 		private bool mIsOnHover = false;  //是否悬停
-		private BriefFavorProductInfoView2 mBriefFavorProductInfoView2;//简介的UI
+		private BriefFavorProductInfoView mBriefFavorProductInfoView2;//简介的UI
 		
 		#region 消息响应
 		//唤醒
@@ -75,7 +75,7 @@ namespace ElraNix {
 		/// </summary>
 		/// <param name="_rect">容器的图片.</param>
 		/// <param name="_view">简介对象</param>
-		public void SetFurnitureInfo2(RectTransform _rect, BriefFavorProductInfoView2 _view) {
+		public void SetFurnitureInfo2(RectTransform _rect, BriefFavorProductInfoView _view) {
 			SetLocalPosition(_rect);   //设置它的位置
 			SetUIData(_view.basedata);  //设置它的数据
 		}
@@ -87,7 +87,7 @@ namespace ElraNix {
 			mFurnitureObj = _rect;
 			SetLocalPosition();  //设置它的位置
 			//寻找它的数据类型；
-			mBriefFavorProductInfoView2 = _rect.gameObject.GetComponent<BriefFavorProductInfoView2>();
+			mBriefFavorProductInfoView2 = _rect.gameObject.GetComponent<BriefFavorProductInfoView>();
 			if (mBriefFavorProductInfoView2!=null) {
 				SetUIData(mBriefFavorProductInfoView2.basedata);
 			}

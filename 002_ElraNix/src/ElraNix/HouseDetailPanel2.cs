@@ -8,6 +8,7 @@ using UnityEngine.UI;
 using PelteVio;
 using DG.Tweening;
 using ElraNix.DataNotConfuser;
+using ElraNix.ImageList;
 
 namespace ElraNix {
 

@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using ElraNix;
 using DG.Tweening;
-using Galbevel.Tools;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
 using ElraNix.DataNotConfuser;

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UiEffect;
-using Galbevel.Tools;
 using ElraNix;
 using ElraNix.DataNotConfuser;
 

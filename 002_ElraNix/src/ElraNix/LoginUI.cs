@@ -7,7 +7,6 @@ using System;
 using DG.Tweening;
 using ElraNix.DataNotConfuser;
 using MaterialUI;
-using Debuger;
 using BestHTTP;
 
 
@@ -52,7 +51,7 @@ namespace ElraNix
 
 		void Start()
 		{
-            Debuger.Debuger.Log("LoginUI.init()");
+            Debuger.Log("LoginUI.init()");
             m_pWrongPwNotice.SetActive (false);
             init();
         }
@@ -99,7 +98,7 @@ namespace ElraNix
             }
             catch(Exception e)
             {
-                Debuger.Debuger.Log(e.ToString());
+                Debuger.Log(e.ToString());
             }
 		}
 
@@ -111,9 +110,9 @@ namespace ElraNix
             request.Send();
             yield return StartCoroutine(request);
             string result = request.Response != null ? request.Response.DataAsText : null;
-            Debuger.Debuger.Log("Login Url: " + UrlManager.GetLoginUrl());
-            Debuger.Debuger.Log("result received: " + (result != null));
-            Debuger.Debuger.Log("user_name==>" + Account.text);
+            Debuger.Log("Login Url: " + UrlManager.GetLoginUrl());
+            Debuger.Log("result received: " + (result != null));
+            Debuger.Log("user_name==>" + Account.text);
 
             if (result != null)
             {
@@ -130,7 +129,7 @@ namespace ElraNix
                         userData = JsonMapper.ToObject<LoginData>(result);
                         userData.data.password = Password.text.Trim();
 
-                        Debuger.Debuger.Log("登录成功");
+                        Debuger.Log("登录成功");
                         setAutoLoginState();
 
                         m_pWrongPwNotice.SetActive(false);
@@ -157,7 +156,7 @@ namespace ElraNix
                 }
                 catch (Exception e)
                 {
-                    Debuger.Debuger.LogError(e.ToString());
+                    Debuger.LogError(e.ToString());
                 }
             }
             yield return null;

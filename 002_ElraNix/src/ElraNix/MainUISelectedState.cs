@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UiEffect;
-using Galbevel.Tools;
-using Utility;
 
 namespace ElraNix {
 	/// <summary>

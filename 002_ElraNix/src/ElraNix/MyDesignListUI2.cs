@@ -1,7 +1,7 @@
-using com.iboxdb.localserver;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using ElraNix.DataNotConfuser;
 
 namespace ElraNix
 {

@@ -55,7 +55,7 @@ namespace ElraNix
                 m_CurrentImage.color = m_UnSelectedContourColor;
             m_CurrentImage = m_WechatPayImage;
             m_CurrentImage.color = m_SelectedContourColor;
-            m_GalbevelPayUI.m_PayType = PayType.WeChat;
+            m_GalbevelPayUI.m_PayType = PayType.Wechatpay;
         }
     }
 }

@@ -348,7 +348,7 @@ namespace ElraNix
 				{
 					LoadingStateFunc();
 				}
-				else if (modelLoadingState == DataNotConfuser.LoadingState.NotLoad)
+				else if (modelLoadingState == DataNotConfuser.LoadingState.NotStart)
 				{
 					NotStartStateFunc();
 				}
@@ -391,7 +391,7 @@ namespace ElraNix
 				{
 					LoadingStateFunc();
 				}
-				else if (modelLoadingState == DataNotConfuser.LoadingState.NotLoad)
+				else if (modelLoadingState == DataNotConfuser.LoadingState.NotStart)
 				{
 					needLoad = true;
 					LoadingStateFunc();
@@ -415,7 +415,7 @@ namespace ElraNix
 					Debuger.Log("你用的什么状态？？？下载状态~");
 				}
 
-				// The download starts only from NotLoad or LoadWithError; a download already
+				// The download starts only from NotStart or LoadWithError; a download already
 				// running only updates the button.
 				if (needLoad)
 				{

@@ -42,9 +42,9 @@ namespace ElraNix
 
         void OnEnable()
         {
-            // Reloads on enable only when a load was started but did not finish; Unload and Loaded
+            // Reloads on enable only when a load was started but did not finish; None and Loaded
             // are skipped.
-            if (loadState != LoadingState.Unload && loadState != LoadingState.Loaded)
+            if (loadState != LoadingState.None && loadState != LoadingState.Loaded)
             {
                 LoadHouseTypeFunc();
             }

@@ -36,7 +36,7 @@ namespace ElraNix
         {
             if (instance != null)
             {
-                Debuger.Debuger.LogError("Check plz, you used two TransMove scripts!!!");
+                Debuger.LogError("Check plz, you used two TransMove scripts!!!");
                 return;
             }
 
@@ -115,7 +115,7 @@ namespace ElraNix
                 return null;
             }
 
-            Debuger.Debuger.Log("obj.name: " + obj.name + "hitobject.pickedObject.name : " + _finalhit.collider.gameObject.name);
+            Debuger.Log("obj.name: " + obj.name + "hitobject.pickedObject.name : " + _finalhit.collider.gameObject.name);
 
             if (_finalhit.collider is UnityEngine.MeshCollider)
             {
@@ -123,7 +123,7 @@ namespace ElraNix
             }
             else
             {
-                Debuger.Debuger.Log("hitobj collider is not mesh collider : " + _finalhit.collider.gameObject.name);
+                Debuger.Log("hitobj collider is not mesh collider : " + _finalhit.collider.gameObject.name);
                 return null;
             }
         }
@@ -132,9 +132,9 @@ namespace ElraNix
         {
             if (selected_object != null)
             {
-                Debuger.Debuger.Log("material_name==" + selected_object.GetComponent<Renderer>().material.name);
+                Debuger.Log("material_name==" + selected_object.GetComponent<Renderer>().material.name);
                 selected_object.GetComponent<Renderer>().material = change_mat;
-                Debuger.Debuger.Log("material new name==" + selected_object.GetComponent<Renderer>().material.name);
+                Debuger.Log("material new name==" + selected_object.GetComponent<Renderer>().material.name);
             }
         }
 		public void setSelectObjectHightlight(bool isHighlight=false)

@@ -6,7 +6,6 @@ using MaterialUI;
 using InterfaceIO;
 using PelteVio;
 using ElraNix.ImageList;
-using Debuger;
 using UnityEngine.SceneManagement;
 
 namespace ElraNix

@@ -17,7 +17,7 @@ namespace ElraNix
 
 		public virtual void LoadData()
 		{
-			Debuger.Debuger.LogError("Not implemented!");
+			Debuger.LogError("Not implemented!");
 		}
 	}
 }

@@ -70,7 +70,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         // Lifecycle state kept by the headless player.
-        internal bool awoken, started, isOn, startPending;
+        internal bool awoken, started, lifecycleOn, startPending;
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
 

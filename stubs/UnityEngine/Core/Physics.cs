@@ -173,6 +173,9 @@ namespace UnityEngine
         public bool isKinematic;
         public bool useGravity = true;
         public float mass = 1f;
+        public float drag;
+        public bool freezeRotation;
+        public float angularDrag = 0.05f;
         public RigidbodyConstraints constraints;
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }

@@ -48,12 +48,30 @@ namespace UnityEngine
         public void Clear() { }
     }
 
+    public struct CharacterInfo
+    {
+        public int index;
+        public int size;
+        public FontStyle style;
+        public int advance;
+    }
+
     public sealed class Font : Object
     {
         public Font() { }
         public Font(string name) { this.name = name; }
         public int fontSize { get; set; } = 14;
         public static Font CreateDynamicFontFromOSFont(string fontname, int size) { return new Font(fontname) { fontSize = size }; }
+
+        /// <summary>No glyphs headless: a wide (CJK) character is a full size wide, any other half.</summary>
+        internal static int Advance(char c, int size) { return c >= '\u2E80' ? size : (size + 1) / 2; }
+        public void RequestCharactersInTexture(string characters, int size = 0, FontStyle style = FontStyle.Normal) { }
+        public bool GetCharacterInfo(char ch, out CharacterInfo info, int size = 0, FontStyle style = FontStyle.Normal)
+        {
+            if (size == 0) size = fontSize;
+            info = new CharacterInfo { index = ch, size = size, style = style, advance = Advance(ch, size) };
+            return true;
+        }
     }
 
     public static class RectTransformUtility
@@ -163,8 +181,8 @@ namespace UnityEngine.UI
         public int resizeTextMaxSize { get; set; } = 40;
         public bool alignByGeometry { get; set; }
 
-        /// <summary>A plain estimate: half the font size a character, the longest line wide, a line a row.</summary>
-        public virtual float preferredWidth { get { return PlainLines().Select(l => l.Length).DefaultIfEmpty(0).Max() * fontSize * 0.5f; } }
+        /// <summary>A plain estimate: the longest line's character advances wide, a line a row.</summary>
+        public virtual float preferredWidth { get { return PlainLines().Select(l => l.Sum(c => Font.Advance(c, fontSize))).DefaultIfEmpty(0).Max(); } }
         public virtual float preferredHeight { get { return Mathf.Max(1, PlainLines().Length) * fontSize * lineSpacing * 1.2f; } }
         public float minWidth { get { return 0; } }
         public float minHeight { get { return 0; } }
@@ -172,8 +190,26 @@ namespace UnityEngine.UI
         public float flexibleHeight { get { return -1; } }
         string[] PlainLines() { return System.Text.RegularExpressions.Regex.Replace(text ?? "", "<[^>]+>", "").Split('\n'); }
         public TextGenerator cachedTextGenerator { get { return new TextGenerator(text); } }
+        public TextGenerationSettings GetGenerationSettings(Vector2 extents)
+        {
+            return new TextGenerationSettings { font = font, fontSize = fontSize, fontStyle = fontStyle, richText = supportRichText, lineSpacing = lineSpacing, generationExtents = extents, textAnchor = alignment, horizontalOverflow = horizontalOverflow, verticalOverflow = verticalOverflow, scaleFactor = 1 };
+        }
         public TextGenerator cachedTextGeneratorForLayout { get { return cachedTextGenerator; } }
         public float pixelsPerUnit { get { return 1; } }
+    }
+
+    public struct TextGenerationSettings
+    {
+        public Font font;
+        public int fontSize;
+        public FontStyle fontStyle;
+        public bool richText;
+        public float lineSpacing;
+        public Vector2 generationExtents;
+        public TextAnchor textAnchor;
+        public HorizontalWrapMode horizontalOverflow;
+        public VerticalWrapMode verticalOverflow;
+        public float scaleFactor;
     }
 
     public class TextGenerator
@@ -184,6 +220,15 @@ namespace UnityEngine.UI
         public int lineCount { get { return text.Split('\n').Length; } }
         public int characterCount { get { return text.Length; } }
         public int characterCountVisible { get { return text.Length; } }
+        /// <summary>The widest line, each character its font advance.</summary>
+        public float GetPreferredWidth(string str, TextGenerationSettings settings)
+        {
+            return (str ?? "").Split('\n').Select(l => l.Sum(c => Font.Advance(c, settings.fontSize))).DefaultIfEmpty(0).Max();
+        }
+        public float GetPreferredHeight(string str, TextGenerationSettings settings)
+        {
+            return (str ?? "").Split('\n').Length * settings.fontSize * settings.lineSpacing * 1.2f;
+        }
     }
 
     public class Image : MaskableGraphic, ILayoutElement

@@ -21,7 +21,7 @@ namespace UnityEngine
             {
                 int index;
                 var name = Part(parts[0], out index);
-                var all = GameObject.AllObjects.Where(g => g.name == name && g.activeInHierarchy).ToList();
+                var all = SceneManagement.SceneManager.LiveRoots().SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).Where(g => g.name == name).ToList();
                 if (index >= 0) return index < all.Count ? all[index] : throw new ArgumentException("no " + target);
                 if (all.Count == 1) return all[0];
                 throw new ArgumentException(all.Count == 0 ? "no active object named '" + name + "'" : "'" + name + "' is not unique (" + all.Count + " objects); give a path");

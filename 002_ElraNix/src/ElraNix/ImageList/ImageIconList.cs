@@ -8,7 +8,8 @@ namespace ElraNix.ImageList
 
 	public enum HouseInfoType {
 		Work,
-		House
+		House,
+		Design
 	};
 
 	/// <summary>

@@ -1,0 +1,12 @@
+namespace DI.SimpleNote
+{
+    /// <summary>
+    /// The kind of a HelpBox note.
+    /// </summary>
+    public enum MessageType
+    {
+        None,
+        Info,
+        Error,
+    }
+}
