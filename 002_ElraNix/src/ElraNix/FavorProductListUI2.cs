@@ -129,6 +129,39 @@ namespace ElraNix
 
         }
 
+        /// <summary>
+        /// 商品列表   设置数据
+        /// </summary>
+        private void setFurnitureListData(DataNotConfuser.ProductListDataJson _data)
+        {
+            int num = _data.data.goodslist.Count;
+            if (num > uis.Count)
+            {
+                num = uis.Count;
+            }
+            for (int i = 0; i < num; i++)
+            {
+                uis[i].gameObject.SetActive(true);
+                uis[i].setUIData(_data.data.goodslist[i]);
+            }
+            for (int j = num; j < uis.Count; j++)
+            {
+                uis[j].gameObject.SetActive(false);
+            }
+            if (_data.data.count == 0)
+            {
+                return;
+            }
+            int _total_page = _data.data.count / page_num;
+            if (_data.data.count % page_num != 0)
+            {
+                _total_page++;
+            }
+            m_UITurnPage.Init(_total_page, currentPage);
+            m_UITurnPage.gameObject.SetActive(true);
+            m_ScrollRect.verticalNormalizedPosition = 1f;
+        }
+
         public override IEnumerator loadDataThread(int _page)
         {
             print("开始加载收藏 数据");

@@ -105,7 +105,7 @@ namespace UnityEngine
                 for (var t = type; t != null && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (f.IsInitOnly || f.IsNotSerialized) continue;
+                        if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute))) continue;
                         if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                         if (!IsSerializable(f.FieldType)) continue;
                         list.Add(f);
@@ -124,7 +124,7 @@ namespace UnityEngine
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializableElement(t.GetGenericArguments()[0]);
             if (t.IsGenericType || t.IsAbstract || t.IsInterface || typeof(Delegate).IsAssignableFrom(t)) return false;
             if (t.IsValueType && t.Namespace == "UnityEngine") return true;
-            return t.IsSerializable && (t.IsValueType || t.IsClass) && t.Namespace != "System" && !t.FullName.StartsWith("System.");
+            return t.IsDefined(typeof(SerializableAttribute), false) && (t.IsValueType || t.IsClass) && t.Namespace != "System" && !t.FullName.StartsWith("System.");
         }
         static bool IsSerializableElement(Type t)
         {

@@ -13,6 +13,96 @@ namespace UnityEngine
 {
     public static class UserActions
     {
+        /// <summary>Game time the player runs after each action, and the most it waits for web requests on top.</summary>
+        public const float SettleSeconds = 1f, MaxWaitSeconds = 10f;
+
+        /// <summary>One line of a user's input (see DESIGN.md, "The start"). Returns false for quit; output gets what
+        /// the action prints (screen, scene, errors). The player then runs frames until the action has settled.</summary>
+        public static bool Execute(string line, out string output)
+        {
+            output = "";
+            line = (line ?? "").Trim();
+            if (line.Length == 0 || line.StartsWith("#")) return true;
+            var word = line.Split(new[] { ' ' }, 2);
+            var rest = word.Length > 1 ? word[1].Trim() : "";
+            try
+            {
+                switch (word[0])
+                {
+                    case "quit": return false;
+                    case "screen": output = Screen(); return true;
+                    case "scene": output = Scene(); return true;
+                    case "wait": HeadlessPlayer.RunFor(float.Parse(rest, CultureInfo.InvariantCulture)); return true;
+                    case "click": Click(Find(rest)); break;
+                    case "type":
+                        {
+                            var target = TargetAndValue(rest, out var text);
+                            Type(target, text);
+                            break;
+                        }
+                    case "select":
+                        {
+                            var target = TargetAndValue(rest, out var index);
+                            Select(target, int.Parse(index));
+                            break;
+                        }
+                    case "key":
+                        {
+                            var key = (KeyCode)Enum.Parse(typeof(KeyCode), rest, true);
+                            Input.SetKey(key, true);
+                            HeadlessPlayer.Frame();
+                            Input.SetKey(key, false);
+                            break;
+                        }
+                    case "mouse":
+                        {
+                            var xy = rest.Split(' ');
+                            Input.SetMousePosition(new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0));
+                            HeadlessPlayer.Frame();
+                            return true;
+                        }
+                    case "press": Input.SetMouseButton(int.Parse(rest), true); HeadlessPlayer.Frame(); return true;
+                    case "release": Input.SetMouseButton(int.Parse(rest), false); HeadlessPlayer.Frame(); return true;
+                    default: output = "unknown action: " + word[0] + "\n"; return true;
+                }
+            }
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is OverflowException)
+            {
+                output = "error: " + e.Message + "\n";
+                return true;
+            }
+            Settle();
+            return true;
+        }
+
+        /// <summary>"target value": the value is the last word for select, the rest after the target for type; a target
+        /// with spaces is written in quotes.</summary>
+        static GameObject TargetAndValue(string rest, out string value)
+        {
+            string target;
+            if (rest.StartsWith("\""))
+            {
+                int end = rest.IndexOf('"', 1);
+                target = rest.Substring(1, end - 1);
+                value = rest.Substring(end + 1).TrimStart();
+            }
+            else
+            {
+                int space = rest.IndexOf(' ');
+                target = space < 0 ? rest : rest.Substring(0, space);
+                value = space < 0 ? "" : rest.Substring(space + 1);
+            }
+            return Find(target);
+        }
+
+        /// <summary>Runs frames for a short stretch of game time, and on while web requests are pending (bounded).</summary>
+        public static void Settle()
+        {
+            HeadlessPlayer.RunFor(SettleSeconds);
+            float end = Time.time + MaxWaitSeconds;
+            while (HeadlessPlayer.PendingRequests > 0 && Time.time < end) HeadlessPlayer.Frame();
+        }
+
         /// <summary>A path of names from a root, or a name unique among active objects; name[n] is the n-th active sibling of that name.</summary>
         public static GameObject Find(string target)
         {

@@ -222,7 +222,7 @@ namespace UnityEngine
         public static bool IsVersionCached(string url, int version) { var f = FileFor(url, version.ToString()); return f != null && File.Exists(f); }
         public static bool IsVersionCached(string url, Hash128 hash) { var f = FileFor(url, hash.ToString()); return f != null && File.Exists(f); }
         public static bool MarkAsUsed(string url, int version) { return IsVersionCached(url, version); }
-        [Obsolete] public static bool CleanCache()
+        public static bool CleanCache()
         {
             if (Directory.Exists(Folder)) Directory.Delete(Folder, true);
             return true;

@@ -1,0 +1,8 @@
+/// <summary>
+/// 手柄射线进入对象: marks a component that takes the "OnHandEnterHandler" message (with a
+/// ClickedEventArgs), which SHandController_3DEvent sends by SendMessage to the object under
+/// the controller's ray.
+/// </summary>
+public interface IHandEnterHandler
+{
+}
