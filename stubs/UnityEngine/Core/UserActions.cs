@@ -272,7 +272,7 @@ namespace UnityEngine
                 var shows = new List<string>();
                 var field = go.GetComponent<InputField>();
                 var text = go.GetComponent<Text>();
-                if (field != null) shows.Add("[" + field.text + "]");
+                if (field != null) shows.Add("[" + (field.contentType == InputField.ContentType.Password || field.inputType == InputField.InputType.Password ? new string('*', field.text.Length) : field.text) + "]");
                 else if (text != null && text.enabled && !string.IsNullOrEmpty(text.text) && !(t.parent != null && IsFieldLabel(t.parent, text)))
                     shows.Add("\"" + text.text.Replace("\n", "\\n") + "\"");
                 var toggle = go.GetComponent<Toggle>();
