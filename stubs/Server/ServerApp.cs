@@ -49,6 +49,7 @@ namespace Server
             this.dataFile = dataFile;
             State = State.Load(dataFile);
             RegisterAccountRoutes();
+            RegisterCatalogueRoutes();
         }
 
         public static ServerApp Start(int port, string dataFile)
