@@ -50,6 +50,7 @@ namespace Server
             State = State.Load(dataFile);
             RegisterAccountRoutes();
             RegisterCatalogueRoutes();
+            RegisterMessageRoutes();
         }
 
         public static ServerApp Start(int port, string dataFile)
@@ -99,7 +100,7 @@ namespace Server
             {
                 lock (Requests) Requests.Add(key);
                 Func<Req, object> handler;
-                if (routes.TryGetValue(key, out handler)) reply = handler(r);
+                if (routes.TryGetValue(key, out handler) || routes.TryGetValue(r.Host + "/*", out handler)) reply = handler(r);
                 else if (IsImage(r.Path)) reply = new Raw { Data = Images.Blank, ContentType = "image/png" };
                 else reply = new Raw { Data = Encoding.UTF8.GetBytes("no such page: " + key), ContentType = "text/plain", Status = 404 };
             }
