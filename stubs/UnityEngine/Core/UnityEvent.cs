@@ -20,6 +20,8 @@ namespace UnityEngine.Events
         public Object target;
         public string methodName;
         public string argument;
+        /// <summary>The fixed argument when the method takes an Object (an asset or a scene object).</summary>
+        public Object objectArgument;
         public bool hasArgument;
 
         internal MethodInfo FindMethod()
@@ -45,6 +47,7 @@ namespace UnityEngine.Events
                     if (pt == typeof(string)) callArgs = new object[] { argument };
                     else if (pt == typeof(bool)) callArgs = new object[] { bool.Parse(argument) };
                     else if (pt.IsEnum) callArgs = new object[] { Enum.Parse(pt, argument) };
+                    else if (typeof(Object).IsAssignableFrom(pt)) callArgs = new object[] { objectArgument };
                     else callArgs = new object[] { Convert.ChangeType(argument, pt, CultureInfo.InvariantCulture) };
                 }
                 else callArgs = new object[] { args.Length > 0 ? args[0] : null };
