@@ -35,11 +35,6 @@ namespace ElraNix
         /// </summary>
         public static bool PathMapDataRetrieve = false;
 
-        /// <summary>
-        /// 上传路径图的地址
-        /// </summary>
-        private const string uploadPathMapUrl = "http://tools.example/master/uploadpathmap";
-
         public static GalbevelHttpNew GetInstance()
         {
             if (s_Instance == null)
@@ -62,7 +57,7 @@ namespace ElraNix
             }
             string _json = JsonMapper.ToJson(_data);
             Debuger.Log("UploadPathMap: " + _json);
-            HTTPRequest request = new HTTPRequest(new Uri(uploadPathMapUrl), HTTPMethods.Post, OnUploadPathMapFinished);
+            HTTPRequest request = new HTTPRequest(new Uri(UrlManager.GetUploadPathMapUrl()), HTTPMethods.Post, OnUploadPathMapFinished);
             if (LoginUI.userData != null && LoginUI.userData.data != null)
             {
                 request.AddField("user_id", LoginUI.userData.data.user_id);

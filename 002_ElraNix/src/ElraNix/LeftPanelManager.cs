@@ -59,6 +59,7 @@ namespace ElraNix
         {
             //初始化
             m_DesignBtn.onClick.AddListener(ActiveDesignPanel);
+            m_MallBtn.onClick.AddListener(ActiveMallPanel);
 
             //加载数据
             mDesignListUI.loadData(0);

@@ -142,7 +142,7 @@ namespace ElraNix
                     }
                     Debuger.Log("_total_page :" + page_zongshu);
                     m_pTurnPage.gameObject.SetActive(true);
-                    m_pTurnPage.Init(page_zongshu);
+                    m_pTurnPage.Init(page_zongshu, m_nCurrentPageNum);
                 }
                 catch (Exception e)
                 {
@@ -350,7 +350,7 @@ namespace ElraNix
                     else if (predata.code.Equals("1001"))
                     {
                         //重新加载数据
-                        loadData();
+                        loadData(m_nCurrentPageNum);
                     }
                     else if (predata.code.Equals("1002"))
                     {

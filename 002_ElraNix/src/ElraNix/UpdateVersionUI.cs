@@ -207,7 +207,6 @@ namespace ElraNix
 				}
 			}
 
-			m_LoadUpdateInfo = true;
 			yield return null;
 		}
 

@@ -394,6 +394,12 @@ namespace ElraNix
             // 20 gives "&from=0&to=20". _place and _type are appended unescaped.
             return "http://tools.example/master/searcharea?place=" + _place + "&type=" + _type + "&from=" + _x + "&to=" + _y;
         }
+
+        //上传路径图
+        public static string GetUploadPathMapUrl()
+        {
+            return "http://tools.example/master/uploadpathmap";
+        }
         #region mall WebView URLS
         public static string GetBalanceListUrl()
         {

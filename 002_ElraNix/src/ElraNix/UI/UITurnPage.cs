@@ -32,7 +32,7 @@ namespace ElraNix.UI
         private int m_nCurrentPage = 1;
         /// <summary>
         /// The page this bar asked the list for and whose answer has not come back yet; 0 when
-        /// the list loaded on its own (first open, search, refresh), which shows page 1.
+        /// the list loaded on its own (first open, search, refresh), which shows the list's page.
         /// </summary>
         private int m_nRequestedPage = 0;
 
@@ -53,10 +53,11 @@ namespace ElraNix.UI
         }
 
         /// <summary>
-        /// 页码初始化: called by the list with the total number of pages of its latest answer.
-        /// The bar keeps the page it asked for, otherwise it goes back to page 1.
+        /// 页码初始化: called by the list with the total number of pages of its latest answer and
+        /// the page it shows (from 0, when it tells). The bar keeps the page it asked for,
+        /// otherwise it shows the list's page.
         /// </summary>
-        public void Init(int _pages)
+        public void Init(int _pages, int _listPage = 0)
         {
             Debuger.Log("UITurnPage.Init() pages: " + _pages);
             m_nPageCount = _pages < 1 ? 1 : _pages;
@@ -66,7 +67,7 @@ namespace ElraNix.UI
             }
             else
             {
-                m_nCurrentPage = 1;
+                m_nCurrentPage = _listPage < m_nPageCount ? _listPage + 1 : 1;
             }
             m_nRequestedPage = 0;
             RefreshUI();
