@@ -130,6 +130,7 @@ namespace ElraNix.Tests
         public void VersionUpdateChecksEachTimeItOpensAndDownloadsTheInstaller()
         {
             App.Start();
+            Assert.Contains("Canvas/LoginPage/Version \"云居VR客户端：V1.2\"", App.Screen());
             App.Login();
             var screen = App.Do("click Settings", "click DropdownItem[1]", "screen");
             Assert.Contains("Canvas/UpdateBG/VersionBar \"当前版本:瞄再买VR(1.2已经是最新版本)\"", screen);
@@ -222,7 +223,14 @@ namespace ElraNix.Tests
             var shown = panel.anchoredPosition;
             VRRoomMainUI2.instance.MInterfaceMode = InterfaceMode.DesignMode;
             var trigger = World.Find("LeftPanelTrigger");
-            App.Do("mouse 5000 5000");
+            var corners = new Vector3[4];
+            ((RectTransform)World.Find("Canvas/MainPage/LeftPanelTrigger/Image").transform).GetWorldCorners(corners);
+            var over = (corners[0] + corners[2]) / 2;
+            App.Do("mouse " + (int)over.x + " " + (int)over.y);
+            trigger.SendMessage("OnHandExitHandler");
+            World.Wait(0.5f);
+            Assert.Equal(shown.x, panel.anchoredPosition.x, 3);
+            App.Do("mouse " + (int)(corners[2].x + 10) + " " + (int)over.y);
             trigger.SendMessage("OnHandExitHandler");
             World.Wait(0.5f);
             Assert.Equal(shown.x - 300, panel.anchoredPosition.x, 3);
