@@ -212,14 +212,15 @@ namespace ElraNix.Tests
         {
             App.Start();
             App.Login();
-            const string L = "Canvas/MainPage/LeftPanel/";
-            App.Do("click " + L + "Mall");
-            Assert.True(World.Find(L + "MallList").activeSelf);
-            Assert.DoesNotContain(L + "DesignList", App.Screen());
-            Assert.Contains(L + "DesignList/Products/Models", App.Do("click " + L + "Design", "screen"));
+            var panel = (RectTransform)World.Find("Canvas/MainPage/LeftPanel").transform;
+            App.Do("click Canvas/MainPage/LeftPanel/Mall");
+            Assert.True(panel.Find("MallList").gameObject.activeSelf);
+            Assert.False(panel.Find("DesignList").gameObject.activeSelf);
+            App.Do("click Canvas/MainPage/LeftPanel/Design");
+            Assert.True(panel.Find("DesignList").gameObject.activeSelf);
+            Assert.False(panel.Find("MallList").gameObject.activeSelf);
 
             // in design mode (as opening a design sets it) the trigger slides the panel out and back
-            var panel = (RectTransform)World.Find("Canvas/MainPage/LeftPanel").transform;
             var shown = panel.anchoredPosition;
             VRRoomMainUI2.instance.MInterfaceMode = InterfaceMode.DesignMode;
             var trigger = World.Find("LeftPanelTrigger");
