@@ -50,6 +50,7 @@ namespace Server
             State = State.Load(dataFile);
             RegisterAccountRoutes();
             RegisterCatalogueRoutes();
+            RegisterListRoutes();
         }
 
         public static ServerApp Start(int port, string dataFile)
