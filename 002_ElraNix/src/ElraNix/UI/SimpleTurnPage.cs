@@ -32,14 +32,22 @@ namespace ElraNix.UI
         private Color m_UnSelectInnerColor;
 
         /// <summary>
-        /// Pages count from 1. With maxNum at 1 or less, both buttons start disabled.
+        /// Pages show from 1, while the list (currentNum) and the server count them from 0. With
+        /// maxNum at 1 or less, both buttons start disabled.
         /// </summary>
         public override void Init(int maxNum, int currentNum)
         {
             Debuger.Log("Button page 2 , Init() maxNum: " + maxNum);
             m_nPagNum = maxNum;
-            mCurrentSelectPageNum = 1;
-            DisablePreviousButton();
+            mCurrentSelectPageNum = currentNum + 1;
+            if (mCurrentSelectPageNum > 1)
+            {
+                EnablePreviousButton();
+            }
+            else
+            {
+                DisablePreviousButton();
+            }
             if (m_nPagNum > mCurrentSelectPageNum)
             {
                 EnableNextButton();
@@ -144,7 +152,7 @@ namespace ElraNix.UI
         {
             if (mVirtualListUI != null)
             {
-                mVirtualListUI.loadData(_page);
+                mVirtualListUI.loadData(_page - 1);
             }
         }
 
