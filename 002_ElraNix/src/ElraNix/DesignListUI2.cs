@@ -17,6 +17,7 @@ namespace ElraNix
         {
             // The last instance to wake wins. Other screens reach the list through this field.
             instance = this;
+            base.Awake();
         }
 
         public override string getLoadUrl()

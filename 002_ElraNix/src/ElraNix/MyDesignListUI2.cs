@@ -15,6 +15,7 @@ namespace ElraNix
         public void Awake()
         {
             instance = this;
+            base.Awake();
         }
 
         // Use this for initialization
