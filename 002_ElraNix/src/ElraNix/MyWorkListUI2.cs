@@ -22,6 +22,7 @@ namespace ElraNix
         public void Awake()
         {
             instance = this;
+            base.Awake();
         }
 
         /// <summary>
@@ -37,14 +38,13 @@ namespace ElraNix
             {
                 ids += ("," + _list[i]);
             }
-            yield return StartCoroutine(APIConnection.instance.RemovePersonVirtual(ids));
+            yield return StartCoroutine(APIConnection.instance.RemoveWorkFromWorkList(ids));
             loadData(currentPage);
             yield return null;
         }
 
         /// <summary>
-        /// Single removal uses a separate server call from bulk removal, then reloads the current
-        /// page.
+        /// Single removal uses the same server call as bulk removal, then reloads the current page.
         /// </summary>
         public IEnumerator RemoveSingleWorkAndRefreshThread(string _work_id)
         {
