@@ -60,7 +60,8 @@ namespace ElraNix
         }
 
         /// <summary>
-        /// The selected colour and MyDesignListUI's selected set change together.
+        /// The selected colour and the selected set of the list holding this card (MyDesignListUI,
+        /// MyDesignListUI2, MyDesignListUI3, ...) change together.
         /// </summary>
         public void setSelectedState(bool _isselected)
         {
@@ -68,12 +69,12 @@ namespace ElraNix
             if (isSelected)
             {
                 selectButton.GetComponent<Image>().color = selectedColor;
-                MyDesignListUI.instance.addToSelectedGameObjects(gameObject);
+                SendMessageUpwards("addToSelectedGameObjects", gameObject);
             }
             else
             {
                 selectButton.GetComponent<Image>().color = unselectedColor;
-                MyDesignListUI.instance.removeFromSelectedGameObjects(gameObject);
+                SendMessageUpwards("removeFromSelectedGameObjects", gameObject);
 
             }
         }
