@@ -94,6 +94,20 @@ namespace ElraNix {
 				_ui.SetSearchName (m_InputField.text);
 				
 				_ui.loadData (0);
+			} else if (m_UIInterface is VirtualListUI2<HouseListData>) {
+
+				VirtualListUI2<HouseListData> _ui = m_UIInterface as VirtualListUI2<HouseListData>;
+
+				_ui.SetSearchName (m_InputField.text);
+
+				_ui.loadData (0);
+			} else if (m_UIInterface is WorkListUI) {
+
+				WorkListUI _ui = m_UIInterface as WorkListUI;
+
+				_ui.SetSearchName (m_InputField.text);
+
+				_ui.loadData (0);
 			} else {
 				Debuger.LogError("不能识别的数据，fix！");
 			}
