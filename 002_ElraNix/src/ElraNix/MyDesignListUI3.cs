@@ -130,7 +130,7 @@ namespace ElraNix
                 if (_total_num % page_num != 0)
                     _total_page += 1;
                 Debuger.Log("_total_page :" + _total_page);
-                m_UITurnPage.Init(_total_page);
+                m_UITurnPage.Init(_total_page, currentPage);
             }
             catch (Exception e)
             {

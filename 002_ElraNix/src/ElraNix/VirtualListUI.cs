@@ -78,7 +78,7 @@ namespace ElraNix
                 for (int i = uis.Count, j = 0; j < i; j++) {
                     uis [j].gameObject.SetActive (false);
                 }
-                if (currentPage == 1) {
+                if (currentPage == 0) {
                     m_UITurnPage.gameObject.SetActive (false);
                 }
             } else if (_data is HouseListData) {
@@ -172,7 +172,7 @@ namespace ElraNix
                     ++_total_page;
                 }
                 m_UITurnPage.gameObject.SetActive (true);
-                m_UITurnPage.Init (_total_page);
+                m_UITurnPage.Init (_total_page, currentPage);
             } catch (Exception ex) {
                 Debuger.LogError (ex.ToString ());
             }

@@ -75,7 +75,7 @@ namespace ElraNix
 
         /// <summary>
         /// A null payload means the server reported no results: every row is hidden, and the pager
-        /// is hidden only when on page 1.
+        /// is hidden only when on the first page (page 0).
         /// </summary>
         public override void setUIData(UIData _data)
         {
@@ -85,7 +85,7 @@ namespace ElraNix
                 {
                     uis[i].gameObject.SetActive(false);
                 }
-                if (currentPage == 1)
+                if (currentPage == 0)
                 {
                     m_UITurnPage.gameObject.SetActive(false);
                 }
@@ -144,7 +144,7 @@ namespace ElraNix
                 }
                 Debuger.Log("_total_page :" + page_zongshu);
                 m_UITurnPage.gameObject.SetActive(true);
-                m_UITurnPage.Init(page_zongshu);
+                m_UITurnPage.Init(page_zongshu, currentPage);
             }
             catch (Exception e)
             {

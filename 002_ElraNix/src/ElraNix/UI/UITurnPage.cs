@@ -31,8 +31,8 @@ namespace ElraNix.UI
         //当前页，从1开始
         private int m_nCurrentPage = 1;
         /// <summary>
-        /// The page this bar asked the list for and whose answer has not come back yet; 0 when
-        /// the list loaded on its own (first open, search, refresh), which shows page 1.
+        /// The page this bar asked the list for (or the list named) and whose answer has not come
+        /// back yet; 0 when the list loaded on its own without naming it, which shows page 1.
         /// </summary>
         private int m_nRequestedPage = 0;
 
@@ -70,6 +70,16 @@ namespace ElraNix.UI
             }
             m_nRequestedPage = 0;
             RefreshUI();
+        }
+
+        /// <summary>
+        /// 页码初始化 with the page the list shows (from 0), for a list that reloads a page on its
+        /// own (refresh, delete).
+        /// </summary>
+        public void Init(int _pages, int _currentPage)
+        {
+            m_nRequestedPage = _currentPage + 1;
+            Init(_pages);
         }
 
         /// <summary>
