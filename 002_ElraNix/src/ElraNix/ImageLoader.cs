@@ -8,8 +8,8 @@ namespace ElraNix
     /// <summary>
     /// 图片加载器: loads a picture from an http:// or file:// address into the Image (as a sprite)
     /// or the RawImage (as a texture) on the same object, reporting progress through loadState.
-    /// Asking again for the address that is loading or loaded does nothing; setting loadState to
-    /// NotStart (or ResetToWhite) makes the next call fetch again.
+    /// Asking again for the address that is loading, or loaded and still shown, does nothing;
+    /// setting loadState to NotStart (or ResetToWhite) makes the next call fetch again.
     /// </summary>
     public class ImageLoader : MonoBehaviour
     {
@@ -59,7 +59,7 @@ namespace ElraNix
                 loadState = LoadingState.LoadWithError;
                 return;
             }
-            if (_url == m_Url && (loadState == LoadingState.Loading || loadState == LoadingState.Loaded))
+            if (_url == m_Url && (loadState == LoadingState.Loading || (loadState == LoadingState.Loaded && (image == null || image.sprite != null))))
             {
                 return;
             }
