@@ -54,7 +54,7 @@ namespace ElraNix
         private GameObject mFeedbackUI;
 
         //Mode Interface
-        private InterfaceMode mInterfaceMode;
+        private InterfaceMode mInterfaceMode = InterfaceMode.ViewMode;
 
         /// <summary>
         /// UI Mamager, Delete, Flip, Rotate, Copy, etc
