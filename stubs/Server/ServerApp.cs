@@ -51,6 +51,7 @@ namespace Server
             RegisterAccountRoutes();
             RegisterCatalogueRoutes();
             RegisterMessageRoutes();
+            RegisterListRoutes();
         }
 
         public static ServerApp Start(int port, string dataFile)

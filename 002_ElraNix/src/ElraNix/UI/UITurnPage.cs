@@ -31,8 +31,8 @@ namespace ElraNix.UI
         //当前页，从1开始
         private int m_nCurrentPage = 1;
         /// <summary>
-        /// The page this bar asked the list for and whose answer has not come back yet; 0 when
-        /// the list loaded on its own (first open, search, refresh), which shows the list's page.
+        /// The page this bar asked the list for (or the list named) and whose answer has not come
+        /// back yet; 0 when the list loaded on its own without naming it, which shows page 1.
         /// </summary>
         private int m_nRequestedPage = 0;
 
@@ -53,11 +53,10 @@ namespace ElraNix.UI
         }
 
         /// <summary>
-        /// 页码初始化: called by the list with the total number of pages of its latest answer and
-        /// the page it shows (from 0, when it tells). The bar keeps the page it asked for,
-        /// otherwise it shows the list's page.
+        /// 页码初始化: called by the list with the total number of pages of its latest answer.
+        /// The bar keeps the page it asked for, otherwise it goes back to page 1.
         /// </summary>
-        public void Init(int _pages, int _listPage = 0)
+        public void Init(int _pages)
         {
             Debuger.Log("UITurnPage.Init() pages: " + _pages);
             m_nPageCount = _pages < 1 ? 1 : _pages;
@@ -67,10 +66,20 @@ namespace ElraNix.UI
             }
             else
             {
-                m_nCurrentPage = _listPage < m_nPageCount ? _listPage + 1 : 1;
+                m_nCurrentPage = 1;
             }
             m_nRequestedPage = 0;
             RefreshUI();
+        }
+
+        /// <summary>
+        /// 页码初始化 with the page the list shows (from 0), for a list that reloads a page on its
+        /// own (refresh, delete).
+        /// </summary>
+        public void Init(int _pages, int _currentPage)
+        {
+            m_nRequestedPage = _currentPage + 1;
+            Init(_pages);
         }
 
         /// <summary>
