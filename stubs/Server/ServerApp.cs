@@ -156,6 +156,7 @@ namespace Server
             return State.User(id);
         }
 
-        internal static JsonObject NotLoggedIn() { return Reply("1004", "请重新登录"); }
+        /// <summary>1009, "invalid access": the lists and pages send the user back to the login page on it.</summary>
+        internal static JsonObject NotLoggedIn() { return Reply("1009", "无效访问，请重新登录"); }
     }
 }
