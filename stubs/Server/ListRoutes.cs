@@ -26,7 +26,8 @@ namespace Server
         /// shi_num, each with its district's qu_name.</summary>
         object HouseList(Req r)
         {
-            if (Authed(r) == null) return NotLoggedIn();
+            var user = Authed(r);
+            if (user == null) return NotLoggedIn();
             var area = (r["area"] ?? "").Split('-');
             var houses = Filtered(r, State.List("houses").OfType<JsonObject>())
                 .Where(h => Matches(r["area_id"], h["area_id"]) && Matches(r["shi_num"], h["shi_num"]))
@@ -36,6 +37,7 @@ namespace Server
                     var copy = h.DeepClone().AsObject();
                     var district = State.Find(State.List("areas"), "area_id", (string)h["area_id"]);
                     copy["qu_name"] = district == null ? "" : (string)district["qu_name"];
+                    copy["if_collect"] = CollectFlag(user, "1", (string)h["house_id"]);
                     return copy;
                 });
             return Paged(r, houses);
@@ -63,6 +65,8 @@ namespace Server
             var user = Authed(r);
             if (user == null) return NotLoggedIn();
             var items = State.List(list).OfType<JsonObject>().Where(i => !mine || (string)i["user_id"] == (string)user["user_id"]);
+            if (list == "designs")
+                items = items.Select(i => { var copy = i.DeepClone().AsObject(); copy["if_collect"] = CollectFlag(user, "3", (string)i["house_id"]); return copy; });
             return Paged(r, Filtered(r, items));
         }
 

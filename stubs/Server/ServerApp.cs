@@ -52,6 +52,7 @@ namespace Server
             RegisterCatalogueRoutes();
             RegisterMessageRoutes();
             RegisterListRoutes();
+            RegisterFavorRoutes();
         }
 
         public static ServerApp Start(int port, string dataFile)
