@@ -1,4 +1,4 @@
-// Stand-in for the app server's pictures and QR codes: a blank (white) placeholder PNG.
+// Stand-in for the app server's pictures and QR codes: blank (white) placeholder PNGs, 64x64 for a picture and 128x128 for a QR code.
 using System.IO;
 using System.Linq;
 
@@ -7,6 +7,8 @@ namespace Server
     public static class Images
     {
         public static readonly byte[] Blank = Png(64, 64);
+        /// <summary>A QR code: blank too, 128x128 so that it can be told from a picture.</summary>
+        public static readonly byte[] QRCode = Png(128, 128);
 
         public static byte[] Png(int width, int height)
         {

@@ -53,6 +53,7 @@ namespace Server
             RegisterMessageRoutes();
             RegisterListRoutes();
             RegisterFavorRoutes();
+            RegisterDetailRoutes();
         }
 
         public static ServerApp Start(int port, string dataFile)
@@ -79,6 +80,13 @@ namespace Server
 
         void Route(string hostAndPath, Func<Req, object> handler) { routes[hostAndPath.ToLowerInvariant()] = handler; }
 
+        /// <summary>The handler of the longest "prefix/*" route (a whole host is "host/*") that the key lies under, or null.</summary>
+        Func<Req, object> PrefixRoute(string key)
+        {
+            return routes.Where(p => p.Key.EndsWith("/*") && key.StartsWith(p.Key.Substring(0, p.Key.Length - 1)))
+                .OrderByDescending(p => p.Key.Length).Select(p => p.Value).FirstOrDefault();
+        }
+
         static string Key(string host, string path)
         {
             while (path.Contains("//")) path = path.Replace("//", "/");
@@ -102,7 +110,7 @@ namespace Server
             {
                 lock (Requests) Requests.Add(key);
                 Func<Req, object> handler;
-                if (routes.TryGetValue(key, out handler) || routes.TryGetValue(r.Host + "/*", out handler)) reply = handler(r);
+                if (routes.TryGetValue(key, out handler) || (handler = PrefixRoute(key)) != null) reply = handler(r);
                 else if (IsImage(r.Path)) reply = new Raw { Data = Images.Blank, ContentType = "image/png" };
                 else reply = new Raw { Data = Encoding.UTF8.GetBytes("no such page: " + key), ContentType = "text/plain", Status = 404 };
             }
