@@ -234,7 +234,7 @@ namespace ElraNix
                 }
             }
 
-            m_HouseDetailsDownloadState.SetDownloadData(m_HouseDesignContent);
+            m_HouseDetailsDownloadState.SetDownloadData(m_HouseDesignContent, m_Type, m_HouseID);
         }
 
         private void setNormalIconList(HouseDetailsData2 _data)
@@ -332,7 +332,10 @@ namespace ElraNix
             // server result is not checked, so a failed call leaves the UI toggled.
             favorBtn.GetComponent<FavorStateSetting>().setFavorState();
 
-            APIConnection.instance.changeFavorState(m_Type, m_HouseID, favorBtn.GetComponent<FavorStateSetting>().isFavor);
+            // Favourites are kept by kind, 1 for a house and 3 for a design, as the cards send
+            // them; m_Type 6 (a design opened from the user's own list) is a design too.
+            int _favorType = m_HouseInfoType == HouseInfoType.House ? 1 : 3;
+            APIConnection.instance.changeFavorState(_favorType, m_HouseID, favorBtn.GetComponent<FavorStateSetting>().isFavor);
         }
 
         private void OnClickLoadVRScene()

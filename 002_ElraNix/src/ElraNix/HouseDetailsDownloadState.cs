@@ -26,6 +26,11 @@ namespace ElraNix {
 
 		string m_SceneName;
 
+		// The info type (1 house, 3 or 6 design, 5 work) and id the design is opened with.
+		int m_Type = -1;
+
+		string m_Id = "-1";
+
 		//是否进入场景
 		public bool m_IsLoadScene;
 
@@ -74,9 +79,13 @@ namespace ElraNix {
 		/// Sets the download data.
 		/// </summary>
 		/// <param name="_content">Content.</param>
-		public void SetDownloadData(HouseDesignContent _content) {
+		/// <param name="_type">The info type the design button opens the design with.</param>
+		/// <param name="_id">The house or design id the design button opens the design with.</param>
+		public void SetDownloadData(HouseDesignContent _content, int _type, string _id) {
 
 			m_HouseDesignContent = _content;
+			m_Type = _type;
+			m_Id = _id;
 
 			// The window name serves as the scene name and asset_win as the bundle URL.
 			setDownloadaAddress (m_HouseDesignContent.housemessage.win_name, m_HouseDesignContent.housemessage.asset_win);
@@ -212,7 +221,17 @@ namespace ElraNix {
 		/// </summary>
 		public void onClickLoadScene()
 		{
-			Debuger.LogError ("Remove later!!!");
+			// As HouseDesignDownloadState does: the info popup goes, and a scene that is downloaded
+			// (or cached) opens the design; otherwise the buttons fall back to the current state.
+			PelteVio.GalbevelUIManager.Instance.DestoryUI("BigHouseInfoView", 0f);
+			m_LoadingState = HouseDesignManager.instance.IsSceneBundleAvaible(m_Abs_Url);
+			if (m_LoadingState == LoadingState.Loaded || m_LoadingState == LoadingState.NotLoadButCached) {
+				if (m_HouseDesignContent != null) {
+					HouseDesignManager.instance.LoadScene(m_HouseDesignContent, m_Type, m_Id);
+				}
+			} else {
+				SetLoadingStateUI(m_LoadingState);
+			}
 		}
 	}
 }
