@@ -53,6 +53,7 @@ namespace Server
             RegisterMessageRoutes();
             RegisterListRoutes();
             RegisterFavorRoutes();
+            RegisterFavorListRoutes();
         }
 
         public static ServerApp Start(int port, string dataFile)
