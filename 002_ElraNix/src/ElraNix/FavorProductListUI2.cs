@@ -20,6 +20,7 @@ namespace ElraNix
         public void Awake()
         {
             instance = this;
+            base.Awake();
         }
         // Use this for initialization
         public void Start()

@@ -24,6 +24,7 @@ namespace ElraNix
         public void Awake()
         {
             instance = this;
+            base.Awake();
         }
 
         public void Start()
