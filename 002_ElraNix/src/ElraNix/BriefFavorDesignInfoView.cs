@@ -82,7 +82,8 @@ namespace ElraNix
         }
 
         /// <summary>
-        /// The colour and membership in FavorDesignListUI2's selected set are changed together so
+        /// The colour and membership in the selected set of the list holding this card
+        /// (FavorDesignListUI, FavorDesignListUI2, MyFavorDesignListUI2) are changed together so
         /// they always match.
         /// </summary>
         public void setSelectedState(bool _isselected)
@@ -92,12 +93,12 @@ namespace ElraNix
             if (isSelected)
             {
                 selectButton.GetComponent<Image>().color = selectedColor;
-                FavorDesignListUI2.instance.addToSelectedGameObjects(gameObject);
+                SendMessageUpwards("addToSelectedGameObjects", gameObject);
             }
             else
             {
                 selectButton.GetComponent<Image>().color = unselectedColor;
-                FavorDesignListUI2.instance.removeFromSelectedGameObjects(gameObject);
+                SendMessageUpwards("removeFromSelectedGameObjects", gameObject);
 
             }
         }

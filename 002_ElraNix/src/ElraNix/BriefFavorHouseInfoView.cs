@@ -76,7 +76,8 @@ namespace ElraNix
         }
 
         /// <summary>
-        /// The colour and membership in FavorHouseListUI2's selected set are updated together.
+        /// The colour and membership in the selected set of the list holding this card
+        /// (FavorHouseListUI, FavorHouseListUI2, MyFavorHouseListUI2) are updated together.
         /// </summary>
         public void setSelectedState(bool _isselected)
         {
@@ -84,13 +85,13 @@ namespace ElraNix
             if (isSelected)
             {
                 selectButton.GetComponent<Image>().color = selectedColor;
-                FavorHouseListUI2.instance.addToSelectedGameObjects(gameObject);
+                SendMessageUpwards("addToSelectedGameObjects", gameObject);
 
             }
             else
             {
                 selectButton.GetComponent<Image>().color = unselectedColor;
-                FavorHouseListUI2.instance.removeFromSelectedGameObjects(gameObject);
+                SendMessageUpwards("removeFromSelectedGameObjects", gameObject);
 
             }
         }

@@ -51,13 +51,13 @@ namespace ElraNix
         }
 
         /// <summary>
-        /// Does nothing if the list is missing or the product has no goods_id.
+        /// Does nothing if the product has no goods_id; the list holding this card removes it.
         /// </summary>
         void CancelFavorState()
         {
-            if (FavorProductListUI2.instance != null && basedata.goods_id != null)
+            if (basedata.goods_id != null)
             {
-                FavorProductListUI2.instance.RemoveSingleProductAndRefresh(basedata.goods_id);
+                SendMessageUpwards("RemoveSingleProductAndRefresh", basedata.goods_id);
 
             }
         }
@@ -81,7 +81,8 @@ namespace ElraNix
         }
 
         /// <summary>
-        /// Keeps the colour and membership in FavorProductListUI2's selected set in step.
+        /// Keeps the colour and membership in the selected set of the list holding this card
+        /// (FavorProductListUI, FavorProductListUI2, MyFavorProductListUI2) in step.
         /// </summary>
         public void setSelectedState(bool _isselected)
         {
@@ -90,13 +91,13 @@ namespace ElraNix
             if (isSelected)
             {
                 selectButton.GetComponent<Image>().color = selectedColor;
-                FavorProductListUI2.instance.addToSelectedGameObjects(gameObject);
+                SendMessageUpwards("addToSelectedGameObjects", gameObject);
 
             }
             else
             {
                 selectButton.GetComponent<Image>().color = unselectedColor;
-                FavorProductListUI2.instance.removeFromSelectedGameObjects(gameObject);
+                SendMessageUpwards("removeFromSelectedGameObjects", gameObject);
 
             }
         }
