@@ -58,6 +58,10 @@ namespace ElraNix
                 print("收藏 数据");
                 setFurnitureListData(_data as FavorProductListDataJson);
             }
+            else if (_data is FavorProductListData)
+            {
+                base.setUIData(_data);
+            }
 
 
         }
