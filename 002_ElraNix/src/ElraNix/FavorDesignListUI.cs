@@ -184,7 +184,7 @@ namespace ElraNix
                     totalPage++;
                 }
                 Debuger.Log("_total_page :" + totalPage);
-                m_UITurnPage.Init(totalPage);
+                m_UITurnPage.Init(totalPage, currentPage);
             }
             catch (System.Exception e)
             {
@@ -333,16 +333,9 @@ namespace ElraNix
         IEnumerator RemoveAndRefresh(List<string> _list)
         {
             Debuger.Log("RemoveAndRefresh");
-            int count = _list.Count;
-            // Joins the ids into a single comma-separated string. For example, ["a","b","c"]
-            // becomes "a,b,c". The caller guarantees at least one id.
-            string ids = _list[0];
-            for (int i = 1; i < count; i++)
-            {
-                ids += "," + _list[i];
-            }
+            // Removes the ids from type 3 favourites, as FavorDesignListUI2 does.
             yield return StartCoroutine(
-                         APIConnection.instance.RemovePersonVirtual(ids));
+                         APIConnection.instance.changeFavorStateThreads(3, _list, false));
             // Reloads the page being shown once the server call has finished. loadData stops every
             // coroutine on this component, including this one, so nothing after it runs.
             loadData(currentPage);

@@ -167,7 +167,7 @@ namespace ElraNix
                     totalPage++;
                 }
                 Debuger.Log("_total_page :" + totalPage);
-                m_UITurnPage.Init(totalPage);
+                m_UITurnPage.Init(totalPage, currentPage);
             }
             catch (System.Exception e)
             {
@@ -279,17 +279,35 @@ namespace ElraNix
 
             int num = selectedGameObjects.Count;
 
+            List<string> removeIDs = new List<string>();
+
             // The loop runs backwards because RemoveAt(i) shortens the list. Re-parenting through
-            // this.gameObject places each item last in the grid. Only the grid and the selection
-            // change here; no ids are gathered and no request is sent.
+            // this.gameObject places each item last in the grid, and uis follows that order.
             for (int i = num - 1; i >= 0; i--)
             {
                 selectedGameObjects[i].SetActive(false);
                 selectedGameObjects[i].transform.parent = this.gameObject.transform;
                 selectedGameObjects[i].transform.parent = gameObjectsGrid.transform;
                 selectedGameObjects[i].SetActive(true);
+
+                UIInterface _uinterface = selectedGameObjects[i].GetComponent<UIInterface>();
+                removeIDs.Add((_uinterface as BriefFavorHouseInfoView).basedata.house_id);
+                uis.Remove(_uinterface);
+                uis.Add(_uinterface);
                 selectedGameObjects.RemoveAt(i);
             }
+            StartCoroutine(RemoveAndRefresh(removeIDs));
+        }
+
+        /// <summary>
+        /// Removes the ids from type 1 favourites on the server, then reloads the page shown.
+        /// </summary>
+        IEnumerator RemoveAndRefresh(List<string> _list)
+        {
+            yield return StartCoroutine(
+                         APIConnection.instance.changeFavorStateThreads(1, _list, false));
+            loadData(currentPage);
+            yield return null;
         }
 
         #region 全选和取消全选

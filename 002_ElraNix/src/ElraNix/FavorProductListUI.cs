@@ -128,6 +128,8 @@ namespace ElraNix
                     uis[j].gameObject.SetActive(false);
                 }
             }
+            //设置一共有多少页 (total_num / page_num rounded up), on the page shown
+            m_UITurnPage.Init((int.Parse(_data.data.total_num) + page_num - 1) / page_num, currentPage);
         }
         /// <summary>
         /// Same fill-and-hide pattern for design lists; setUIData never calls it.
