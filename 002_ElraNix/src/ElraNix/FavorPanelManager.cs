@@ -119,8 +119,8 @@ namespace ElraNix
         }
 
         /// <summary>
-        /// The design and house tabs share one grid. Only the list that gets loaded differs, and
-        /// the product tab uses its own grid.
+        /// The design and house tabs share one grid, where each shows only its own list, and the
+        /// product tab uses its own grid.
         /// </summary>
         private void OnClickDesignButton()
         {
@@ -139,6 +139,8 @@ namespace ElraNix
             mDesignLine.SetActive(true);
             mHouseLine.SetActive(false);
             mProductLine.SetActive(false);
+            mMyFavorHouseListUI2.gameObject.SetActive(false);
+            mMyFavorDesignListUI2.gameObject.SetActive(true);
             // Always loads page 0, so switching tabs drops the current page.
             mMyFavorDesignListUI2.loadData(0);
         }
@@ -160,6 +162,8 @@ namespace ElraNix
             mHouseLine.SetActive(true);
             mDesignLine.SetActive(false);
             mProductLine.SetActive(false);
+            mMyFavorDesignListUI2.gameObject.SetActive(false);
+            mMyFavorHouseListUI2.gameObject.SetActive(true);
             mMyFavorHouseListUI2.loadData(0);
         }
 
