@@ -12,12 +12,12 @@ namespace ElraNix.Tests
         const string F = "Canvas/MainPage/FavorPage/";
 
         /// <summary>alice's seeded favourites of each type, newest first: ids and the names their cards show.</summary>
-        static readonly string[][] Houses = { new[] { "101", "103", "104", "105", "106", "107", "108" },
-            new[] { "江景花园A1", "阳光小区C1", "阳光小区C2", "江景花园D3", "世纪苑E1", "世纪苑E2", "江景花园F1" } };
-        static readonly string[][] Designs = { new[] { "201", "203", "205", "206", "208", "209", "210" },
-            new[] { "现代简约三居", "新中式雅居", "北欧清新三居", "现代极简两居", "北欧白色一居", "现代灰调两居", "新中式四居" } };
-        static readonly string[][] Products = { new[] { "501", "503", "506", "509", "512", "515", "520", "525" },
-            new[] { "北欧之家布艺沙发1号", "全友家居布艺沙发3号", "北欧之家皮沙发1号", "顾家家居皮沙发4号", "林氏木业实木茶几2号", "曲美家居实木茶几5号", "曲美家居双人床5号", "曲美家居推拉门衣柜5号" } };
+        static readonly string[][] Houses = { new[] { "103", "104", "105", "106", "107", "108" },
+            new[] { "阳光小区C1", "阳光小区C2", "江景花园D3", "世纪苑E1", "世纪苑E2", "江景花园F1" } };
+        static readonly string[][] Designs = { new[] { "203", "205", "206", "207", "208", "209", "210" },
+            new[] { "新中式雅居", "北欧清新三居", "现代极简两居", "新中式茶室", "北欧白色一居", "现代灰调两居", "新中式四居" } };
+        static readonly string[][] Products = { new[] { "505", "510", "515", "520", "525", "530", "535" },
+            new[] { "曲美家居布艺沙发5号", "曲美家居皮沙发5号", "曲美家居实木茶几5号", "曲美家居双人床5号", "曲美家居推拉门衣柜5号", "曲美家居圆餐桌5号", "曲美家居实木餐椅5号" } };
 
         /// <summary>The names on the shown cards of a favourites list (a path under the FavorPage), in the order they show.</summary>
         static string[] Names(string screen, string list)
@@ -40,7 +40,8 @@ namespace ElraNix.Tests
                 .Select(f => (string)f["id"]).ToArray();
         }
 
-        static string[] Page(string[] names, int page) { return names.Skip(page * 3).Take(3).ToArray(); }
+        /// <summary>The favourites lists show two cards a page.</summary>
+        static string[] Page(string[] names, int page) { return names.Skip(page * 2).Take(2).ToArray(); }
 
         static string Open(params string[] clicks)
         {
@@ -107,15 +108,15 @@ namespace ElraNix.Tests
             screen = App.Do(l + "PageBar/Previous", "screen");
             Assert.Equal(Page(names.ToArray(), 1), Names(screen, list));
 
-            screen = App.Do(l + "SelectMode", "click " + CardOf(screen, list, names[4]) + "/Select", l + "Delete", "screen");
-            ids.RemoveAt(4);
-            names.RemoveAt(4);
+            screen = App.Do(l + "SelectMode", "click " + CardOf(screen, list, names[3]) + "/Select", l + "Delete", "screen");
+            ids.RemoveAt(3);
+            names.RemoveAt(3);
             Assert.Equal(Page(names.ToArray(), 1), Names(screen, list));
             Assert.Equal(ids, FavorIds(type));
 
             screen = App.Do(l + "PageBar/Previous", l + "SelectMode", l + "SelectAll", l + "Delete", "screen");
-            ids.RemoveRange(0, 3);
-            names.RemoveRange(0, 3);
+            ids.RemoveRange(0, 2);
+            names.RemoveRange(0, 2);
             Assert.Equal(Page(names.ToArray(), 0), Names(screen, list));
             Assert.Equal(ids, FavorIds(type));
             Assert.Equal(new[] { "102" }, FavorIds("1", "2"));
@@ -131,22 +132,22 @@ namespace ElraNix.Tests
         {
             Open("HouseDesignGrid/Designs/Grid/Card1/Open");
             var details = VRRoomMainUI.instance.m_HomeDetailsUI;
-            Assert.Equal("203", details.m_HouseID);
+            Assert.Equal("205", details.m_HouseID);
             Assert.Equal(HouseInfoType.Design, details.m_HouseInfoType);
-            App.Do("click " + F + "Lists2/Houses/Grid/Card2/Open");
+            App.Do("click " + F + "Lists2/Houses/Grid/Card1/Open");
             Assert.Equal("104", details.m_HouseID);
             Assert.Equal(HouseInfoType.House, details.m_HouseInfoType);
 
-            App.Do("click " + F + "ProductButton", "click " + F + "ProductGrid/Products/Grid/Card1/Image");
+            App.Do("click " + F + "ProductButton", "click " + F + "ProductGrid/Products/Grid/Card0/Image");
             Assert.True(VRRoomMainUI.instance.m_ProductDetailsUI.gameObject.activeSelf);
             Assert.Contains("api.example/app1/furniture/furniture_detail", App.Server.Requests);
 
-            var card = World.Find(F + "ProductGrid/Products/Grid/Card2");
+            var card = World.Find(F + "ProductGrid/Products/Grid/Card1");
             ExecuteEvents.ExecuteHierarchy(card, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
             var screen = App.Screen();
-            Assert.Contains(F + "ProductGrid/Products/ProductInfo/Name \"北欧之家皮沙发1号\"", screen);
-            Assert.Contains(F + "ProductGrid/Products/ProductInfo/Size \"尺寸：220cm*95cm*80cm\"", screen);
-            Assert.Contains(F + "ProductGrid/Products/ProductInfo/Price \"￥1600\"", screen);
+            Assert.Contains(F + "ProductGrid/Products/ProductInfo/Name \"曲美家居皮沙发5号\"", screen);
+            Assert.Contains(F + "ProductGrid/Products/ProductInfo/Size \"尺寸：260cm*95cm*80cm\"", screen);
+            Assert.Contains(F + "ProductGrid/Products/ProductInfo/Price \"￥3400\"", screen);
             ExecuteEvents.ExecuteHierarchy(card, new PointerEventData(EventSystem.current), ExecuteEvents.pointerExitHandler);
             World.Wait(0.6f);
             Assert.DoesNotContain("ProductInfo", App.Screen());
