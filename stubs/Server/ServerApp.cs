@@ -54,6 +54,7 @@ namespace Server
             RegisterListRoutes();
             RegisterFavorRoutes();
             RegisterDetailRoutes();
+            RegisterFavorListRoutes();
         }
 
         public static ServerApp Start(int port, string dataFile)

@@ -20,6 +20,7 @@ namespace ElraNix
         public void Awake()
         {
             instance = this;
+            base.Awake();
         }
         // Use this for initialization
         public void Start()
@@ -56,6 +57,10 @@ namespace ElraNix
             {
                 print("收藏 数据");
                 setFurnitureListData(_data as FavorProductListDataJson);
+            }
+            else if (_data is FavorProductListData)
+            {
+                base.setUIData(_data);
             }
 
 
