@@ -157,7 +157,9 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic, ILayoutElement
     {
         [SerializeField] protected string m_Text = string.Empty;
-        [SerializeField] Font m_Font;
+        /// <summary>The built-in Arial, the font the editor gives every Text it makes (so every Text of a view has it).</summary>
+        static readonly Font Arial = new Font("Arial");
+        [SerializeField] Font m_Font = Arial;
         [SerializeField] int m_FontSize = 14;
         [SerializeField] TextAnchor m_Alignment;
         [SerializeField] bool m_RichText = true;
