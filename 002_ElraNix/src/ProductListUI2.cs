@@ -21,6 +21,9 @@ public class ProductListUI2 : VirtualListUI2<ProductListDataJson>
 
     private Boolean m_DisplayFavorList = false;
 
+    /// <summary>True while the favourites are listed.</summary>
+    public Boolean DisplayFavorList { get { return m_DisplayFavorList; } }
+
     public ClassifyTypeManager m_ClassifyTypeManager;
 
     //整个商品列表和收藏夹列表切换按钮
@@ -46,6 +49,7 @@ public class ProductListUI2 : VirtualListUI2<ProductListDataJson>
         // The last ProductListUI2 to wake becomes the shared instance that the search box and
         // other views call.
         instance = this;
+        base.Awake();
     }
 
     public void Start()
@@ -79,13 +83,13 @@ public class ProductListUI2 : VirtualListUI2<ProductListDataJson>
     {
         if (_data == null)
         {
-            // A null payload hides every cell; the pager is hidden only on page 1, so later empty
-            // pages keep their pager.
+            // A null payload hides every cell; the pager is hidden only on the first page (0), so
+            // later empty pages keep their pager.
             for (int i = uis.Count, j = 0; j < i; j++)
             {
                 uis[j].gameObject.SetActive(false);
             }
-            if (currentPage == 1)
+            if (currentPage == 0)
             {
                 m_UITurnPage.gameObject.SetActive(false);
             }
