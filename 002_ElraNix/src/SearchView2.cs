@@ -16,11 +16,11 @@ public class SearchView2 : MonoBehaviour
 
     public void DoSearch()
     {
-        // Setting the name and calling refreshUI reloads the list with the new search text.
+        // Setting the name and loading page 0 lists the new search from its first page.
         print("改变检索条件" + m_Text.text);
         ProductListUI2.instance.
             SetSearchName(m_Text.text);
-        ProductListUI2.instance.refreshUI();
+        ProductListUI2.instance.loadData(0);
     }
 
     // Update is called once per frame
