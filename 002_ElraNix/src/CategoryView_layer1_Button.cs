@@ -47,8 +47,9 @@ public class CategoryView_layer1_Button : MonoBehaviour {
 
         if(ProductListUI2.instance != null)
         {
-            //模式切换到 产品
-            ProductListUI2.instance.OnClickDisplayProductButton();
+            //模式切换到 产品 (from the favourites only: in product mode the call toggles the list away)
+            if (ProductListUI2.instance.DisplayFavorList)
+                ProductListUI2.instance.OnClickDisplayProductButton();
 
             //产品具有选中的标签   而分类中没有选中的标签 因此需要清除
             if (ProductListUI2.instance.m_SelectedAdaptiveLabelView != null)
