@@ -362,7 +362,7 @@ public class BriefProductInfoView2 : UIInterface, IPointerUpHandler, IPointerDow
         {
             if (m_ProductBaseData.goods_thumb != null)
             {
-                loadImage(product_icon_image, UrlManager.GetImageUrl(m_ProductBaseData.goods_thumb));
+                loadImage(product_icon_image, UrlManager.GetMallImageUrl(m_ProductBaseData.goods_thumb));
             }
             else
             {

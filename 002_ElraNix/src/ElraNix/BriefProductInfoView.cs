@@ -54,8 +54,6 @@ namespace ElraNix {
 
             m_Price_Text.text = "￥ "+ _productBaseData.shop_price;
             if (_productBaseData.goods_thumb != null) {
-                // Here the icon URL comes from GetMallImageUrl, while OnEnable reloads it through
-                // GetImageUrl, so re-enabling the card can request a different URL.
                 loadImage(product_icon_image, UrlManager.GetMallImageUrl(_productBaseData.goods_thumb));
             } else {
                 Debuger.LogError("返回的商品列表里面商品的信息里面没有图片信息");
@@ -134,7 +132,7 @@ namespace ElraNix {
         public virtual void OnEnable() {
             if (m_ProductBaseData != null) {
                 if (m_ProductBaseData.goods_thumb != null) {
-                    loadImage(product_icon_image, UrlManager.GetImageUrl(m_ProductBaseData.goods_thumb));
+                    loadImage(product_icon_image, UrlManager.GetMallImageUrl(m_ProductBaseData.goods_thumb));
                 } else {
                     Debuger.LogError("返回的商品列表里面商品的信息里面没有图片信息");
                     loadImage(product_icon_image, string.Empty);
