@@ -119,8 +119,8 @@ namespace ElraNix
 
             if (favorButton != null)
             {
-                // Favourite is shown as set on every load whatever the server says.
-                favorButton.GetComponent<FavorStateSetting>().setFavorState(true);
+                // The favourite mark follows the server's if_collect.
+                favorButton.GetComponent<FavorStateSetting>().setFavorState("1".Equals(_data.if_collect));
             }
 
             // The icon list and main picture are filled only when at least one picture exists;
