@@ -66,12 +66,12 @@ namespace ElraNix
         public override void setUIData(UIData _data)
         {
             // Null means the server sent code 1002; every item slot is hidden, and the page
-            // control only on page 1.
+            // control only on the first page (0).
             if (_data == null) {
                 for (int i = 0, count = uis.Count; i < count; ++i) {
 					uis[i].gameObject.SetActive(false);
                 }
-                if (currentPage == 1) {
+                if (currentPage == 0) {
                     m_UITurnPage.gameObject.SetActive(false);
                 }
             }
