@@ -10,8 +10,8 @@ namespace ElraNix
 {
     /// <summary>
     /// 分类结果列表: the scroller that shows the products of one place and type. ClassifyTypeButton
-    /// calls loadDataDirect; the answer's "data" array is parsed by JsonParse into the list, one
-    /// cell per item, and each cell's GalbevelView shows its item.
+    /// calls loadDataDirect; the answer's "data" array is parsed by JsonParse into the list, two
+    /// items a row, and each row's GalbevelView (a DoubleDataView) shows its DoubleData.
     /// </summary>
     public class ClassifyScroller : MonoBehaviour, IEnhancedScrollerDelegate
     {
@@ -22,7 +22,7 @@ namespace ElraNix
 
         public EnhancedScroller scroller;
         /// <summary>
-        /// The cell prefab; it carries the GalbevelView that shows one item.
+        /// The cell prefab; it carries the GalbevelView that shows one row.
         /// </summary>
         public EnhancedScrollerCellView cellViewPrefab;
         [SerializeField]
@@ -93,7 +93,7 @@ namespace ElraNix
 
         public int GetNumberOfCells(EnhancedScroller _scroller)
         {
-            return m_DataList.Count;
+            return (m_DataList.Count + 1) / 2;
         }
 
         public float GetCellViewSize(EnhancedScroller _scroller, int _dataIndex)
@@ -107,7 +107,9 @@ namespace ElraNix
             GalbevelView _view = _cell.GetComponent<GalbevelView>();
             if (_view != null)
             {
-                _view.SetData(m_DataList[_dataIndex]);
+                DoubleData _row = new DoubleData();
+                _row.data_list.AddRange(m_DataList.GetRange(_dataIndex * 2, Math.Min(2, m_DataList.Count - _dataIndex * 2)));
+                _view.SetData(_row);
             }
             else
             {
