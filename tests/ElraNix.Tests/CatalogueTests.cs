@@ -1,0 +1,201 @@
+using System.Linq;
+using ElraNix;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace ElraNix.Tests
+{
+    /// <summary>The furniture catalogue of the left panel: the mall's categories, lists, search and favourites, the
+    /// design list with the older catalogue, product cards and details, and the classified pictures.</summary>
+    public class CatalogueTests
+    {
+        const string Mall = "Canvas/MainPage/LeftPanel/MallList/", Popup = Mall + "CategoryPopup/";
+
+        /// <summary>The goods ids of the thumbnails of the shown cards of a list, in order.</summary>
+        static string[] Thumbs(string screen, string grid)
+        {
+            return screen.Split('\n').Where(l => l.StartsWith(grid) && l.Contains("/Image ("))
+                .Select(l => l.Substring(l.IndexOf('(') + 1).Split('_')[0]).ToArray();
+        }
+
+        static void OpenMall()
+        {
+            App.Start();
+            App.Login();
+            App.Do("click Canvas/MainPage/LeftPanel/Mall");
+            Assert.True(World.UntilReal(() => App.Screen().Contains("TopCategory")));
+        }
+
+        [Fact]
+        public void CategoriesAfterLoginListOnlyTheChosenCategorysProductsInTheMall()
+        {
+            OpenMall();
+            var screen = App.Screen();
+            Assert.Contains(Mall + "Categories/TopCategory(Clone)[1]/Text \"卧室\"", screen);
+            Assert.Equal(new[] { "501", "502", "503", "504" }, Thumbs(screen, Mall + "Products/Grid"));
+
+            // the second level shows a moment after the click and stays while the pointer is over it (a move the
+            // headless input cannot make, so the test sends the pointer's entering)
+            World.Click(Mall + "Categories/TopCategory(Clone)[1]");
+            World.Wait(0.2f);
+            ExecuteEvents.Execute(World.Find(Popup.TrimEnd('/')), new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+            screen = App.Do("wait 1", "screen");
+            Assert.Equal(new[] { "516", "517", "518", "519" }, Thumbs(screen, Mall + "Products/Grid"));
+            Assert.Contains(Popup + "Row0/SubCategory(Clone)[1]/Text \"衣柜\"", screen);
+
+            screen = App.Do("click " + Popup + "Row0/SubCategory(Clone)[1]", "screen");
+            Assert.Equal(new[] { "521", "522", "523", "524" }, Thumbs(screen, Mall + "Products/Grid"));
+            Assert.DoesNotContain(Popup, screen);
+
+            // from the favourites (none yet) a category brings the products back
+            Assert.Empty(Thumbs(App.Do("click " + Mall + "Products/Favourites", "screen"), Mall + "Products/Grid"));
+            screen = App.Do("click " + Mall + "Categories/TopCategory(Clone)[2]", "screen");
+            Assert.Equal(new[] { "526", "527", "528", "529" }, Thumbs(screen, Mall + "Products/Grid"));
+        }
+
+        [Fact]
+        public void MallListPagesSearchesAndListsTheFavourites()
+        {
+            OpenMall();
+            const string G = Mall + "Products/Grid", Bar = Mall + "Products/PageBar/";
+            Assert.Equal(new[] { "505", "506", "507", "508" }, Thumbs(App.Do("click " + Bar + "Next", "screen"), G));
+
+            var screen = App.Do("type " + Mall + "Search/Keyword 皮沙发", "click " + Mall + "Search/Go", "screen");
+            Assert.Equal(new[] { "506", "507", "508", "509" }, Thumbs(screen, G));
+            Assert.Equal(new[] { "510" }, Thumbs(App.Do("click " + Bar + "Next", "screen"), G));
+            // a new search starts at its first page
+            screen = App.Do("type " + Mall + "Search/Keyword 茶几", "click " + Mall + "Search/Go", "screen");
+            Assert.Equal(new[] { "511", "512", "513", "514" }, Thumbs(screen, G));
+            screen = App.Do("type " + Mall + "Search/Keyword 无此商品", "click " + Mall + "Search/Go", "screen");
+            Assert.Empty(Thumbs(screen, G));
+            Assert.DoesNotContain(Bar, screen);
+
+            screen = App.Do("type " + Mall + "Search/Keyword 沙发", "click " + Mall + "Search/Go", "click " + G + "/Card1/Favor", "click " + G + "/Card3/Favor", "screen");
+            Assert.Contains(G + "/Card1/Favor/Text \"已收藏\"", screen);
+            screen = App.Do("click " + Mall + "Products/Favourites", "screen");
+            Assert.Equal(new[] { "502", "504" }, Thumbs(screen, G));
+            Assert.Contains(G + "/Card0/Favor/Text \"已收藏\"", screen);
+        }
+
+        [Fact]
+        public void DesignListFollowsTheOlderCatalogueTypesAndLabelsAndListsTheFavouritesOfAType()
+        {
+            App.Start();
+            App.Login();
+            const string L = "Canvas/MainPage/LeftPanel/DesignList/", G = L + "Products/Grid";
+            var screen = App.Screen();
+            Assert.Equal(new[] { "501", "502", "503", "504" }, Thumbs(screen, G));
+            Assert.Contains(L + "Products/PageBar/Page \"1/9\"", screen);
+
+            // entering design mode loads the categories (DesignUI.InitUI); the first type is chosen
+            ProductCategoryUI.instance.LoadCatagoryData();
+            screen = App.Do("wait 1", "screen");
+            Assert.Contains(L + "Products/PageBar/Page \"1/4\"", screen);
+            Assert.Contains(L + "Categories/Labels/AdaptiveLabel(Clone)/Text \"沙发\"", screen);
+            screen = App.Do("click " + L + "Categories/MoreButton", "click " + L + "Categories/More/Labels0/AdaptiveLabel(Clone)", "screen");
+            Assert.Equal(new[] { "511", "512", "513", "514" }, Thumbs(screen, G));
+            Assert.DoesNotContain(L + "Categories/More/", screen);
+            screen = App.Do("click " + L + "Types/Type1", "click " + L + "Products/PageBar/Next", "screen");
+            Assert.Equal(new[] { "520", "521", "522", "523" }, Thumbs(screen, G));
+            Assert.Contains(L + "Categories/Labels/AdaptiveLabel(Clone)[1]/Text \"衣柜\"", screen);
+
+            // the favourites tab lists the favourites of the chosen type
+            screen = App.Do("click " + L + "Types/Type0", "click " + G + "/Card1/Favor", "click " + L + "Products/Favourites", "screen");
+            Assert.Equal(new[] { "502" }, Thumbs(screen, G));
+            Assert.Contains(G + "/Card0/Favor/Text \"已收藏\"", screen);
+            screen = App.Do("click " + L + "Types/Type1", "screen");
+            Assert.Empty(Thumbs(screen, G));
+            Assert.DoesNotContain(L + "Products/PageBar", screen);
+        }
+
+        static bool Favourite(string goodsId)
+        {
+            return App.Server.State.List("favorites").OfType<System.Text.Json.Nodes.JsonObject>()
+                .Any(f => (string)f["user_id"] == "1" && (string)f["type"] == "2" && (string)f["id"] == goodsId);
+        }
+
+        [Fact]
+        public void ProductDetailsShowNamePriceSizeAndPicturesAndFavourTheProduct()
+        {
+            OpenMall();
+            const string Info = Mall + "SmallInfo/", D = "Canvas/MainPage/LeftPanel/Details/";
+            var screen = App.Do("click " + Mall + "Products/Grid/Card2/Info", "screen");
+            Assert.Contains(Info + "Name \"全友家居布艺沙发3号\"", screen);
+            Assert.Contains(Info + "Size \"尺寸：220cm*90cm*85cm\"", screen);
+            Assert.Contains(Info + "Image (503_thumb.png)", screen);
+
+            screen = App.Do("click " + Info + "Details", "screen");
+            Assert.Contains(D + "Title \"全友家居布艺沙发3号\"", screen);
+            Assert.Contains(D + "Price \"￥ 3100\"", screen);
+            Assert.Contains(D + "VipPrice \"￥ 3000\"", screen);
+            Assert.Contains(D + "Brand \"品牌：全友家居\"", screen);
+            Assert.Contains(D + "Image (503_1.png)", screen);
+            Assert.Contains(D + "Favor/Text \"收藏\"", screen);
+            Assert.Contains(D + "Favor/Text \"已收藏\"", App.Do("click " + D + "Favor", "screen"));
+            Assert.True(Favourite("503"));
+            App.Do("click " + D + "Favor");
+            Assert.False(Favourite("503"));
+            Assert.DoesNotContain(D, App.Do("click " + D + "Back", "screen"));
+
+            // the older details, as a favourite product's card opens them
+            const string O = "Canvas/MainPage/Lists/ProductDetails/";
+            VRRoomMainUI.instance.m_ProductDetailsUI.loadDataById("501", 2);
+            screen = App.Do("wait 1", "screen");
+            Assert.Contains(O + "Title \"北欧之家布艺沙发1号\"", screen);
+            Assert.Contains(O + "Price \"2200\"", screen);
+            Assert.Contains(O + "Image (501_1.png)", screen);
+            Assert.Contains(O + "Pictures/Container/ProductPicture[1]/Icon <Button> (501_2s.png)", screen);
+            Assert.Contains(O + "Favor/Text \"收藏\"", screen);
+            App.Do("click " + O + "Favor");
+            Assert.True(Favourite("501"));
+            Assert.DoesNotContain(O, App.Do("click " + O + "Back", "screen"));
+        }
+
+        [Fact]
+        public void ProductCardsShowThumbnailAndFavouriteMarkAndFavourTheProduct()
+        {
+            App.Start();
+            App.Login();
+            const string V1 = "Canvas/MainPage/LeftPanel/DesignList/Products/Grid/Card0/", V2 = Mall + "Products/Grid/Card0/";
+            var screen = App.Screen();
+            Assert.Contains(V1 + "Name \"北欧之家布艺沙发1号\"", screen);
+            Assert.Contains(V1 + "Price \"￥ 2200\"", screen);
+            Assert.Contains(V1 + "Image (501_thumb.png)", screen);
+            Assert.Contains(V1 + "Favor/Text \"收藏\"", screen);
+            Assert.Contains(V1 + "Favor/Text \"已收藏\"", App.Do("click " + V1 + "Favor", "screen"));
+            Assert.True(Favourite("501"));
+
+            screen = App.Do("click Canvas/MainPage/LeftPanel/Mall", "screen");
+            Assert.Contains(V2 + "Image (501_thumb.png)", screen);
+            Assert.Contains(V2 + "Favor/Text \"已收藏\"", screen);
+            Assert.Contains(V2 + "Favor/Text \"收藏\"", App.Do("click " + V2 + "Favor", "screen"));
+            Assert.False(Favourite("501"));
+
+            // shown again, the cards fetch their thumbnails from the mall again
+            screen = App.Do("click Canvas/MainPage/LeftPanel/Design", "click Canvas/MainPage/LeftPanel/Mall", "screen");
+            Assert.Contains(V2 + "Image (501_thumb.png)", screen);
+            Assert.Contains("mall.example/images/goods/501_thumb.png", App.Server.Requests);
+            Assert.DoesNotContain(App.Server.Requests, r => r.StartsWith("api.example/images/goods/"));
+        }
+
+        [Fact]
+        public void ClassifiedPicturesListThePicturesOfAPlaceAndTypeTwoARow()
+        {
+            App.Start();
+            App.Login();
+            const string L = "Canvas/MainPage/LeftPanel/DesignList/", Rows = L + "Pictures/Container/ClassifyPictureRow";
+            var screen = App.Do("click " + L + "Places/Place0", "screen");
+            Assert.Contains(L + "Classify/Type1/Text \"茶几\"", screen);
+            screen = App.Do("click " + L + "Classify/Type0", "screen");
+            Assert.Contains(Rows + "[0]/Picture0/Name \"山水长卷\"", screen);
+            Assert.Contains(Rows + "[0]/Picture1/Name \"向日葵\"", screen);
+            Assert.Contains(Rows + "[1]/Picture0/Icon (P103_icon.png)", screen);
+            Assert.DoesNotContain(Rows + "[1]/Picture1", screen);
+
+            screen = App.Do("click " + L + "Places/Place1", "click " + L + "Classify/Type0", "screen");
+            Assert.Contains(Rows + "/Picture1/Name \"星空\"", screen);
+            Assert.DoesNotContain(Rows + "[1]", screen);
+        }
+    }
+}
