@@ -21,7 +21,7 @@ namespace ElraNix.Tests
 
         static void OpenMall()
         {
-            App.Start();
+            StartWithoutFavouriteProducts();
             App.Login();
             App.Do("click Canvas/MainPage/LeftPanel/Mall");
             Assert.True(World.UntilReal(() => App.Screen().Contains("TopCategory")));
@@ -81,7 +81,7 @@ namespace ElraNix.Tests
         [Fact]
         public void DesignListFollowsTheOlderCatalogueTypesAndLabelsAndListsTheFavouritesOfAType()
         {
-            App.Start();
+            StartWithoutFavouriteProducts();
             App.Login();
             const string L = "Canvas/MainPage/LeftPanel/DesignList/", G = L + "Products/Grid";
             var screen = App.Screen();
@@ -107,6 +107,15 @@ namespace ElraNix.Tests
             screen = App.Do("click " + L + "Types/Type1", "screen");
             Assert.Empty(Thumbs(screen, G));
             Assert.DoesNotContain(L + "Products/PageBar", screen);
+        }
+
+        /// <summary>The start, with alice's seed favourite products taken away so that the lists show only what a test favours.</summary>
+        static void StartWithoutFavouriteProducts()
+        {
+            App.Start();
+            var favourites = App.Server.State.List("favorites");
+            foreach (var f in favourites.OfType<System.Text.Json.Nodes.JsonObject>().Where(f => (string)f["user_id"] == "1" && (string)f["type"] == "2").ToList())
+                favourites.Remove(f);
         }
 
         static bool Favourite(string goodsId)
@@ -155,7 +164,7 @@ namespace ElraNix.Tests
         [Fact]
         public void ProductCardsShowThumbnailAndFavouriteMarkAndFavourTheProduct()
         {
-            App.Start();
+            StartWithoutFavouriteProducts();
             App.Login();
             const string V1 = "Canvas/MainPage/LeftPanel/DesignList/Products/Grid/Card0/", V2 = Mall + "Products/Grid/Card0/";
             var screen = App.Screen();
@@ -182,7 +191,7 @@ namespace ElraNix.Tests
         [Fact]
         public void ClassifiedPicturesListThePicturesOfAPlaceAndTypeTwoARow()
         {
-            App.Start();
+            StartWithoutFavouriteProducts();
             App.Login();
             const string L = "Canvas/MainPage/LeftPanel/DesignList/", Rows = L + "Pictures/Container/ClassifyPictureRow";
             var screen = App.Do("click " + L + "Places/Place0", "screen");
