@@ -161,7 +161,8 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;
-            foreach (var c in components.ToArray())
+            // Messages are not sent to inactive objects.
+            foreach (var c in activeInHierarchy ? components.ToArray() : new Component[0])
             {
                 var mb = c as MonoBehaviour;
                 if (mb == null || mb.destroyed) continue;
@@ -180,7 +181,16 @@ namespace UnityEngine
         }
         public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
-            for (var t = m_transform; t != null; t = t.parent) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
+            bool received = false;
+            for (var t = m_transform; t != null; t = t.parent)
+                if (t.gameObject.activeInHierarchy)
+                    foreach (var c in t.gameObject.components.ToArray())
+                    {
+                        var mb = c as MonoBehaviour;
+                        if (mb != null && !mb.destroyed) received |= HeadlessPlayer.InvokeMessage(mb, methodName, value);
+                    }
+            if (!received && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
         // ---- finding ----
