@@ -54,6 +54,7 @@ namespace UnityEngine.EventSystems
         public BaseRaycaster module;
         public float distance;
         public int index;
+        public int sortingOrder;
         public Vector3 worldPosition;
         public Vector3 worldNormal;
         public Vector2 screenPosition;

@@ -19,7 +19,7 @@ namespace UnityEngine
             if (m_parent != null) m_parent.children[m_parent.children.IndexOf(other)] = this;
             children.AddRange(other.children);
             foreach (var c in children) c.m_parent = this;
-            m_localPosition = other.m_localPosition;
+            localPosition = other.localPosition;
             m_localRotation = other.m_localRotation;
             m_localScale = other.m_localScale;
         }
@@ -178,16 +178,39 @@ namespace UnityEngine
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
         public Vector2 sizeDelta = new Vector2(100, 100);
 
-        /// <summary>Kept as the local position's x and y: anchors count as meeting at the parent's pivot.</summary>
+        /// <summary>The pivot's place relative to the anchors' reference point, as Unity keeps it; the local position
+        /// follows from it, the anchors and the parent's rect.</summary>
+        [SerializeField] Vector3 m_AnchoredPosition3D;
+
         public Vector2 anchoredPosition
         {
-            get { var p = localPosition; return new Vector2(p.x, p.y); }
-            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+            get { return new Vector2(m_AnchoredPosition3D.x, m_AnchoredPosition3D.y); }
+            set { m_AnchoredPosition3D = new Vector3(value.x, value.y, m_AnchoredPosition3D.z); hasChanged = true; }
         }
         public Vector3 anchoredPosition3D
         {
-            get { return localPosition; }
-            set { localPosition = value; }
+            get { return m_AnchoredPosition3D; }
+            set { m_AnchoredPosition3D = value; hasChanged = true; }
+        }
+
+        /// <summary>Where the anchors put the pivot in the parent's space: the parent's rect corner plus the anchors
+        /// (interpolated by the pivot) times the parent's size.</summary>
+        Vector2 AnchorReference
+        {
+            get
+            {
+                var p = parent as RectTransform;
+                if (p == null) return Vector2.zero;
+                var r = p.rect;
+                var a = anchorMin + Vector2.Scale(anchorMax - anchorMin, pivot);
+                return r.min + Vector2.Scale(a, r.size);
+            }
+        }
+
+        public override Vector3 localPosition
+        {
+            get { var a = AnchorReference; return new Vector3(a.x + m_AnchoredPosition3D.x, a.y + m_AnchoredPosition3D.y, m_AnchoredPosition3D.z); }
+            set { var a = AnchorReference; m_AnchoredPosition3D = new Vector3(value.x - a.x, value.y - a.y, value.z); hasChanged = true; }
         }
 
         Vector2 ParentSize

@@ -308,11 +308,45 @@ namespace UnityEngine.UI
         public float scaleFactor = 1;
     }
 
+    /// <summary>Finds the raycast-target graphics of its canvas under a screen point, from their rects (the root
+    /// canvas covers the screen), the one drawn last first.</summary>
     public class GraphicRaycaster : BaseRaycaster
     {
         public bool ignoreReversedGraphics = true;
         public override Camera eventCamera { get { return null; } }
-        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList) { }
+        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
+        {
+            var canvas = GetComponent<Canvas>();
+            if (canvas == null || !canvas.isActiveAndEnabled) return;
+            var root = canvas.rootCanvas.transform;
+            var offset = new Vector3(Screen.width / 2f, Screen.height / 2f, 0) - root.position;
+            var found = new List<RaycastResult>();
+            int index = 0;
+            foreach (var g in GetComponentsInChildren<Graphic>())
+            {
+                index++;
+                if (!g.isActiveAndEnabled || !g.raycastTarget || !BlocksRaycasts(g.transform)) continue;
+                var corners = new Vector3[4];
+                g.rectTransform.GetWorldCorners(corners);
+                var p = eventData.position;
+                float x0 = corners[0].x + offset.x, y0 = corners[0].y + offset.y, x1 = corners[2].x + offset.x, y1 = corners[2].y + offset.y;
+                if (p.x < Mathf.Min(x0, x1) || p.x > Mathf.Max(x0, x1) || p.y < Mathf.Min(y0, y1) || p.y > Mathf.Max(y0, y1)) continue;
+                found.Add(new RaycastResult { gameObject = g.gameObject, module = this, index = index, sortingOrder = canvas.rootCanvas.sortingOrder, screenPosition = p });
+            }
+            found.Reverse();
+            resultAppendList.AddRange(found);
+        }
+
+        static bool BlocksRaycasts(Transform t)
+        {
+            for (; t != null; t = t.parent)
+            {
+                var group = t.GetComponent<CanvasGroup>();
+                if (group != null && group.enabled && !group.blocksRaycasts) return false;
+                if (group != null && group.ignoreParentGroups) return true;
+            }
+            return true;
+        }
     }
 
     public abstract class LayoutGroup : UIBehaviour, ILayoutElement, ILayoutController

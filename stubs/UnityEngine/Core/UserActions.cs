@@ -193,33 +193,50 @@ namespace UnityEngine
             dd.Pick(index);
         }
 
-        /// <summary>Mouse over 3D objects: what the event system does with the camera's PhysicsRaycaster each frame.</summary>
-        static GameObject hovered, pressed;
+        /// <summary>What the event system does with the mouse each frame: the UI under it (GraphicRaycaster, topmost
+        /// first), else the 3D object under it (the camera's PhysicsRaycaster), gets enter and exit, down, up and click.</summary>
+        static readonly List<GameObject> hovered = new List<GameObject>();
+        static GameObject pressed;
+        static Vector3 lastMouse;
         internal static void ProcessPointer()
         {
+            // Only mouse activity (a move, a button going down, held or up) is looked at; a still mouse changes nothing.
+            bool buttons = false;
+            for (int b = 0; b < 3; b++) buttons |= Input.GetMouseButton(b) || Input.GetMouseButtonUp(b);
+            if (!buttons && Input.mousePosition == lastMouse) return;
+            lastMouse = Input.mousePosition;
+            var probe = new PointerEventData(EventSystem.current) { position = Input.mousePosition };
+            var ui = new List<RaycastResult>();
+            foreach (var gr in UnityEngine.Object.FindObjectsOfType<GraphicRaycaster>())
+                if (gr.isActiveAndEnabled) gr.Raycast(probe, ui);
+            RaycastResult rr = ui.OrderByDescending(r => r.sortingOrder).FirstOrDefault();
+            GameObject hit = rr.gameObject;
+            EventSystem.pointerOverUI = hit;
             var cam = Camera.main;
-            GameObject hit = null;
-            RaycastResult rr = new RaycastResult();
-            if (cam != null && EventSystem.pointerOverUI == null)
+            if (hit == null && cam != null)
             {
                 var rc = cam.GetComponent<PhysicsRaycaster>();
                 if (rc != null && rc.isActiveAndEnabled)
                 {
                     var results = new List<RaycastResult>();
-                    rc.Raycast(new PointerEventData(EventSystem.current) { position = Input.mousePosition }, results);
+                    rc.Raycast(probe, results);
                     if (results.Count > 0) { rr = results[0]; hit = rr.gameObject; }
                 }
             }
+            var now = new List<GameObject>();
+            for (var t = hit == null ? null : hit.transform; t != null; t = t.parent) now.Add(t.gameObject);
+            var data = Pointer(0);
+            data.pointerCurrentRaycast = rr;
+            data.pointerEnter = hit;
+            foreach (var go in hovered.Where(g => g != null && !now.Contains(g)).ToArray()) ExecuteEvents.Execute(go, data, ExecuteEvents.pointerExitHandler);
+            foreach (var go in Enumerable.Reverse(now).Where(g => !hovered.Contains(g)).ToArray()) ExecuteEvents.Execute(go, data, ExecuteEvents.pointerEnterHandler);
+            hovered.Clear();
+            hovered.AddRange(now);
             for (int button = 0; button < 3; button++)
             {
-                var data = Pointer(button);
+                data = Pointer(button);
                 data.pointerCurrentRaycast = rr;
-                if (button == 0 && hit != hovered)
-                {
-                    if (hovered != null) ExecuteEvents.ExecuteHierarchy(hovered, data, ExecuteEvents.pointerExitHandler);
-                    hovered = hit;
-                    if (hit != null) ExecuteEvents.ExecuteHierarchy(hit, data, ExecuteEvents.pointerEnterHandler);
-                }
+                data.pointerEnter = hit;
                 if (Input.GetMouseButtonDown(button) && hit != null)
                 {
                     data.pointerPressRaycast = rr;
@@ -235,7 +252,7 @@ namespace UnityEngine
                 }
             }
         }
-        internal static void Reset() { hovered = pressed = null; EventSystem.pointerOverUI = null; }
+        internal static void Reset() { hovered.Clear(); pressed = null; lastMouse = Vector3.zero; EventSystem.pointerOverUI = null; }
 
         public static string PathOf(GameObject go)
         {
