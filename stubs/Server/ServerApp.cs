@@ -55,6 +55,7 @@ namespace Server
             RegisterFavorRoutes();
             RegisterDetailRoutes();
             RegisterFavorListRoutes();
+            RegisterDesignRoutes();
         }
 
         public static ServerApp Start(int port, string dataFile)
