@@ -317,7 +317,7 @@ namespace ElraNix.Tests
 
             // the design button hands the house to the design (whose loading is the design mode's)
             App.Do("click " + D + "Scene/Design");
-            Assert.Equal(1, HouseDesignManager.instance.mType);
+            Assert.Equal(1, HouseDesignManager.instance.mPreType);
             Assert.Equal("101", HouseDesignManager.instance.m_HouseMessage.house_id);
             Assert.Equal("http://api.example/assets/scenes/win/house_101.assetbundle", HouseDesignManager.instance.m_HouseMessage.asset_win);
         }
@@ -341,7 +341,7 @@ namespace ElraNix.Tests
             Assert.Contains("api.example/assets/scenes/win/house_102.assetbundle", App.Server.Requests);
 
             App.Do("click " + P + "Scene/Container/Design");
-            Assert.Equal(3, HouseDesignManager.instance.mType);
+            Assert.Equal(3, HouseDesignManager.instance.mPreType);
             Assert.Equal("house_102", HouseDesignManager.instance.m_HouseMessage.win_name);
             Assert.Equal("120", HouseDesignManager.instance.m_HouseMessage.area);
         }
