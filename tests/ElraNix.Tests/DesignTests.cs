@@ -95,7 +95,10 @@ namespace ElraNix.Tests
         {
             App.Start();
             App.Login();
-            App.Do("click HouseTab", "click " + L + "Houses/Grid/Card0/Image", "click " + H + "Scene/Download", "wait 1", "click " + H + "Scene/Design");
+            App.Do("click WorkTab", "click " + L + "Works/Grid/Card0/Image", "click " + H + "Scene/Download", "wait 1", "click " + H + "Scene/Design");
+            // a work (type 5) is saved into itself: no empty house is made
+            Assert.Equal("301", HouseDesignManager.instance.house_id);
+            Assert.DoesNotContain("api.example/app1/house/house_empty", App.Server.Requests);
 
             var screen = App.Do("click Return", "screen");
             Assert.Contains("Canvas/Dialog/Body \"亲，确定直接退出设计，不进行保存么？\"", screen);
@@ -114,7 +117,7 @@ namespace ElraNix.Tests
             Assert.Contains("House/Floor", App.Do("scene"));
             screen = App.Do("click " + Page + "Exit", "screen");
             Assert.DoesNotContain("House/", App.Do("scene"));
-            Assert.Contains(H + "Title \"江景花园A1\"", screen);
+            Assert.Contains(H + "Title \"客厅改造\"", screen);
         }
 
         [Fact]
