@@ -36,7 +36,7 @@ namespace DataNotConfuser {
             // Any failure, such as a non-numeric timestamp, puts "---" in every field rather than
             // leaving the row partly filled.
             try {
-                m_OrderNumberText.text = _rechargeData.order_id;
+                m_OrderNumberText.text = _rechargeData.order_number;
                 m_OrderAmountText.text = _rechargeData.order_money;
                 m_OrderDescText.text = _rechargeData.order_name;
                 m_OrderTypeText.text = GetOrderType(_rechargeData.order_type);

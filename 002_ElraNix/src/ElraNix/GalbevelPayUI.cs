@@ -126,6 +126,8 @@ namespace ElraNix
             m_ConfirmRechargButton.onClick.AddListener(OnClickRechargeButton);
             m_ViewPayListButton.onClick.RemoveListener(OnClickViewPayListButton);
             m_ViewPayListButton.onClick.AddListener(OnClickViewPayListButton);
+            m_GobackButton.onClick.RemoveListener(OnClickGobackButton);
+            m_GobackButton.onClick.AddListener(OnClickGobackButton);
             // Member info and prices are refetched on every enable, so a finished payment shows up
             // the next time the page opens.
             StartCoroutine(LoadPayInfoThread());
@@ -348,23 +350,23 @@ namespace ElraNix
                 // order_type 4, 5 and 6 are month, season and year. Money is taken from
                 // m_RechargeInfoData, which is null until LoadPayInfoThread has succeeded.
                 _inputOrderData.order_type = "4";
-                _inputOrderData.order_money = m_RechargeInfoData.data.rule.type_yue;
+                _inputOrderData.order_money = m_RechargeInfoData.data.rule.type_yue_yuan;
                 _inputOrderData.order_name = "月卡充值";
-                m_PayPriceStr = m_RechargeInfoData.data.rule.type_yue;
+                m_PayPriceStr = m_RechargeInfoData.data.rule.type_yue_yuan;
             }
             else if (m_PayPriceType == PayPriceType.Season)
             {
                 _inputOrderData.order_type = "5";
-                _inputOrderData.order_money = m_RechargeInfoData.data.rule.type_ji;
+                _inputOrderData.order_money = m_RechargeInfoData.data.rule.type_ji_yuan;
                 _inputOrderData.order_name = "季卡充值";
-                m_PayPriceStr = m_RechargeInfoData.data.rule.type_ji;
+                m_PayPriceStr = m_RechargeInfoData.data.rule.type_ji_yuan;
             }
             else if (m_PayPriceType == PayPriceType.Year)
             {
                 _inputOrderData.order_type = "6";
-                _inputOrderData.order_money = m_RechargeInfoData.data.rule.type_nian;
+                _inputOrderData.order_money = m_RechargeInfoData.data.rule.type_nian_yuan;
                 _inputOrderData.order_name = "年卡充值";
-                m_PayPriceStr = m_RechargeInfoData.data.rule.type_nian;
+                m_PayPriceStr = m_RechargeInfoData.data.rule.type_nian_yuan;
             }
 
             StartCoroutine(CreateOrderThread(_inputOrderData));

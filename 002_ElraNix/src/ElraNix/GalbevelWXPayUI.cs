@@ -104,9 +104,9 @@ namespace ElraNix
         }
 
         /// <summary>
-        /// Recursive poll: status "0" waits 3 s and checks again, and status "1" shows success and
-        /// closes the page after 3 s. Polling stops when the page is hidden, because its coroutines
-        /// stop with it.
+        /// Recursive poll: status "0" waits 3 s and checks again, status "1" shows success and
+        /// closes the page after 3 s, and status "2" shows the failure and closes it after 2 s.
+        /// Polling stops when the page is hidden, because its coroutines stop with it.
         /// </summary>
         IEnumerator TrackPayProcess(string _order)
         {
@@ -125,6 +125,12 @@ namespace ElraNix
                 {
                     SnackbarManager.Show("支付成功！", 2, new Color(0, 0, 0, 1), new Color(255, 255, 255, 255), 18, string.Empty, () => { Debuger.Log("Action clicked"); });
                     yield return new WaitForSeconds(3);
+                    this.gameObject.SetActive(false);
+                }
+                else if (result.data.status.Equals("2"))
+                {
+                    SnackbarManager.Show("支付失败，请重新下单！", 2, new Color(0, 0, 0, 1), new Color(255, 255, 255, 255), 18, string.Empty, () => { Debuger.Log("Action clicked"); });
+                    yield return new WaitForSeconds(2);
                     this.gameObject.SetActive(false);
                 }
             }

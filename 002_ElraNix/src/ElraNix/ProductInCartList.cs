@@ -101,7 +101,7 @@ namespace ElraNix
             }
             private void DeleteThisProduct()
             {
-                Debuger.LogError("删除功能还没有实现！");
+                GetComponentInParent<ProductInCartList>().RemoveFurnitureFromCart(data);
             }
         }
 
@@ -362,6 +362,20 @@ namespace ElraNix
                 }
 
                 return false;
+            }
+
+            /// <summary>
+            /// 从购物车列表删除产品: the row leaves the list and its quantity × price leaves the
+            /// total.
+            /// </summary>
+            public void RemoveFurnitureFromCart(CartUIData _cart)
+            {
+                if (_data.Remove(_cart))
+                {
+                    totalprice = totalprice - _cart.shopnum * float.Parse(_cart.price);
+                    m_TotalPriceText.text = "总价 ：￥" + totalprice;
+                    scroller.ReloadData();
+                }
             }
 
             /// <summary>
