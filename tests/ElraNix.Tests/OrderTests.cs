@@ -103,7 +103,7 @@ namespace ElraNix.Tests
         {
             App.Start();
             App.Login();
-            var screen = App.Do("click Pay", "screen");
+            var screen = App.Do("click Menu", "click DropdownItem[2]", "screen");
             Assert.Contains(Pay + "Member \"alice\"", screen);
             Assert.Contains(Pay + "Balance \"余额 :  <color=#FF5D5DFF><size=24><b>128.50</b></size></color>  元\"", screen);
             Assert.Contains(Pay + "Notice \"现在成为年卡会员，立即享受极致体验!\"", screen);
@@ -138,7 +138,7 @@ namespace ElraNix.Tests
         {
             App.Start();
             App.Login();
-            App.Do("click Pay", "click Season", "click Wechat", "click Confirm");
+            App.Do("click Menu", "click DropdownItem[2]", "click Season", "click Wechat", "click Confirm");
             App.Server.SetOrderStatus((string)Last("pay_orders")["order_number"], "2");
             Assert.Contains("Canvas/Snackbar/Text \"支付失败，请重新下单！\"", WaitFor("支付失败"));
             Assert.DoesNotContain(WX, App.Do("wait 2", "screen"));
@@ -149,7 +149,7 @@ namespace ElraNix.Tests
         {
             App.Start();
             App.Login();
-            var opened = Opened("click Pay", "click Year", "click Alipay", "click Confirm");
+            var opened = Opened("click Menu", "click DropdownItem[2]", "click Year", "click Alipay", "click Confirm");
             var order = (string)Last("pay_orders")["order_number"];
             Assert.Equal(new[] { "http://api.example/app1/order/alipay_pc?order_number=" + order }, opened);
             var screen = App.Screen();
@@ -167,7 +167,7 @@ namespace ElraNix.Tests
         {
             App.Start();
             App.Login();
-            var screen = App.Do("click Pay", "click ViewPayList", "screen");
+            var screen = App.Do("click Menu", "click DropdownItem[2]", "click ViewPayList", "screen");
             Assert.Contains(List + "Balances/Balance \"余额: <color=#ff5d5d> <size=24><b>128.50</b></size></color> 元\"", screen);
             Assert.Equal(new[] { "C1010", "C1009", "C1008", "C1007" }, Column(screen, "Balances", "Id"));
             Assert.Contains(List + "Balances/Row0/Desc \"保存方案：现代极简两居\"", screen);
