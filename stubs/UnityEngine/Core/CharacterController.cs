@@ -1,5 +1,6 @@
-// Stand-in for Unity's CharacterController and LineRenderer: the controller moves by its motion and stops where a ray
-// along the move meets another collider (walls sideways, the floor below); the line keeps its points, nothing is drawn.
+// Stand-in for Unity's CharacterController and LineRenderer: the controller first leaves any static collider it overlaps,
+// then moves by its motion and stops where a ray along the move meets another collider (walls sideways, the floor below);
+// the line keeps its points, nothing is drawn.
 using System.Linq;
 
 namespace UnityEngine
@@ -15,6 +16,7 @@ namespace UnityEngine
         public float slopeLimit = 45f;
         public float stepOffset = 0.3f;
         public float skinWidth = 0.08f;
+        public bool enableOverlapRecovery = true;
         public bool isGrounded { get; private set; }
         public Vector3 velocity { get; private set; }
         public CollisionFlags collisionFlags { get; private set; }
@@ -33,8 +35,29 @@ namespace UnityEngine
             return hits.Length > 0;
         }
 
+        /// <summary>Overlap recovery: out of each static collider (one without a rigidbody) the controller's box overlaps,
+        /// the shortest way along an axis.</summary>
+        void Depenetrate()
+        {
+            foreach (var c in Physics.OverlapBox(bounds.center, bounds.extents))
+            {
+                if (c.gameObject == gameObject || c.isTrigger || c.attachedRigidbody != null || c is CharacterController) continue;
+                Bounds a = bounds, b = c.bounds;
+                var push = Vector3.zero;
+                float least = float.MaxValue;
+                for (int i = 0; i < 3; i++)
+                {
+                    float up = b.max[i] - a.min[i], down = a.max[i] - b.min[i];
+                    if (up < least) { least = up; push = Vector3.zero; push[i] = up; }
+                    if (down < least) { least = down; push = Vector3.zero; push[i] = -down; }
+                }
+                if (least > 0) transform.position += push;
+            }
+        }
+
         public CollisionFlags Move(Vector3 motion)
         {
+            if (enableOverlapRecovery) Depenetrate();
             var flags = CollisionFlags.None;
             var start = transform.position;
             var mid = transform.TransformPoint(center);

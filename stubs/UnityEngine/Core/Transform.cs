@@ -207,9 +207,20 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A root canvas that draws over the screen: Unity drives its rect to the screen, its pivot at the screen's centre,
+        /// so that world units are screen pixels.</summary>
+        bool IsOverlayRoot
+        {
+            get { var c = parent == null && gameObject != null ? gameObject.GetComponent<Canvas>() : null; return c != null && c.renderMode == RenderMode.ScreenSpaceOverlay; }
+        }
+
         public override Vector3 localPosition
         {
-            get { var a = AnchorReference; return new Vector3(a.x + m_AnchoredPosition3D.x, a.y + m_AnchoredPosition3D.y, m_AnchoredPosition3D.z); }
+            get
+            {
+                if (IsOverlayRoot) return new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+                var a = AnchorReference; return new Vector3(a.x + m_AnchoredPosition3D.x, a.y + m_AnchoredPosition3D.y, m_AnchoredPosition3D.z);
+            }
             set { var a = AnchorReference; m_AnchoredPosition3D = new Vector3(value.x - a.x, value.y - a.y, value.z); hasChanged = true; }
         }
 

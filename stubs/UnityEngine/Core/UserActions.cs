@@ -144,6 +144,7 @@ namespace UnityEngine
             {
                 button = (PointerEventData.InputButton)button,
                 position = Input.mousePosition,
+                pressPosition = Input.mousePosition,
                 clickCount = 1,
                 clickTime = Time.unscaledTime,
                 eligibleForClick = true
@@ -197,13 +198,14 @@ namespace UnityEngine
         /// first), else the 3D object under it (the camera's PhysicsRaycaster), gets enter and exit, down, up and click.</summary>
         static readonly List<GameObject> hovered = new List<GameObject>();
         static GameObject pressed;
+        static Vector2 pressPosition;
         static Vector3 lastMouse;
         internal static void ProcessPointer()
         {
             // Only mouse activity (a move, a button going down, held or up) is looked at; a still mouse changes nothing.
             bool buttons = false;
             for (int b = 0; b < 3; b++) buttons |= Input.GetMouseButton(b) || Input.GetMouseButtonUp(b);
-            if (!buttons && Input.mousePosition == lastMouse) return;
+            if (!buttons && Input.mousePosition == lastMouse && Input.mouseScrollDelta == Vector2.zero) return;
             lastMouse = Input.mousePosition;
             var probe = new PointerEventData(EventSystem.current) { position = Input.mousePosition };
             var ui = new List<RaycastResult>();
@@ -232,6 +234,9 @@ namespace UnityEngine
             foreach (var go in Enumerable.Reverse(now).Where(g => !hovered.Contains(g)).ToArray()) ExecuteEvents.Execute(go, data, ExecuteEvents.pointerEnterHandler);
             hovered.Clear();
             hovered.AddRange(now);
+            // The wheel scrolls the object under the mouse (StandaloneInputModule: the scroll handler up from it).
+            data.scrollDelta = Input.mouseScrollDelta;
+            if (hit != null && data.scrollDelta != Vector2.zero) ExecuteEvents.ExecuteHierarchy(hit, data, ExecuteEvents.scrollHandler);
             for (int button = 0; button < 3; button++)
             {
                 data = Pointer(button);
@@ -240,6 +245,7 @@ namespace UnityEngine
                 if (Input.GetMouseButtonDown(button) && hit != null)
                 {
                     data.pointerPressRaycast = rr;
+                    pressPosition = data.position;
                     pressed = ExecuteEvents.ExecuteHierarchy(hit, data, ExecuteEvents.pointerDownHandler);
                     if (pressed == null) pressed = ExecuteEvents.GetEventHandler<IPointerClickHandler>(hit);
                 }
@@ -247,6 +253,7 @@ namespace UnityEngine
                 {
                     var p = pressed;
                     pressed = null;
+                    data.pressPosition = pressPosition;
                     ExecuteEvents.Execute(p, data, ExecuteEvents.pointerUpHandler);
                     if (hit != null && ExecuteEvents.GetEventHandler<IPointerClickHandler>(hit) == p) ExecuteEvents.Execute(p, data, ExecuteEvents.pointerClickHandler);
                 }
