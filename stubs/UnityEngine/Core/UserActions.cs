@@ -195,14 +195,15 @@ namespace UnityEngine
         }
 
         /// <summary>What the event system does with the mouse each frame: the UI under it (GraphicRaycaster, topmost
-        /// first), else the 3D object under it (the camera's PhysicsRaycaster), gets enter and exit, down, up and click.</summary>
+        /// first), else the 3D object under it (the camera's PhysicsRaycaster), gets enter and exit, the wheel's scroll, down, up
+        /// and click.</summary>
         static readonly List<GameObject> hovered = new List<GameObject>();
         static GameObject pressed;
         static Vector2 pressPosition;
         static Vector3 lastMouse;
         internal static void ProcessPointer()
         {
-            // Only mouse activity (a move, a button going down, held or up) is looked at; a still mouse changes nothing.
+            // Only mouse activity (a move, a button going down, held or up, the wheel) is looked at; a still mouse changes nothing.
             bool buttons = false;
             for (int b = 0; b < 3; b++) buttons |= Input.GetMouseButton(b) || Input.GetMouseButtonUp(b);
             if (!buttons && Input.mousePosition == lastMouse && Input.mouseScrollDelta == Vector2.zero) return;
