@@ -188,6 +188,8 @@ public class SViewManage : MonoBehaviour
         {
             Application.targetFrameRate = 60;
             m_p3DView.SetActive(true);
+            // VR without a headset shows the 3D view, and 3D is the mode then.
+            mode = view.D3;
         }
         m_vMode = mode;
     }

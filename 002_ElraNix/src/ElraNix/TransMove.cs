@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using InterfaceIO;
 using ElraNix.DataNotConfuser;
+using Assets.Plugins.GalbevelObjectPlacement.Scripts.Targets;
 
 namespace ElraNix
 {
@@ -51,6 +52,53 @@ namespace ElraNix
         {
             // ground plane;
             floor_plane.SetNormalAndPosition(new UnityEngine.Vector3(0, 1, 0),new UnityEngine.Vector3(0,0,0));
+            // The furniture under the mouse glows; the selected one is what the colour and highlight methods act on.
+            Target_UnityBoxCollider.OnAnyPointerEnterEvent += Target_OnAnyPointerEnterEvent;
+            Target_UnityBoxCollider.OnAnyPointerExitEvent += Target_OnAnyPointerExitEvent;
+            Target_UnityBoxCollider.OnAnySelectedEvent += Target_OnAnySelectedEvent;
+            Target_UnityBoxCollider.OnAnyDeSelectedEvent += Target_OnAnyDeSelectedEvent;
+        }
+
+        void OnDestroy()
+        {
+            Target_UnityBoxCollider.OnAnyPointerEnterEvent -= Target_OnAnyPointerEnterEvent;
+            Target_UnityBoxCollider.OnAnyPointerExitEvent -= Target_OnAnyPointerExitEvent;
+            Target_UnityBoxCollider.OnAnySelectedEvent -= Target_OnAnySelectedEvent;
+            Target_UnityBoxCollider.OnAnyDeSelectedEvent -= Target_OnAnyDeSelectedEvent;
+        }
+
+        private void Target_OnAnyPointerEnterEvent(object sender, System.EventArgs e)
+        {
+            GameObject _target = (sender as Target_UnityBoxCollider).gameObject;
+            if (_target != selected_object)
+            {
+                _target.GetComponent<HighlightableObject>().ConstantOn();
+            }
+        }
+
+        private void Target_OnAnyPointerExitEvent(object sender, System.EventArgs e)
+        {
+            GameObject _target = (sender as Target_UnityBoxCollider).gameObject;
+            if (_target != selected_object)
+            {
+                _target.GetComponent<HighlightableObject>().ConstantOff();
+            }
+        }
+
+        private void Target_OnAnySelectedEvent(object sender, Target_UnityBoxCollider.SelecteEventArgs e)
+        {
+            setSelectObjectHightlight(false);
+            selected_object = e.selected.gameObject;
+            setSelectObjectHightlight(true);
+        }
+
+        private void Target_OnAnyDeSelectedEvent(object sender, Target_UnityBoxCollider.SelecteEventArgs e)
+        {
+            if (e.selected.gameObject == selected_object)
+            {
+                setSelectObjectHightlight(false);
+                selected_object = null;
+            }
         }
 
         // Update is called once per frame

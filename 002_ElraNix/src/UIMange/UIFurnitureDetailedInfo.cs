@@ -62,6 +62,7 @@ namespace UIMange
             u_imgShoppingCart.sprite = Resources.Load("Image/System/btnShoppingCart0_260_60", typeof(Sprite)) as Sprite;// 重置购物车按钮图片（返回到木产品时灰色背景）
             // This is reset so that each product shown can be added again.
             isAdd = false;
+            u_txtAddShoppingCart.text = "添加购物车";
         }
 
         /// <summary>

@@ -30,8 +30,7 @@ namespace Assets.Zenvadex.Modules.GalbevelMinMap.Scripts
             {
                 if ((DateTime.Now - lastClick.Value).TotalSeconds < DoubleClickTime)
                 {
-                    // Clearing lastClick here is overwritten at the end of the method, so a third
-                    // quick click also counts as a double click.
+                    // The double click is used up: a third quick click starts a new pair.
                     lastClick = null;
                     //双击了   
 
@@ -81,6 +80,7 @@ namespace Assets.Zenvadex.Modules.GalbevelMinMap.Scripts
                             print("没有指定目标 无法移动");
                         }
                     }
+                    return;
 
                 }
             }
