@@ -10,8 +10,9 @@ namespace Server
 {
     public sealed partial class ServerApp
     {
-        /// <summary>The lists whose items have details, and the favourite type of each ("1" house, "3" design).</summary>
-        static readonly string[] DetailLists = { "houses", "designs", "works", "bought_designs" };
+        /// <summary>The lists whose items have details, and the favourite type of each ("1" house, "3" design); the user's
+        /// empty houses a design is saved into have details too.</summary>
+        static readonly string[] DetailLists = { "houses", "designs", "works", "bought_designs", "empty_houses" };
 
         void RegisterDetailRoutes()
         {

@@ -56,6 +56,7 @@ namespace Server
             RegisterDetailRoutes();
             RegisterFavorListRoutes();
             RegisterDesignRoutes();
+            RegisterSaveRoutes();
         }
 
         public static ServerApp Start(int port, string dataFile)
