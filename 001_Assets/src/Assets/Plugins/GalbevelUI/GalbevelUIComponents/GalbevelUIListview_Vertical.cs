@@ -216,10 +216,11 @@ namespace Assets.Plugins.GalbevelUI.GalbevelUIComponents
             print("listview:rang = " + range.Min + "  " + range.Max);
             List<int> result = new List<int>();
             // Steps one slot height at a time from the top of the display range, so each sample
-            // falls in a different row.
+            // falls in a different row; rows past the last item are left out.
             for (float i = range.Min; i < range.Max; i += itemHeight + spacing)
             {
-                result.Add((int)getItemIndexByOffset_viewspacing(i));
+                if ((int)getItemIndexByOffset_viewspacing(i) < count)
+                    result.Add((int)getItemIndexByOffset_viewspacing(i));
                 
             }
 
