@@ -548,8 +548,7 @@ namespace ElraNix
             request.AddField("ting_num", HouseDesignManager.instance.m_HouseMessage.ting_num);
             request.AddField("wei_num", HouseDesignManager.instance.m_HouseMessage.wei_num);
             request.AddField("chu_num", HouseDesignManager.instance.m_HouseMessage.chu_num);
-            // qu_id is filled from chu_num here.
-            request.AddField("qu_id", HouseDesignManager.instance.m_HouseMessage.chu_num);
+            request.AddField("qu_id", HouseDesignManager.instance.m_HouseMessage.qu_id);
             request.AddField("good_ids", GetProductIds());
             request.Send();
             yield return StartCoroutine(request);
@@ -648,7 +647,7 @@ namespace ElraNix
             request.AddField("ting_num", HouseDesignManager.instance.m_HouseMessage.ting_num);
             request.AddField("wei_num", HouseDesignManager.instance.m_HouseMessage.wei_num);
             request.AddField("chu_num", HouseDesignManager.instance.m_HouseMessage.chu_num);
-            request.AddField("qu_id", HouseDesignManager.instance.m_HouseMessage.chu_num);
+            request.AddField("qu_id", HouseDesignManager.instance.m_HouseMessage.qu_id);
  
             request.AddField("good_ids", GetProductIds());
             request.Send();
