@@ -861,7 +861,7 @@ namespace ElraNix
                 return string.Empty;
             }
             string idsString = null;
-            foreach (string key in m_EffectImage_Dict.Keys)
+            foreach (string key in m_EffectImage_Dict.Values)
             {
                 if (idsString == null)
                 {
@@ -886,7 +886,7 @@ namespace ElraNix
                 return string.Empty;
             }
             string idsString = null;
-            foreach (string key in m_VRImage_Dict.Keys)
+            foreach (string key in m_VRImage_Dict.Values)
             {
                 if (idsString == null)
                 {
