@@ -57,6 +57,7 @@ namespace Server
             RegisterFavorListRoutes();
             RegisterDesignRoutes();
             RegisterOrderRoutes();
+            RegisterSaveRoutes();
         }
 
         public static ServerApp Start(int port, string dataFile)
