@@ -123,11 +123,11 @@ namespace Assets.Zenvadex.Modules.GalbevelModelLoder.Scripts
                 float szy = 0.5f;
                 if (sizes.Length >= 3)
                 {
-                    // The first three parts are read as X, Z and Y, divided by 1000. For example,
-                    // "1200*600*750" gives 1.2 x 0.75 x 0.6.
-                    szx = float.Parse(sizes[0].Replace("*", string.Empty)) / 1000;
-                    szz = float.Parse(sizes[1].Replace("*", string.Empty)) / 1000;
-                    szy = float.Parse(sizes[2].Replace("*", string.Empty)) / 1000;
+                    // The first three parts are read as X, Z and Y in centimetres. For example,
+                    // "120*60*75" gives 1.2 x 0.75 x 0.6.
+                    szx = float.Parse(sizes[0].Replace("*", string.Empty)) / 100;
+                    szz = float.Parse(sizes[1].Replace("*", string.Empty)) / 100;
+                    szy = float.Parse(sizes[2].Replace("*", string.Empty)) / 100;
                 }
                 var agent = GalbevelModelLoderAgent.CreateOne(new Vector3(szx, szy, szz), _data);
                 agent.StartFirstDrag();
