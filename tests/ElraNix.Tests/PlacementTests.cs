@@ -41,5 +41,21 @@ namespace ElraNix.Tests
             Assert.Equal("501", data.goods_id);
             Assert.Same(model, HouseDesignManager.instance.data_obj_list_dict[data].Single());
         }
+
+        [Fact]
+        public void AModelDownloadedFromItsCardStandsInTheRoomWhenChosen()
+        {
+            OpenDesign();
+            const string Card = "Canvas/MainPage/LeftPanel/DesignList/Products/Grid/Card1/Model";
+            Assert.Contains(Card + "/Text \"开始下载\"", App.Screen());
+            Assert.Contains(Card + "/Text \"选择使用\"", App.Do("click " + Card, "screen"));
+            Assert.Contains("assets.example/windows54/sofa_fabric_02.assetbundle", App.Server.Requests);
+
+            var scene = App.Do("click " + Card, "scene");
+            Assert.Contains("HouseDesignManager/House Root/sofa_fabric_020 (0.00, 0.00, 0.00)", scene);
+            var model = World.Find("HouseDesignManager/House Root/sofa_fabric_020");
+            Assert.NotNull(model.GetComponent<Target_UnityBoxCollider>());
+            Assert.Equal("502", model.GetComponent<ProductBaseDataBehaviour>().productBaseData.goods_id);
+        }
     }
 }

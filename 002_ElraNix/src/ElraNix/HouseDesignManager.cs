@@ -7,6 +7,7 @@ using System;
 using ElraNix;
 using ElraNix.Pack;
 using Assets.Zenvadex.Modules.GalbevelUI2.Scripts;
+using Assets.Plugins.GalbevelObjectPlacement.Scripts.Targets;
 
 using ElraNix.DataNotConfuser;
 using UnityEngine.SceneManagement;
@@ -358,8 +359,9 @@ namespace ElraNix
                     {
                         Debuger.LogError("TransMove is null!");
                     }
-                    // Created furniture is left inactive; whatever places it has to activate it.
-                    tempObj.SetActive(false);
+                    // Created furniture stands where its model stands, at the middle of the house, and the
+                    // placement rules move it from there.
+                    tempObj.AddComponent<Target_UnityBoxCollider>();
                 }
                 else
                 {
