@@ -30,9 +30,8 @@ public class GalbevelHoseManager : MonoBehaviour {
             // Iterates over a copy because the list is changed inside the loop.
             foreach(Target_UnityBoxCollider t in selected.ToArray())
             {
-                // Removed from the manager's record before the object is destroyed.
+                // The manager's record drops it and destroys it, or hides a preset product.
                 HouseDesignManager.instance.removeProductInstanceFromDict(t.gameObject, null);
-                Destroy(t.gameObject);
                 selected.Remove(t);
             }
         }

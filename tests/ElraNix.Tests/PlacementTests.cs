@@ -57,5 +57,24 @@ namespace ElraNix.Tests
             Assert.NotNull(model.GetComponent<Target_UnityBoxCollider>());
             Assert.Equal("502", model.GetComponent<ProductBaseDataBehaviour>().productBaseData.goods_id);
         }
+
+        [Fact]
+        public void TheDeleteKeyRemovesSelectedFurnitureAndOnlyHidesAPresetProduct()
+        {
+            OpenDesign();
+            var sofa = World.Find("HouseDesignManager/House Root/sofa_leather_011");
+            var scene = App.Do("mouse 538 251", "press 0", "release 0", "key Delete", "scene");
+            Assert.DoesNotContain("sofa_leather_011", scene);
+            Assert.True(sofa == null);
+            Assert.DoesNotContain(HouseDesignManager.instance.data_obj_list_dict.Values, list => list.Contains(sofa));
+            Assert.Equal(3, HouseDesignManager.instance.data_obj_list_dict.Values.Sum(list => list.Count));
+
+            // the bed of the house's scene (under the lower right of the screen)
+            scene = App.Do("mouse 1000 100", "press 0", "release 0", "key Delete", "scene");
+            Assert.DoesNotContain("House/Bed", scene);
+            var bed = ElraNix.Pack.PreSceneManager.instance.productList[2];
+            Assert.True(bed != null);
+            Assert.False(bed.activeSelf);
+        }
     }
 }

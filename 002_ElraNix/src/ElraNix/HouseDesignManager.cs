@@ -147,9 +147,11 @@ namespace ElraNix
                 }
                 _data = pb.productBaseData;
             }
-            if (_data != null && data_obj_list_dict.ContainsKey(_data))
+            // The object's own data request may have swapped in a new data object since it was
+            // recorded, so every list is cleared of it.
+            foreach (List<GameObject> list in data_obj_list_dict.Values)
             {
-                data_obj_list_dict[_data].Remove(_obj);
+                list.Remove(_obj);
             }
             // Check productList for null before Contains so a preset scene with no list falls
             // through to Destroy.
