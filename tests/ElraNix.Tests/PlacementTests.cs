@@ -1,6 +1,9 @@
 using System.Linq;
+using System.Reflection;
+using Assets.Plugins.GalbevelObjectPlacement.Scripts.Rules;
 using Assets.Plugins.GalbevelObjectPlacement.Scripts.Targets;
 using UnityEngine;
+using Vectrosity;
 using Xunit;
 
 namespace ElraNix.Tests
@@ -56,6 +59,118 @@ namespace ElraNix.Tests
             var model = World.Find("HouseDesignManager/House Root/sofa_fabric_020");
             Assert.NotNull(model.GetComponent<Target_UnityBoxCollider>());
             Assert.Equal("502", model.GetComponent<ProductBaseDataBehaviour>().productBaseData.goods_id);
+        }
+
+        /// <summary>A line a placement rule keeps (privately) for the selection or the candidate edges.</summary>
+        static VectorLine Line(Target_UnityBoxCollider target, string rule, string field)
+        {
+            var r = target.Rules.Values.First(v => v.GetType().Name == rule);
+            return (VectorLine)r.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(r);
+        }
+
+        [Fact]
+        public void APressSelectsFurnitureWithItsLinesItFollowsTheFloorAndAReleaseOverTheFloorDeselectsIt()
+        {
+            OpenDesign();
+            const string Sofa = "HouseDesignManager/House Root/sofa_leather_011";
+            var target = World.Find(Sofa).GetComponent<Target_UnityBoxCollider>();
+            // pressed on its front, away from the move handles at its foot
+            App.Do("mouse 538 251", "press 0");
+            Assert.True(target.IsSelected);
+            Assert.True(Line(target, "Role_Selected_linebox", "lineBoxCollider").active);
+            Assert.True(Line(target, "Role_Selected_linealignment", "lineHelp").active);
+
+            // it keeps the grab point: its foot goes where the mouse moved the point under its foot
+            var scene = App.Do("mouse 560 200", "wait 0.2", "release 0", "scene");
+            Assert.Contains(Sofa + " (2.24, 0.00, 1.41)", scene);
+            Assert.True(target.IsSelected);
+
+            App.Do("mouse 800 50", "press 0", "release 0", "wait 0.1");
+            Assert.False(target.IsSelected);
+            Assert.False(Line(target, "Role_Selected_linebox", "lineBoxCollider").active);
+            Assert.False(Line(target, "Role_Selected_linealignment", "lineHelp").active);
+        }
+
+        [Fact]
+        public void ASofaBroughtBesideAnotherTurnsLikeItWhenAskedAndSnapsToItsEdgeWithLeftControl()
+        {
+            OpenDesign();
+            // a leather sofa like the design's turned one, from the mall's second page, let go 5 cm in front of it
+            App.Do("click Canvas/MainPage/LeftPanel/Mall", "wait 1", "click Canvas/MainPage/LeftPanel/MallList/Products/PageBar/Next", "wait 1");
+            App.Do("mouse 40 550", "press 0", "mouse 489 157", "wait 0.5", "release 0", "wait 1");
+            var sofa = World.Find("sofa_leather_01(Clone)(Clone)").transform;
+            Assert.Equal(1.74f, sofa.position.z, 2);
+
+            var screen = App.Do("mouse 580 244", "press 0", "wait 0.3", "screen");
+            Assert.Contains("GalbevelUIDialog_MessageBox(Clone)/message \"检测到一个其它类似对象  是否自动旋转到其它对象角度\"", screen);
+            App.Do("release 0", "click GalbevelUIDialog_MessageBox(Clone)/ok");
+            Assert.Equal(180f, sofa.eulerAngles.y, 2);
+
+            // held down with LeftControl it shows the edges within 10 cm, and let go it moves onto them
+            Input.SetKey(KeyCode.LeftControl, true);
+            try
+            {
+                App.Do("press 0", "wait 0.1");
+                var edges = Line(sofa.GetComponent<Target_UnityBoxCollider>(), "Rule_MoveOnGround_intelligent", "line");
+                Assert.True(edges.active);
+                Assert.NotEmpty(edges.points3);
+                App.Do("release 0");
+            }
+            finally { Input.SetKey(KeyCode.LeftControl, false); }
+            Assert.Equal(2.74f, sofa.position.x, 3);
+            Assert.Equal(1.79f, sofa.position.z, 3);
+        }
+
+        /// <summary>A camera, a floor and two 1 m boxes as placement targets: A at the origin, B beside it at x, both
+        /// turned by yaw, standing on the floor or lifted.</summary>
+        static Target_UnityBoxCollider[] Boxes(float x, float yawA, float yawB, float lift = 0)
+        {
+            World.Start();
+            new GameObject("Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+            var floor = new GameObject("Floor").AddComponent<BoxCollider>();
+            floor.center = new Vector3(0, -0.05f, 0);
+            floor.size = new Vector3(10, 0.1f, 10);
+            var boxes = new[] { Box("A", new Vector3(0, lift, 0), yawA), Box("B", new Vector3(x, lift, 0), yawB) };
+            World.Frames(1);
+            return boxes;
+        }
+
+        static Target_UnityBoxCollider Box(string name, Vector3 at, float yaw)
+        {
+            var go = new GameObject(name);
+            go.transform.position = at;
+            go.transform.rotation = Quaternion.Euler(0, yaw, 0);
+            go.AddComponent<BoxCollider>().center = new Vector3(0, 0.5f, 0);
+            return go.AddComponent<Target_UnityBoxCollider>();
+        }
+
+        [Fact]
+        public void WithLeftControlATargetOnTheGroundSnapsToANeighboursEdgeWithinTheDistance()
+        {
+            // turned boxes 5 cm apart snap to touch; 15 cm apart they stay; lifted off the floor (no ground) they stay
+            foreach (var c in new[] { new { gap = 0.05f, lift = 0f, x = 1f }, new { gap = 0.15f, lift = 0f, x = 1.15f }, new { gap = 0.05f, lift = 0.15f, x = 1.05f } })
+            {
+                var b = Boxes(1 + c.gap, 90, 90, c.lift)[1];
+                b.IsSelected = true;
+                Input.SetKey(KeyCode.LeftControl, true);
+                var rule = b.GetRule<Rule_MoveOnGround_intelligent>();
+                rule.UpdateCheck();
+                rule.CheckedDo();
+                Input.SetKey(KeyCode.LeftControl, false);
+                Assert.Equal(c.x, b.transform.position.x, 3);
+                Assert.Equal(0f, b.transform.position.z, 3);
+            }
+        }
+
+        [Fact]
+        public void ARightPressBesideATurnedNeighbourTurnsToFaceItAlikeWhenAsked()
+        {
+            var a = Boxes(1.1f, 0, 30)[0];
+            UserActions.PointerDown(a.gameObject, 1);
+            World.Frames(2);
+            Assert.Contains("GalbevelUIDialog_MessageBox(Clone)/message \"检测到一个其它类似对象  是否自动旋转到其它对象角度\"", UserActions.Screen());
+            World.Click("GalbevelUIDialog_MessageBox(Clone)/ok");
+            Assert.Equal(30f, a.transform.eulerAngles.y, 2);
         }
 
         [Fact]

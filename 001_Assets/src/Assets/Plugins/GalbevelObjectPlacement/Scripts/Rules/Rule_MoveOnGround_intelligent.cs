@@ -353,14 +353,13 @@ namespace Assets.Plugins.GalbevelObjectPlacement.Scripts.Rules
             foreach (var item in list_pingxinxian_wantuse)
             {
 
-                // Offset that brings this object's edge onto the neighbour's edge. Translate
-                // without a Space argument moves in the target's local space. Each pair is applied
-                // in turn, so later offsets add to earlier ones.
+                // Offset that brings this object's edge onto the neighbour's edge, in world space.
+                // Each pair is applied in turn, so later offsets add to earlier ones.
                 Vector3 offset = StraightLine3D.GetOffset(item.Value, item.Key);
 
                 MonoBehaviour.print(" 调整了线条   a=" + item.Key + "    b=" + item.Value + "      距离 =+" + StraightLine3D.GetDistance(item.Key, item.Value) + "    法线=" + offset);
 
-                target.transform.Translate(offset);
+                target.transform.Translate(offset, Space.World);
 
 
             }

@@ -262,6 +262,9 @@ namespace Assets.Plugins.GalbevelObjectPlacement.Scripts.Targets
             AddRule(new Role_Selected_linebox(this));
 
             AddRule(new Role_Selected_linealignment(this));
+
+            AddRule(new Rule_MoveOnGround_autorotating(this));
+            AddRule(new Rule_MoveOnGround_autorotating_near(this));
         }
 
         // Update is called once per frame
