@@ -12,8 +12,6 @@ namespace ElraNix.Tests
     /// the lists, selecting, moving, snapping and turning by the placement rules, and deleting with the Delete key.</summary>
     public class PlacementTests
     {
-        const string Mall = "Canvas/MainPage/LeftPanel/MallList/Products/Grid/";
-
         /// <summary>Opens the first hot design (201, house 102): the camera stands at (0, 1.66, -2.74) looking level,
         /// turned 45 degrees; the mouse keeps to the left panel and the lower right, away from the toolbar's clutter
         /// in the middle of the screen.</summary>
@@ -121,8 +119,8 @@ namespace ElraNix.Tests
             Assert.Equal(1.79f, sofa.position.z, 3);
         }
 
-        /// <summary>A camera, a floor and two 1 m boxes as placement targets: A at the origin, B beside it at x, both
-        /// turned by yaw, standing on the floor or lifted.</summary>
+        /// <summary>A camera, a floor and two 1 m boxes as placement targets, A at the origin and B beside it at x, turned
+        /// by their yaws, both standing on the floor or lifted.</summary>
         static Target_UnityBoxCollider[] Boxes(float x, float yawA, float yawB, float lift = 0)
         {
             World.Start();
