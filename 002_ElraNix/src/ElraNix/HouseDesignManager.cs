@@ -7,6 +7,7 @@ using System;
 using ElraNix;
 using ElraNix.Pack;
 using Assets.Zenvadex.Modules.GalbevelUI2.Scripts;
+using Assets.Plugins.GalbevelObjectPlacement.Scripts.Targets;
 
 using ElraNix.DataNotConfuser;
 using UnityEngine.SceneManagement;
@@ -146,9 +147,11 @@ namespace ElraNix
                 }
                 _data = pb.productBaseData;
             }
-            if (_data != null && data_obj_list_dict.ContainsKey(_data))
+            // The object's own data request may have swapped in a new data object since it was
+            // recorded, so every list is cleared of it.
+            foreach (List<GameObject> list in data_obj_list_dict.Values)
             {
-                data_obj_list_dict[_data].Remove(_obj);
+                list.Remove(_obj);
             }
             // Check productList for null before Contains so a preset scene with no list falls
             // through to Destroy.
@@ -358,8 +361,9 @@ namespace ElraNix
                     {
                         Debuger.LogError("TransMove is null!");
                     }
-                    // Created furniture is left inactive; whatever places it has to activate it.
-                    tempObj.SetActive(false);
+                    // Created furniture stands where its model stands, at the middle of the house, and the
+                    // placement rules move it from there.
+                    tempObj.AddComponent<Target_UnityBoxCollider>();
                 }
                 else
                 {
