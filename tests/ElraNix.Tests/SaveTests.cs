@@ -233,7 +233,7 @@ namespace ElraNix.Tests
             Assert.Contains("删除效果图成功", SnackbarAfterClick(Rows + "Row(Clone)[0]/Delete"));
             Assert.Equal(new[] { ids[1] }, Ids("1001", "house_img_effect", "effect_id"));
             screen = App.Screen();
-            Assert.Single(screen.Split('\n').Where(l => l.StartsWith(Rows) && l.Contains("/Image (")));
+            Assert.Single(screen.Split('\n'), l => l.StartsWith(Rows) && l.Contains("/Image ("));
         }
     }
 }
