@@ -54,7 +54,7 @@ public class BridViewCtrl : MonoBehaviour
         Debuger.Log("BridView camera: " + transform.position + " house: " + _bounds.center);
     }
 
-    private static void HideTops()
+    internal static void HideTops()
     {
         if (PreSceneManager.instance == null || PreSceneManager.instance.birdViewTops == null)
         {
@@ -73,7 +73,7 @@ public class BridViewCtrl : MonoBehaviour
     /// The bounds of the house's shown renderers, else of its colliders, else a 1 m box at its
     /// position.
     /// </summary>
-    private static Bounds GetHouseBounds(GameObject _house)
+    internal static Bounds GetHouseBounds(GameObject _house)
     {
         Renderer[] _renderers = _house.GetComponentsInChildren<Renderer>();
         if (_renderers.Length > 0)

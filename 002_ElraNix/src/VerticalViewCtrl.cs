@@ -22,9 +22,9 @@ public class VerticalViewCtrl : MonoBehaviour
             Debuger.LogError("VerticalView: house is null!");
             return;
         }
-        HideTops();
+        BridViewCtrl.HideTops();
 
-        Bounds _bounds = GetHouseBounds(_house);
+        Bounds _bounds = BridViewCtrl.GetHouseBounds(_house);
         Camera _camera = GetComponent<Camera>();
         float _tanHalf = Mathf.Tan(30f * Mathf.Deg2Rad);
         float _aspect = 1f;
@@ -54,49 +54,5 @@ public class VerticalViewCtrl : MonoBehaviour
             _camera.farClipPlane = _height + _bounds.size.y;
         }
         Debuger.Log("VerticalView camera: " + transform.position + " house: " + _bounds.center);
-    }
-
-    private static void HideTops()
-    {
-        if (PreSceneManager.instance == null || PreSceneManager.instance.birdViewTops == null)
-        {
-            return;
-        }
-        foreach (GameObject _top in PreSceneManager.instance.birdViewTops)
-        {
-            if (_top != null)
-            {
-                _top.SetActive(false);
-            }
-        }
-    }
-
-    /// <summary>
-    /// The bounds of the house's shown renderers, else of its colliders, else a 1 m box at its
-    /// position.
-    /// </summary>
-    private static Bounds GetHouseBounds(GameObject _house)
-    {
-        Renderer[] _renderers = _house.GetComponentsInChildren<Renderer>();
-        if (_renderers.Length > 0)
-        {
-            Bounds _bounds = _renderers[0].bounds;
-            for (int i = 1; i < _renderers.Length; i++)
-            {
-                _bounds.Encapsulate(_renderers[i].bounds);
-            }
-            return _bounds;
-        }
-        Collider[] _colliders = _house.GetComponentsInChildren<Collider>();
-        if (_colliders.Length > 0)
-        {
-            Bounds _bounds = _colliders[0].bounds;
-            for (int i = 1; i < _colliders.Length; i++)
-            {
-                _bounds.Encapsulate(_colliders[i].bounds);
-            }
-            return _bounds;
-        }
-        return new Bounds(_house.transform.position, Vector3.one);
     }
 }
