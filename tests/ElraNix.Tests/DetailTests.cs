@@ -35,17 +35,10 @@ namespace ElraNix.Tests
 
         static JsonObject Item(string list, string id) { return Server.State.Find(App.Server.State.List(list), "house_id", id); }
 
-        static string SnackbarLine() { return App.Screen().Split('\n').FirstOrDefault(l => l.Contains("Snackbar/Text \"")); }
-
-        /// <summary>Clicks once no snackbar shows and runs frames until one (some show for half a second) says
-        /// something; returns its text.</summary>
+        /// <summary>The text of the snackbar that a click on the target shows.</summary>
         static string SnackbarAfterClick(string target)
         {
-            Assert.True(World.Until(() => SnackbarLine() == null));
-            World.Click(target);
-            string line = null;
-            Assert.True(World.UntilReal(() => (line = SnackbarLine()) != null));
-            App.Do("wait 1");
+            string line = World.SnackbarAfterClick(target);
             return line.Substring(line.IndexOf('"') + 1).TrimEnd('"');
         }
 
