@@ -192,6 +192,8 @@ namespace ElraNix.Tests
             screen = App.Do("type " + L + "Works/Search 无此作品", "screen");
             Assert.Empty(Names(screen, "Lists/Works"));
             Assert.DoesNotContain("Works/PageBar", screen);
+            // the reopened tab lists the first page unfiltered
+            Assert.Equal(new[] { "客厅改造", "主卧软装", "厨房翻新" }, Names(App.Do("click HouseTab", "click WorkTab", "screen"), "Lists/Works"));
         }
 
         [Fact]

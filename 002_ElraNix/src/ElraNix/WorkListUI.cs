@@ -351,7 +351,7 @@ namespace ElraNix
 
         public override void resetUI()
         {
-
+            ResetSearchContent();
         }
 
         public virtual void ResetSearchContent()
