@@ -40,6 +40,10 @@ namespace ElraNix.Tests
             Assert.DoesNotContain(Messages("1"), m => (string)m["message_id"] == "2");
             Assert.Contains(List + "Msg0/Title \"欢迎\"", screen);
             Assert.Contains(Bar + "Page \"2/2\"", screen);
+            // deleting the last one there shows the last page that holds messages
+            screen = App.Do("click " + List + "Msg0/Delete", "screen");
+            Assert.Contains(List + "Msg14/Title \"通知3\"", screen);
+            Assert.Contains(Bar + "Page \"1/1\"", screen);
 
             App.Do("click ReadAll");
             Assert.All(Messages("1"), m => Assert.Equal("1", (string)m["is_read"]));
@@ -48,7 +52,7 @@ namespace ElraNix.Tests
             Assert.Contains("Canvas/TwoCallBackDialog/Message \"是否删除所有已读消息？\"", screen);
             screen = App.Do("click Cancel", "screen");
             Assert.DoesNotContain("TwoCallBackDialog", screen);
-            Assert.Equal(16, Messages("1").Length);
+            Assert.Equal(15, Messages("1").Length);
 
             screen = App.Do("click RemoveRead", "click Confirm", "screen");
             Assert.Empty(Messages("1"));

@@ -350,7 +350,7 @@ namespace ElraNix
                     else if (predata.code.Equals("1001"))
                     {
                         //重新加载数据
-                        loadData(m_nCurrentPageNum);
+                        loadData(m_vMessageList.data.list.Count > 1 ? m_nCurrentPageNum : Math.Max(0, m_nCurrentPageNum - 1));
                     }
                     else if (predata.code.Equals("1002"))
                     {
