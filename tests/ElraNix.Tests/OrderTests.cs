@@ -190,6 +190,7 @@ namespace ElraNix.Tests
             Assert.DoesNotContain(List, screen);
             Assert.Contains(Pay + "Title", screen);
             Assert.DoesNotContain(Pay, App.Do("click Back", "screen"));
+            Assert.Contains(Pay + "Title", App.Do("click Menu", "click DropdownItem[2]", "screen"));
         }
 
         static string[] Column(string screen, string list, string field)

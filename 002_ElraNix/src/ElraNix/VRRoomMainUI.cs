@@ -182,6 +182,7 @@ namespace ElraNix
             {
                 QuitLogin();
             }
+            m_ConfigDropDown.currentlySelected = -1;
         }
 
         
