@@ -35,13 +35,6 @@ namespace ElraNix.Tests
 
         static JsonObject Item(string list, string id) { return Server.State.Find(App.Server.State.List(list), "house_id", id); }
 
-        /// <summary>The text of the snackbar that a click on the target shows.</summary>
-        static string SnackbarAfterClick(string target)
-        {
-            string line = World.SnackbarAfterClick(target);
-            return line.Substring(line.IndexOf('"') + 1).TrimEnd('"');
-        }
-
         static Sprite SpriteOf(string target) { return World.Find(target).GetComponent<Image>().sprite; }
 
         [Fact]
@@ -223,19 +216,19 @@ namespace ElraNix.Tests
             Assert.Contains(D + "Display (301_2.png)", App.Screen());
 
             var saved = Path.Combine(Application.persistentDataPath, "SavedImages", "301_2.png");
-            Assert.Equal("图片已保存到：" + Application.persistentDataPath + "/SavedImages/301_2.png", SnackbarAfterClick(D + "SaveImage"));
+            Assert.Contains("notice: 图片已保存到：" + Application.persistentDataPath + "/SavedImages/301_2.png\n", App.Do("click " + D + "SaveImage"));
             Assert.True(File.Exists(saved));
             Assert.Equal(0x89, File.ReadAllBytes(saved)[0]);
 
-            Assert.Equal("设置封面成功！", SnackbarAfterClick(D + "SetCover"));
+            Assert.Contains("notice: 设置封面成功！\n", App.Do("click " + D + "SetCover", "wait 1"));
             Assert.Equal(new[] { "3012", "3011", "3013" }, EffectIds("301"));
             Assert.Equal("images/effect/301_2.png", (string)Item("works", "301")["effect_img_big"]);
             var screen = App.Do("click " + L + "Refresh", "screen");
             Assert.Equal(new[] { "301_2s.png", "301_s.png", "301_3s.png" }, Thumbs(screen, D + "Strip/Scroller/Container/"));
 
-            Assert.Equal("Oops,封面图片不能删除哦！", SnackbarAfterClick(D + "Strip/Scroller/Container/Thumb[0]/Delete"));
+            Assert.Contains("notice: Oops,封面图片不能删除哦！\n", App.Do("click " + D + "Strip/Scroller/Container/Thumb[0]/Delete", "wait 1"));
             Assert.Equal(3, EffectIds("301").Length);
-            Assert.Equal("删除效果图成功", SnackbarAfterClick(D + "Strip/Scroller/Container/Thumb[2]/Delete"));
+            Assert.Contains("notice: 删除效果图成功\n", App.Do("click " + D + "Strip/Scroller/Container/Thumb[2]/Delete"));
             Assert.Equal(new[] { "3012", "3011" }, EffectIds("301"));
             Assert.Equal(new[] { "301_2s.png", "301_s.png" }, Thumbs(App.Screen(), D + "Strip/Scroller/Container/"));
 

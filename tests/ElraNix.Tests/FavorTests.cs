@@ -2,7 +2,6 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using ElraNix.ImageList;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace ElraNix.Tests
@@ -142,15 +141,12 @@ namespace ElraNix.Tests
             Assert.True(VRRoomMainUI.instance.m_ProductDetailsUI.gameObject.activeSelf);
             Assert.Contains("api.example/app1/furniture/furniture_detail", App.Server.Requests);
 
-            var card = World.Find(F + "ProductGrid/Products/Grid/Card1");
-            ExecuteEvents.ExecuteHierarchy(card, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
-            var screen = App.Screen();
+            // the mouse onto the second card, then off it
+            var screen = App.Do("mouse 1090 360", "screen");
             Assert.Contains(F + "ProductGrid/Products/ProductInfo/Name \"曲美家居皮沙发5号\"", screen);
             Assert.Contains(F + "ProductGrid/Products/ProductInfo/Size \"尺寸：260cm*95cm*80cm\"", screen);
             Assert.Contains(F + "ProductGrid/Products/ProductInfo/Price \"￥3400\"", screen);
-            ExecuteEvents.ExecuteHierarchy(card, new PointerEventData(EventSystem.current), ExecuteEvents.pointerExitHandler);
-            World.Wait(0.6f);
-            Assert.DoesNotContain("ProductInfo", App.Screen());
+            Assert.DoesNotContain("ProductInfo", App.Do("mouse 1090 60", "wait 0.6", "screen"));
         }
     }
 }

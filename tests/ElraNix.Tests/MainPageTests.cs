@@ -4,7 +4,6 @@ using System.Text.Json.Nodes;
 using ElraNix;
 using Server;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace ElraNix.Tests
@@ -173,17 +172,17 @@ namespace ElraNix.Tests
             const string P = "Canvas/MainPage/PathMenu/";
             App.Do("click PathTool", "click " + P + "Height");
             Assert.Equal(CleanPlantPathManager.CleanPlantHeight, CleanPlantPathManager.currentState);
-            World.Find(P + "BrushSize").GetComponent<Slider>().value = 2.5f;
-            World.Find(P + "BrushAlpha").GetComponent<Slider>().value = 0.5f;
-            World.Find(P + "HeightSensitivity").GetComponent<Slider>().value = 1.5f;
-            App.Do("click " + P + "Plant", "click " + P + "SquareBrush");
+            // the sliders (400 pixels from x 440) pressed where the pointer is along them, BrushSize then dragged to 0.8 of it
+            var screen = App.Do("mouse 540 660", "press 0", "mouse 760 660", "release 0", "mouse 640 540", "press 0", "release 0",
+                "mouse 740 420", "press 0", "release 0", "click " + P + "Plant", "click " + P + "SquareBrush", "screen");
+            Assert.Contains(P + "BrushSize <Slider 2.46>", screen);
             Assert.Equal(CleanPlantPathManager.CleanPlantPlant, CleanPlantPathManager.currentState);
-            Assert.Equal(2.5f, CleanPlantPathManager.brushSize);
-            Assert.Equal(0.5f, CleanPlantPathManager.brushAlpha);
-            Assert.Equal(1.5f, CleanPlantPathManager.instance.sensitivityValue);
+            Assert.Equal(2.46f, CleanPlantPathManager.brushSize, 4);
+            Assert.Equal(0.505f, CleanPlantPathManager.brushAlpha, 4);
+            Assert.Equal(1.5025f, CleanPlantPathManager.instance.sensitivityValue, 4);
             Assert.Same(Resources.Load<Sprite>("Brushes/Square"), CleanPlantPathManager.instance.brushSprite);
 
-            var screen = App.Do("click " + P + "Save", "screen");
+            screen = App.Do("click " + P + "Save", "screen");
             Assert.DoesNotContain(P, screen);
             var saved = (JsonObject)App.Server.State.List("path_maps").Single();
             Assert.Equal("1", (string)saved["user_id"]);
@@ -192,7 +191,7 @@ namespace ElraNix.Tests
             // opened again, the painting starts from the path and the sliders' values
             App.Do("click PathTool");
             Assert.Equal(CleanPlantPathManager.CleanPlantPath, CleanPlantPathManager.currentState);
-            Assert.Equal(2.5f, CleanPlantPathManager.brushSize);
+            Assert.Equal(2.46f, CleanPlantPathManager.brushSize, 4);
         }
 
         [Fact]
@@ -200,11 +199,9 @@ namespace ElraNix.Tests
         {
             App.Start();
             App.Login();
-            App.Do("click Settings");
-            World.Click("DropdownItem[5]");
-            Assert.Contains("Canvas/NoticePrefab/Text \"已经清除缓存0.00M\"", App.Screen());
-            World.Wait(1.1f);
-            Assert.DoesNotContain("NoticePrefab", App.Screen());
+            var output = App.Do("click Settings", "click DropdownItem[5]", "screen");
+            Assert.Contains("notice: 已经清除缓存0.00M\n", output);
+            Assert.DoesNotContain("NoticePrefab", output);
         }
 
         [Fact]

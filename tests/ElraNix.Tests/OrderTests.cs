@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace ElraNix.Tests
@@ -91,8 +90,7 @@ namespace ElraNix.Tests
             App.Login();
             const string F = "Canvas/MainPage/FavorPage/ProductGrid/Products/";
             App.Do("click MyFavor", "click Canvas/MainPage/FavorPage/ProductButton");
-            ExecuteEvents.ExecuteHierarchy(World.Find(F + "Grid/Card1"), new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
-            var opened = Opened("wait 0.1", "click " + F + "ProductInfo/Buy");
+            var opened = Opened("mouse 1090 360", "click " + F + "ProductInfo/Buy");
             var order = Last("mall_orders");
             Assert.Equal(new[] { "http://mall.example/vroom_autologin.php?url_code=" + order["url_code"] }, opened);
             Assert.Equal("510×1", string.Join(" ", order["goods"].AsArray().Select(g => g["goods_id"] + "×" + g["num"])));

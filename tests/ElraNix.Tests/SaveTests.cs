@@ -171,7 +171,7 @@ namespace ElraNix.Tests
             var screen = App.Do("click " + Page + "SaveImage", "screen");
             Assert.Contains(Img + "Title \"效果图\"", screen);
             Assert.Contains(Img + "EffectSizes/Size1080/Resolution \"1920×1080\"", screen);
-            Assert.Contains("请选择保存的尺寸", World.SnackbarAfterClick(Img + "Save"));
+            Assert.Contains("notice: 请选择保存的尺寸", App.Do("click " + Img + "Save"));
             Assert.DoesNotContain("api.example/app1/house/effect_add", App.Server.Requests);
 
             screen = App.Do("click Size1080", "click " + Img + "Save", "screen");
@@ -213,11 +213,11 @@ namespace ElraNix.Tests
             Assert.Equal(new[] { ids[1], ids[0] }, Ids("1001", "house_img_effect", "effect_id"));
             Assert.Equal("images/effect/" + ids[1] + ".png", (string)Item("empty_houses", "1001")["effect_img_big"]);
 
-            Assert.Contains("封面图片不能删除", World.SnackbarAfterClick(Rows + "Row(Clone)[1]/Delete"));
+            Assert.Contains("notice: Oops,封面图片不能删除哦！", App.Do("click " + Rows + "Row(Clone)[1]/Delete"));
             Assert.Equal(2, HouseDesignManager.instance.m_EffectImage_Dict.Count);
 
             Hover(Rows + "Row(Clone)[0]");
-            Assert.Contains("删除效果图成功", World.SnackbarAfterClick(Rows + "Row(Clone)[0]/Delete"));
+            Assert.Contains("notice: 删除效果图成功", App.Do("click " + Rows + "Row(Clone)[0]/Delete"));
             Assert.Equal(new[] { ids[1] }, Ids("1001", "house_img_effect", "effect_id"));
             screen = App.Screen();
             Assert.Single(screen.Split('\n'), l => l.StartsWith(Rows) && l.Contains("/Image ("));

@@ -58,6 +58,8 @@ namespace ElraNix.Tests
 
             Assert.True(World.Find("Wall").GetComponent<HighlightableObject>().occluder);
             Assert.False(World.Find("Occluder").GetComponent<HighlightableObject>().occluder);
+            App.Do("mouse 1100 655", "press 0", "release 0");
+            Assert.True(World.Find("Occluder").GetComponent<HighlightableObject>().occluder);
 
             var spectrum = World.Find("Spectrum").GetComponent<HighlightableObject>();
             var before = spectrum.constantColor;

@@ -53,20 +53,6 @@ namespace ElraNix.Tests
 
         public static void Click(string target) { UserActions.Click(Find(target)); HeadlessPlayer.Frame(); }
 
-        static string SnackbarLine() { return UserActions.Screen().Split('\n').FirstOrDefault(l => l.Contains("Snackbar/Text \"")); }
-
-        /// <summary>Clicks once no snackbar shows and runs frames until one (some show for half a second)
-        /// says something; returns its line.</summary>
-        public static string SnackbarAfterClick(string target)
-        {
-            Assert.True(Until(() => SnackbarLine() == null));
-            Click(target);
-            string line = null;
-            Assert.True(UntilReal(() => (line = SnackbarLine()) != null));
-            App.Do("wait 1");
-            return line;
-        }
-
         public static bool Logged(string part)
         {
             lock (Log) return Log.Exists(l => l.Contains(part));

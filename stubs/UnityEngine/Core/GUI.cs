@@ -1,4 +1,5 @@
-// Stand-in for Unity's immediate-mode GUI, headless: labels show nothing and a button is never clicked.
+// Stand-in for Unity's immediate-mode GUI, headless: labels show nothing and a button is clicked in the frame the left
+// button is released over its rect (GUI coordinates run from the screen's top left).
 namespace UnityEngine
 {
     public class GUIStyle
@@ -19,8 +20,11 @@ namespace UnityEngine
         public static void Label(Rect position, string text) { }
         public static void Label(Rect position, string text, GUIStyle style) { }
         public static void Box(Rect position, string text) { }
-        public static bool Button(Rect position, string text) { return false; }
-        public static bool Button(Rect position, string text, GUIStyle style) { return false; }
+        public static bool Button(Rect position, string text)
+        {
+            return Input.GetMouseButtonUp(0) && position.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y));
+        }
+        public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, text); }
         public static bool Toggle(Rect position, bool value, string text) { return value; }
         public static string TextField(Rect position, string text) { return text; }
         public static void DrawTexture(Rect position, Texture image) { }

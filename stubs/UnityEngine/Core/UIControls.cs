@@ -399,8 +399,28 @@ namespace UnityEngine.UI
             m_Value = v;
             if (sendCallback) m_OnValueChanged.Invoke(v);
         }
-        public virtual void OnDrag(PointerEventData eventData) { }
+        bool MayDrag(PointerEventData eventData) { return IsActive() && IsInteractable() && eventData.button == PointerEventData.InputButton.Left; }
+        public override void OnPointerDown(PointerEventData eventData)
+        {
+            if (!MayDrag(eventData)) return;
+            base.OnPointerDown(eventData);
+            UpdateDrag(eventData);
+        }
+        public virtual void OnDrag(PointerEventData eventData) { if (MayDrag(eventData)) UpdateDrag(eventData); }
         public virtual void OnInitializePotentialDrag(PointerEventData eventData) { }
+
+        /// <summary>The value from the pointer's place along the handle's (else the fill's) container, as Unity's slider sets it.</summary>
+        void UpdateDrag(PointerEventData eventData)
+        {
+            var clickRect = m_HandleRect != null ? m_HandleRect.parent as RectTransform : m_FillRect != null ? m_FillRect.parent as RectTransform : null;
+            int axis = m_Direction == Direction.LeftToRight || m_Direction == Direction.RightToLeft ? 0 : 1;
+            if (clickRect == null || clickRect.rect.size[axis] <= 0) return;
+            Vector2 local;
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(clickRect, eventData.position, null, out local);
+            local -= clickRect.rect.position;
+            float val = Mathf.Clamp01(local[axis] / clickRect.rect.size[axis]);
+            normalizedValue = m_Direction == Direction.RightToLeft || m_Direction == Direction.TopToBottom ? 1f - val : val;
+        }
     }
 
     public class Scrollbar : Selectable, IDragHandler

@@ -71,8 +71,34 @@ namespace UnityEngine
                 output = "error: " + e.Message + "\n";
                 return true;
             }
+            finally
+            {
+                output += notices.ToString();
+                notices.Clear();
+            }
             Settle();
+            output += notices.ToString();
+            notices.Clear();
             return true;
+        }
+
+        /// <summary>What the player prints of each snackbar, toast or notice when it appears ("notice: text"), as one shorter
+        /// than the settle is gone before the next screen: the text of its Text child, again when that changes.</summary>
+        static readonly Dictionary<GameObject, string> noticed = new Dictionary<GameObject, string>();
+        static readonly StringBuilder notices = new StringBuilder();
+        internal static void ShowNotices()
+        {
+            foreach (var go in GameObject.AllObjects)
+            {
+                if (go.name != "Snackbar" && go.name != "Toast" && go.name != "NoticePrefab" || !go.activeInHierarchy) continue;
+                var label = go.transform.Find("Text");
+                var text = label != null && label.GetComponent<Text>() != null ? label.GetComponent<Text>().text : "";
+                string shown;
+                if (noticed.TryGetValue(go, out shown) && shown == text) continue;
+                noticed[go] = text;
+                notices.Append("notice: ").Append(text.Replace("\n", "\\n")).Append('\n');
+            }
+            foreach (var go in noticed.Keys.Where(g => !g.activeInHierarchy).ToArray()) noticed.Remove(go);
         }
 
         /// <summary>"target value": the value is the last word for select, the rest after the target for type; a target
@@ -195,11 +221,11 @@ namespace UnityEngine
         }
 
         /// <summary>What the event system does with the mouse each frame: the UI under it (GraphicRaycaster, topmost
-        /// first), else the 3D object under it (the camera's PhysicsRaycaster), gets enter and exit, the wheel's scroll, down, up
-        /// and click.</summary>
+        /// first), else the 3D object under it (the camera's PhysicsRaycaster), gets enter and exit, the wheel's scroll, down, drag,
+        /// up and click.</summary>
         static readonly List<GameObject> hovered = new List<GameObject>();
-        static GameObject pressed;
-        static Vector2 pressPosition;
+        static GameObject pressed, dragged;
+        static Vector2 pressPosition, dragPosition;
         static Vector3 lastMouse;
         internal static void ProcessPointer()
         {
@@ -249,18 +275,26 @@ namespace UnityEngine
                     pressPosition = data.position;
                     pressed = ExecuteEvents.ExecuteHierarchy(hit, data, ExecuteEvents.pointerDownHandler);
                     if (pressed == null) pressed = ExecuteEvents.GetEventHandler<IPointerClickHandler>(hit);
+                    dragged = ExecuteEvents.GetEventHandler<IDragHandler>(hit);
+                    dragPosition = data.position;
+                }
+                else if (Input.GetMouseButton(button) && dragged != null && data.position != dragPosition)
+                {
+                    // A move with the button held drags what the press went to (its drag handler).
+                    dragPosition = data.position;
+                    ExecuteEvents.Execute(dragged, data, ExecuteEvents.dragHandler);
                 }
                 if (Input.GetMouseButtonUp(button) && pressed != null)
                 {
                     var p = pressed;
-                    pressed = null;
+                    pressed = dragged = null;
                     data.pressPosition = pressPosition;
                     ExecuteEvents.Execute(p, data, ExecuteEvents.pointerUpHandler);
                     if (hit != null && ExecuteEvents.GetEventHandler<IPointerClickHandler>(hit) == p) ExecuteEvents.Execute(p, data, ExecuteEvents.pointerClickHandler);
                 }
             }
         }
-        internal static void Reset() { hovered.Clear(); pressed = null; lastMouse = Vector3.zero; EventSystem.pointerOverUI = null; }
+        internal static void Reset() { hovered.Clear(); noticed.Clear(); notices.Clear(); pressed = dragged = null; lastMouse = Vector3.zero; EventSystem.pointerOverUI = null; }
 
         public static string PathOf(GameObject go)
         {
@@ -302,6 +336,8 @@ namespace UnityEngine
                     shows.Add("\"" + text.text.Replace("\n", "\\n") + "\"");
                 var toggle = go.GetComponent<Toggle>();
                 if (toggle != null && toggle.enabled) shows.Add(toggle.isOn ? "[x]" : "[ ]");
+                var slider = go.GetComponent<Slider>();
+                if (slider != null && slider.enabled) shows.Add("<Slider " + slider.value.ToString("0.##", CultureInfo.InvariantCulture) + ">");
                 var dd = go.GetComponent<Dropdown>();
                 if (dd != null && dd.enabled) shows.Add("<Dropdown " + (dd.options.Count > dd.value ? dd.options[dd.value].text : "") + ">");
                 var button = go.GetComponent<Button>();
