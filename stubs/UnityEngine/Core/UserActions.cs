@@ -1,5 +1,6 @@
 // Stand-in for the user at the Unity player: finds objects by path, clicks, types, picks, presses keys and moves the
-// mouse through the event system and Input, and prints what the screen and the scene show (see DESIGN.md, "The start").
+// mouse through the event system and Input, and prints what the screen and the scene show and the notices that appear
+// (see DESIGN.md, "The start").
 using System;
 using System.Collections.Generic;
 using System.Globalization;
