@@ -27,14 +27,15 @@ namespace ElraNix.Tests
         public void AProductCardDraggedOutOfTheLeftPanelBringsItsModelWhereItIsLetGo()
         {
             OpenDesign();
-            App.Do("click Canvas/MainPage/LeftPanel/Mall", "wait 1");
-            App.Do("mouse 40 660", "press 0", "mouse 900 100", "wait 0.2");
-            // out of the panel, a box of the product's 200cm*90cm*85cm follows the mouse while the model downloads
+            App.Do("click Canvas/MainPage/DesignPage/BirdView", "click Canvas/MainPage/LeftPanel/Mall", "wait 1");
+            // in the bird view, out of the panel into the sky above the house, where the mouse's ray meets nothing
+            App.Do("mouse 40 660", "press 0", "mouse 800 700", "wait 0.2");
+            // a box of the product's 200cm*90cm*85cm follows the mouse while the model downloads
             var agent = World.Find("GalbevelModelLoderAgent(Clone)");
             Assert.Equal(new Vector3(2f, 0.85f, 0.9f), agent.GetComponent<BoxCollider>().size);
 
-            var scene = App.Do("mouse 800 50", "wait 0.2", "release 0", "wait 1", "scene");
-            Assert.Contains("sofa_fabric_01(Clone)(Clone) (2.97, 0.00, -0.98)", scene);
+            var scene = App.Do("mouse 800 300", "wait 0.2", "release 0", "wait 1", "scene");
+            Assert.Contains("sofa_fabric_01(Clone)(Clone) (4.54, 0.00, -1.06)", scene);
             Assert.DoesNotContain("GalbevelModelLoderAgent", scene);
             var model = World.Find("sofa_fabric_01(Clone)(Clone)");
             Assert.NotNull(model.GetComponent<Target_UnityBoxCollider>());

@@ -216,11 +216,10 @@ namespace Assets.Zenvadex.Modules.GalbevelModelLoder.Scripts
                     }
                 }
 
-                // When nothing valid is hit, the coroutine ends without setting stoptFirstDrag, so
-                // a loaded model keeps waiting for it.
+                // When nothing valid is hit, this step is skipped; the drag goes on until the button is let go.
                 if (targetHit == null)
                 {
-                    yield break;
+                    continue;
                 }
 
                 // The box is placed on the nearest hit, nudged 0.1 mm along the normal.
