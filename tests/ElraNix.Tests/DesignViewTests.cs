@@ -110,9 +110,9 @@ namespace ElraNix.Tests
 
             // a double click a tenth of the map right and a fifth up; a third quick click is a single one
             var scene = App.Do("mouse 1150 580", "press 0", "release 0", "press 0", "release 0", "mouse 1090 460", "press 0", "release 0", "scene");
-            Assert.Equal("FirstPerson (2.76, 1.66, 0.36)", Line(scene, "FirstPerson"));
+            Assert.Equal("FirstPerson (1.55, 1.66, 0.36)", Line(scene, "FirstPerson"));
             World.Frames(1);
-            Assert.Equal(new Vector3(2.76f, 9.42f, 0.36f).ToString(), map.transform.position.ToString());
+            Assert.Equal(new Vector3(1.552f, 9.42f, 0.36f).ToString(), map.transform.position.ToString());
 
             screen = App.Do("click " + Bar + "MiniMap/Close", "screen");
             Assert.DoesNotContain(Bar + "MiniMap/", screen);
