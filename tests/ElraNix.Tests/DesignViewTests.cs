@@ -2,6 +2,7 @@ using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using Valve.VR;
 using Xunit;
 
 namespace ElraNix.Tests
@@ -147,9 +148,10 @@ namespace ElraNix.Tests
         public void TheVRHandsShowFurnitureInfoGrabAndThrowWalkAndGoBackTo3D()
         {
             OpenTheFirstHotDesign();
-            // the rig SViewManage puts up for a headset
-            var rig = Object.Instantiate(Resources.Load<GameObject>("Prefabs/VRView"));
-            World.Frames(1);
+            // with a headset (which only a test connects) VR puts up the rig
+            OpenVR.ConnectHeadset(true);
+            App.Do("click " + Page + "VR");
+            var rig = World.Find("VRView(Clone)");
             var right = rig.GetComponentInChildren<SHandController_3DEvent>();
             var left = rig.GetComponentInChildren<SHandController_Move>();
             const string Info = "VRView(Clone)/CameraRig/Controller (left)/FurnitureDetailedInfo/";
@@ -158,6 +160,10 @@ namespace ElraNix.Tests
             right.transform.position = new Vector3(-2.74f, 1.2f, 0.5f);
             right.transform.LookAt(World.Find("House/Sofa").transform);
             World.Frames(1);
+            // the hand entering it makes it the hovered piece and starts the guide to look at and carry it
+            Assert.Same(World.Find("House/Sofa").GetComponent<Furniture>(), Furniture.s_pSelectFurniture);
+            Assert.Equal(UIGuide_Manage.prompt.watchAndGrabFurniture, UIGuide_Manage.instance.GetGuideMode());
+            Assert.Equal("选中并扣动扳机可查看家具信息\n按住手柄两侧按钮可移动家具", rig.transform.Find("GuidePrompt/Text").GetComponent<Text>().text);
             right.RaiseTriggerClicked();
             right.RaiseTriggerUnclicked();
             var screen = App.Screen();
@@ -203,15 +209,13 @@ namespace ElraNix.Tests
             World.Wait(8.5f);
             Assert.True(left.gameObject.activeSelf);
 
-            // the menu button goes back to 3D
-            App.Do("click " + Page + "BirdView");
+            // the menu button goes back to 3D: the rig comes down
             right.RaiseMenuClicked();
             right.RaiseMenuUnclicked();
             World.Frames(2);
             var scene = App.Do("scene");
-            Assert.Contains("House/Ceiling", scene);
             Assert.Contains("FirstPerson", scene);
-            Assert.DoesNotContain("BirdViewCamera", scene);
+            Assert.DoesNotContain("VRView(Clone)", scene);
         }
     }
 }

@@ -26,6 +26,7 @@ namespace ElraNix.Tests
         public static void Start(string scene = null, Action beforeScene = null)
         {
             HeadlessPlayer.Reset();
+            Valve.VR.OpenVR.ConnectHeadset(false);
             lock (Log) Log.Clear();
             Folder = Path.Combine(Path.GetTempPath(), "elranix-tests", Guid.NewGuid().ToString("N"));
             Application.persistentDataPath = Path.Combine(Folder, "persistent");

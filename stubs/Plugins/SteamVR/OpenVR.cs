@@ -1,4 +1,4 @@
-// Stand-in for the OpenVR API (Valve.VR): there is no headset here, so OpenVR.Init reports none and OpenVR.System stays null.
+// Stand-in for the OpenVR API (Valve.VR): no headset here, so OpenVR.Init reports none and OpenVR.System stays null unless a test's own call connects one.
 using UnityEngine;
 
 namespace Valve.VR
@@ -26,7 +26,7 @@ namespace Valve.VR
         public VRControllerAxis_t rAxis1;
     }
 
-    /// <summary>The headset's system interface; only exists while a headset is connected, which is never here.</summary>
+    /// <summary>The headset's system interface; only exists while a headset is connected (only by a test's own call).</summary>
     public class CVRSystem
     {
         internal CVRSystem() { }
@@ -40,15 +40,24 @@ namespace Valve.VR
 
     public static class OpenVR
     {
-        /// <summary>Null: no headset is connected.</summary>
+        static CVRSystem headset;
+
+        /// <summary>The system that Init found; null while no headset is connected.</summary>
         public static CVRSystem System { get; private set; }
 
-        /// <summary>Looks for a headset; there is none, so the error is Init_HmdNotFound and the result null.</summary>
+        /// <summary>Looks for a headset: the error is Init_HmdNotFound and the result null unless one is connected.</summary>
         public static CVRSystem Init(ref EVRInitError peError, EVRApplicationType eApplicationType = EVRApplicationType.VRApplication_Scene)
         {
-            System = null;
-            peError = EVRInitError.Init_HmdNotFound;
-            return null;
+            System = headset;
+            peError = headset != null ? EVRInitError.None : EVRInitError.Init_HmdNotFound;
+            return System;
+        }
+
+        /// <summary>A test's own call plugs a headset in (or out, which also ends its system); nothing in a run does.</summary>
+        public static void ConnectHeadset(bool connected)
+        {
+            headset = connected ? new CVRSystem() : null;
+            if (!connected) System = null;
         }
     }
 }

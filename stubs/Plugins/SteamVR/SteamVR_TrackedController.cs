@@ -15,7 +15,7 @@ public delegate void ClickedEventHandler(object sender, ClickedEventArgs e);
 /// <summary>
 /// Keeps the controller's state (controllerState, also what SteamVR_Controller.Input(controllerIndex) reads) and raises
 /// an event per button change through the virtual On... methods. Update polls OpenVR.System when a headset is there
-/// (never, here); otherwise the state changes only through RaiseMenuClicked, RaiseTriggerClicked, RaisePadTouched... .
+/// (only one a test connects); otherwise the state changes only through RaiseMenuClicked, RaiseTriggerClicked, RaisePadTouched... .
 /// </summary>
 public class SteamVR_TrackedController : MonoBehaviour
 {
