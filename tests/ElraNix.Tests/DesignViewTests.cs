@@ -163,7 +163,7 @@ namespace ElraNix.Tests
             // the hand entering it makes it the hovered piece and starts the guide to look at and carry it
             Assert.Same(World.Find("House/Sofa").GetComponent<Furniture>(), Furniture.s_pSelectFurniture);
             Assert.Equal(UIGuide_Manage.prompt.watchAndGrabFurniture, UIGuide_Manage.instance.GetGuideMode());
-            Assert.Equal("选中并扣动扳机可查看家具信息\n按住手柄两侧按钮可移动家具", rig.transform.Find("GuidePrompt/Text").GetComponent<Text>().text);
+            Assert.Contains("VRView(Clone)/GuidePrompt/Text \"选中并扣动扳机可查看家具信息\\n按住手柄两侧按钮可移动家具\"", App.Screen());
             right.RaiseTriggerClicked();
             right.RaiseTriggerUnclicked();
             var screen = App.Screen();
