@@ -1,7 +1,6 @@
 using System.Linq;
 using ElraNix;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace ElraNix.Tests
@@ -22,6 +21,8 @@ namespace ElraNix.Tests
         static void OpenMall()
         {
             StartWithoutFavouriteProducts();
+            // a new start has no categories until its login's request brings them (not the test before's)
+            CategorySystem.s_categorys = null;
             App.Login();
             App.Do("click Canvas/MainPage/LeftPanel/Mall");
             Assert.True(World.UntilReal(() => App.Screen().Contains("TopCategory")));
@@ -35,16 +36,13 @@ namespace ElraNix.Tests
             Assert.Contains(Mall + "Categories/TopCategory(Clone)[1]/Text \"卧室\"", screen);
             Assert.Equal(new[] { "501", "502", "503", "504" }, Thumbs(screen, Mall + "Products/Grid"));
 
-            // the second level shows a moment after the click and stays while the pointer is over it (a move the
-            // headless input cannot make, so the test sends the pointer's entering)
-            World.Click(Mall + "Categories/TopCategory(Clone)[1]");
-            World.Wait(0.2f);
-            ExecuteEvents.Execute(World.Find(Popup.TrimEnd('/')), new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
-            screen = App.Do("wait 1", "screen");
+            // the second level shows a moment after the click, over the category's lower edge, and stays while the
+            // still pointer is over it
+            screen = App.Do("mouse 140 432", "press 0", "release 0", "wait 1", "screen");
             Assert.Equal(new[] { "516", "517", "518", "519" }, Thumbs(screen, Mall + "Products/Grid"));
             Assert.Contains(Popup + "Row0/SubCategory(Clone)[1]/Text \"衣柜\"", screen);
 
-            screen = App.Do("click " + Popup + "Row0/SubCategory(Clone)[1]", "screen");
+            screen = App.Do("mouse 63 408", "press 0", "release 0", "wait 1", "screen");
             Assert.Equal(new[] { "521", "522", "523", "524" }, Thumbs(screen, Mall + "Products/Grid"));
             Assert.DoesNotContain(Popup, screen);
 
@@ -87,10 +85,13 @@ namespace ElraNix.Tests
             var screen = App.Screen();
             Assert.Equal(new[] { "501", "502", "503", "504" }, Thumbs(screen, G));
             Assert.Contains(L + "Products/PageBar/Page \"1/9\"", screen);
+            screen = App.Do("click " + G + "/Card0/Details", "screen");
+            Assert.Contains("Canvas/MainPage/LeftPanel/Details/Title \"北欧之家布艺沙发1号\"", screen);
 
-            // entering design mode loads the categories (DesignUI.InitUI); the first type is chosen
-            ProductCategoryUI.instance.LoadCatagoryData();
-            screen = App.Do("wait 1", "screen");
+            // an opened design loads the categories (DesignUI.InitUI); the first type is chosen
+            const string P = "Canvas/MainPage/DetailPanel/Panel/Scene/";
+            screen = App.Do("click Canvas/MainPage/LeftPanel/Details/Back", "click DesignTab", "click Canvas/MainPage/Lists/Designs/Hot/Grid/Card0/Image",
+                "click " + P + "Download", "wait 1", "click " + P + "Container/Design", "screen");
             Assert.Contains(L + "Products/PageBar/Page \"1/4\"", screen);
             Assert.Contains(L + "Categories/Labels/AdaptiveLabel(Clone)/Text \"沙发\"", screen);
             screen = App.Do("click " + L + "Categories/MoreButton", "click " + L + "Categories/More/Labels0/AdaptiveLabel(Clone)", "screen");
@@ -204,6 +205,7 @@ namespace ElraNix.Tests
 
             screen = App.Do("click " + L + "Places/Place1", "click " + L + "Classify/Type0", "screen");
             Assert.Contains(Rows + "/Picture1/Name \"星空\"", screen);
+            Assert.Contains(Rows + "/Picture0/Icon (P201_icon.png)", screen);
             Assert.DoesNotContain(Rows + "[1]", screen);
         }
     }

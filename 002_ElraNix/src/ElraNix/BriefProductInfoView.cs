@@ -121,7 +121,7 @@ namespace ElraNix {
 
         private void OnClickViewProductDetails() {
             if (m_ProductBaseData!=null) {
-                DesignUI.instance.m_ProductDetailsUI2.loadDataById(m_ProductBaseData.goods_id,2);
+                UIManager.instance.m_DesignPage.GetComponent<DesignUI>().m_ProductDetailsUI2.loadDataById(m_ProductBaseData.goods_id,2);
             }
         }
 

@@ -45,7 +45,8 @@ namespace ElraNix
 
         /// <summary>
         /// A null or empty address shows the "imageloaderror" sprite. On an inactive object
-        /// nothing loads (a coroutine cannot start there) and loadState becomes NotStart.
+        /// nothing loads (a coroutine cannot start there) and loadState becomes NotStart until
+        /// OnEnable loads the address.
         /// </summary>
         public virtual void loadImage(string _url)
         {
@@ -156,6 +157,14 @@ namespace ElraNix
             }
             m_Url = null;
             loadState = LoadingState.NotStart;
+        }
+
+        void OnEnable()
+        {
+            if (loadState == LoadingState.NotStart && !string.IsNullOrEmpty(m_Url))
+            {
+                loadImage(m_Url);
+            }
         }
 
         /// <summary>

@@ -86,6 +86,8 @@ namespace ElraNix
             mRightPanel.SetActive(false);
             mOperaiontPanel.SetActive(true);
             m_EasyTouch.SetActive(true);
+            currentUI = m_DesignPage.GetComponent<UIInterface>();
+            currentUI.InitUI();
             VRRoomMainUI2.instance.MInterfaceMode = InterfaceMode.DesignMode;
         }
         /// <summary>

@@ -219,6 +219,10 @@ namespace UnityEngine.EventSystems
 
     public abstract class BaseRaycaster : UIBehaviour
     {
+        /// <summary>The enabled raycasters in the order they were enabled, as Unity's RaycasterManager keeps them.</summary>
+        internal static readonly List<BaseRaycaster> enabledRaycasters = new List<BaseRaycaster>();
+        protected override void OnEnable() { enabledRaycasters.Add(this); }
+        protected override void OnDisable() { enabledRaycasters.Remove(this); }
         public abstract Camera eventCamera { get; }
         public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
     }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's uGUI (UnityEngine.UI) display parts: canvas, graphics, text and images keep their state,
-// layout components keep their settings; no layout maths beyond what code reads back.
+// layout components keep their settings; horizontal and vertical layout groups place their children, no other layout maths.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -321,20 +321,43 @@ namespace UnityEngine.UI
             var root = canvas.rootCanvas.transform;
             var offset = new Vector3(Screen.width / 2f, Screen.height / 2f, 0) - root.position;
             var found = new List<RaycastResult>();
+            var places = new Dictionary<Transform, Place>();
             int index = 0;
             foreach (var g in GetComponentsInChildren<Graphic>())
             {
                 index++;
-                if (!g.isActiveAndEnabled || !g.raycastTarget || !BlocksRaycasts(g.transform)) continue;
-                var corners = new Vector3[4];
-                g.rectTransform.GetWorldCorners(corners);
+                if (!g.isActiveAndEnabled || !g.raycastTarget) continue;
+                var r = g.rectTransform.rect;
+                var w = WorldPlace(g.transform, places);
+                Vector3 c0 = w.ToWorld(new Vector3(r.xMin, r.yMin, 0)), c2 = w.ToWorld(new Vector3(r.xMax, r.yMax, 0));
                 var p = eventData.position;
-                float x0 = corners[0].x + offset.x, y0 = corners[0].y + offset.y, x1 = corners[2].x + offset.x, y1 = corners[2].y + offset.y;
-                if (p.x < Mathf.Min(x0, x1) || p.x > Mathf.Max(x0, x1) || p.y < Mathf.Min(y0, y1) || p.y > Mathf.Max(y0, y1)) continue;
+                float x0 = c0.x + offset.x, y0 = c0.y + offset.y, x1 = c2.x + offset.x, y1 = c2.y + offset.y;
+                if (p.x < Mathf.Min(x0, x1) || p.x > Mathf.Max(x0, x1) || p.y < Mathf.Min(y0, y1) || p.y > Mathf.Max(y0, y1) || !BlocksRaycasts(g.transform)) continue;
                 found.Add(new RaycastResult { gameObject = g.gameObject, module = this, index = index, sortingOrder = canvas.rootCanvas.sortingOrder, screenPosition = p });
             }
             found.Reverse();
             resultAppendList.AddRange(found);
+        }
+
+        /// <summary>A transform's place in the world, each parent's worked out once a raycast (the world corners as
+        /// GetWorldCorners gives them, without its matrices).</summary>
+        struct Place
+        {
+            public Vector3 position, scale;
+            public Quaternion rotation;
+            public Vector3 ToWorld(Vector3 p) { return position + rotation * Vector3.Scale(scale, p); }
+        }
+
+        static Place WorldPlace(Transform t, Dictionary<Transform, Place> known)
+        {
+            if (t == null) return new Place { rotation = Quaternion.identity, scale = Vector3.one };
+            Place w;
+            if (!known.TryGetValue(t, out w))
+            {
+                var p = WorldPlace(t.parent, known);
+                known[t] = w = new Place { position = p.ToWorld(t.localPosition), rotation = p.rotation * t.localRotation, scale = Vector3.Scale(p.scale, t.localScale) };
+            }
+            return w;
         }
 
         static bool BlocksRaycasts(Transform t)
@@ -375,9 +398,46 @@ namespace UnityEngine.UI
         public bool childForceExpandHeight { get { return m_ChildForceExpandHeight; } set { m_ChildForceExpandHeight = value; } }
         public bool childControlWidth { get { return m_ChildControlWidth; } set { m_ChildControlWidth = value; } }
         public bool childControlHeight { get { return m_ChildControlHeight; } set { m_ChildControlHeight = value; } }
+
+        /// <summary>The enabled groups, whose children the player places each frame.</summary>
+        internal static readonly HashSet<HorizontalOrVerticalLayoutGroup> enabledGroups = new HashSet<HorizontalOrVerticalLayoutGroup>();
+        protected override void OnEnable() { enabledGroups.Add(this); }
+        protected override void OnDisable() { enabledGroups.Remove(this); }
+
+        /// <summary>Places the active children from the padding's top-left corner, spacing apart along the group's
+        /// axis, each at its size (a LayoutElement's preferred size where the group controls that size); no expanding,
+        /// alignment or fitting.</summary>
+        protected void SetChildrenAlongAxis(int axis, bool isVertical)
+        {
+            float pos = axis == 0 ? padding.left : padding.top;
+            bool along = isVertical == (axis == 1);
+            foreach (var t in transform.children)
+            {
+                var child = t as RectTransform;
+                var element = t.GetComponent<LayoutElement>();
+                if (child == null || !t.gameObject.activeInHierarchy || element != null && element.enabled && element.ignoreLayout) continue;
+                var size = child.sizeDelta;
+                float preferred = element == null ? -1 : axis == 0 ? element.preferredWidth : element.preferredHeight;
+                if ((axis == 0 ? childControlWidth : childControlHeight) && preferred >= 0) size[axis] = preferred;
+                child.anchorMin = child.anchorMax = new Vector2(0, 1);
+                child.sizeDelta = size;
+                var place = child.anchoredPosition;
+                place[axis] = axis == 0 ? pos + size.x * child.pivot.x : -pos - size.y * (1 - child.pivot.y);
+                child.anchoredPosition = place;
+                if (along) pos += size[axis] + spacing;
+            }
+        }
     }
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
+        public override void SetLayoutHorizontal() { SetChildrenAlongAxis(0, false); }
+        public override void SetLayoutVertical() { SetChildrenAlongAxis(1, false); }
+    }
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
+        public override void SetLayoutHorizontal() { SetChildrenAlongAxis(0, true); }
+        public override void SetLayoutVertical() { SetChildrenAlongAxis(1, true); }
+    }
     public class GridLayoutGroup : LayoutGroup
     {
         public enum Corner { UpperLeft, UpperRight, LowerLeft, LowerRight }

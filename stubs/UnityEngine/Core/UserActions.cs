@@ -194,29 +194,23 @@ namespace UnityEngine
             dd.Pick(index);
         }
 
-        /// <summary>What the event system does with the mouse each frame: the UI under it (GraphicRaycaster, topmost
-        /// first), else the 3D object under it (the camera's PhysicsRaycaster), gets enter and exit, the wheel's scroll, down, up
-        /// and click.</summary>
+        /// <summary>What the event system does with the mouse each frame, also with a still mouse: the UI under it
+        /// (GraphicRaycaster, topmost first), else the 3D object under it (the camera's PhysicsRaycaster), gets enter and
+        /// exit, the wheel's scroll, down, up and click.</summary>
         static readonly List<GameObject> hovered = new List<GameObject>();
         static GameObject pressed;
         static Vector2 pressPosition;
-        static Vector3 lastMouse;
         internal static void ProcessPointer()
         {
-            // Only mouse activity (a move, a button going down, held or up, the wheel) is looked at; a still mouse changes nothing.
-            bool buttons = false;
-            for (int b = 0; b < 3; b++) buttons |= Input.GetMouseButton(b) || Input.GetMouseButtonUp(b);
-            if (!buttons && Input.mousePosition == lastMouse && Input.mouseScrollDelta == Vector2.zero) return;
-            lastMouse = Input.mousePosition;
             var probe = new PointerEventData(EventSystem.current) { position = Input.mousePosition };
             var ui = new List<RaycastResult>();
-            foreach (var gr in UnityEngine.Object.FindObjectsOfType<GraphicRaycaster>())
+            foreach (var gr in BaseRaycaster.enabledRaycasters.OfType<GraphicRaycaster>().ToArray())
                 if (gr.isActiveAndEnabled) gr.Raycast(probe, ui);
             RaycastResult rr = ui.OrderByDescending(r => r.sortingOrder).FirstOrDefault();
             GameObject hit = rr.gameObject;
             EventSystem.pointerOverUI = hit;
-            var cam = Camera.main;
-            if (hit == null && cam != null)
+            var cam = hit == null ? Camera.main : null;
+            if (cam != null)
             {
                 var rc = cam.GetComponent<PhysicsRaycaster>();
                 if (rc != null && rc.isActiveAndEnabled)
@@ -260,7 +254,7 @@ namespace UnityEngine
                 }
             }
         }
-        internal static void Reset() { hovered.Clear(); pressed = null; lastMouse = Vector3.zero; EventSystem.pointerOverUI = null; }
+        internal static void Reset() { hovered.Clear(); pressed = null; EventSystem.pointerOverUI = null; }
 
         public static string PathOf(GameObject go)
         {
