@@ -169,7 +169,7 @@ namespace ElraNix
 
         /// <summary>
         /// Unity stops the coroutines of a disabled object, so a load cut off here is marked
-        /// NotStart to be fetched again by the next loadImage.
+        /// NotStart to be fetched again by OnEnable or the next loadImage.
         /// </summary>
         void OnDisable()
         {
