@@ -45,7 +45,8 @@ namespace ElraNix
 
         /// <summary>
         /// A null or empty address shows the "imageloaderror" sprite. On an inactive object
-        /// nothing loads (a coroutine cannot start there) and loadState becomes NotStart.
+        /// nothing loads (a coroutine cannot start there) and loadState becomes NotStart until
+        /// OnEnable loads the address.
         /// </summary>
         public virtual void loadImage(string _url)
         {
@@ -158,9 +159,17 @@ namespace ElraNix
             loadState = LoadingState.NotStart;
         }
 
+        void OnEnable()
+        {
+            if (loadState == LoadingState.NotStart && !string.IsNullOrEmpty(m_Url))
+            {
+                loadImage(m_Url);
+            }
+        }
+
         /// <summary>
         /// Unity stops the coroutines of a disabled object, so a load cut off here is marked
-        /// NotStart to be fetched again by the next loadImage.
+        /// NotStart to be fetched again by OnEnable or the next loadImage.
         /// </summary>
         void OnDisable()
         {
