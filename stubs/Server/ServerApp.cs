@@ -43,6 +43,8 @@ namespace Server
         public State State { get; private set; }
         /// <summary>Every request answered, as "host/path", for tests to see what the app asked.</summary>
         public readonly List<string> Requests = new List<string>();
+        /// <summary>"host/path" keys whose connection a test's own call drops, as a network failure with no answer.</summary>
+        public readonly HashSet<string> Dropped = new HashSet<string>();
 
         ServerApp(string dataFile)
         {
@@ -77,6 +79,7 @@ namespace Server
         {
             lock (gate) { State = State.Load(dataFile); }
             lock (Requests) Requests.Clear();
+            lock (Dropped) Dropped.Clear();
         }
 
         public void WaitForShutdown() { app.WaitForShutdownAsync().GetAwaiter().GetResult(); }
@@ -110,6 +113,7 @@ namespace Server
             }
             object reply;
             var key = Key(r.Host, r.Path);
+            lock (Dropped) if (Dropped.Contains(key)) { ctx.Abort(); return; }
             lock (gate)
             {
                 lock (Requests) Requests.Add(key);
