@@ -42,6 +42,10 @@ namespace ElraNix.Tests
             Assert.Same(own, ui.GetGameObjectByName("Mine"));
             var free = ui.LoadUI("TestPanel", CanvasType.none);
             Assert.Null(free.transform.parent);
+            ui.RemoveAllUI();
+            World.Frames(1);
+            Assert.True(free == null && own == null);
+            Assert.False(World.Logged("UnloadAsset"));
         }
 
         [Fact]

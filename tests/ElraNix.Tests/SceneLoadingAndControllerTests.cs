@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using PelteVio;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -32,11 +33,16 @@ namespace ElraNix.Tests
             World.Start(null, WriteBundle);
             var host = new GameObject("host");
             Object.DontDestroyOnLoad(host);
-            host.AddComponent<CoroutineHost>().StartCoroutine(
-                GalbevelUIManager.Instance.LoadArScene("file://" + Application.streamingAssetsPath + "/JXRD_D_p.assetBundle"));
+            var runner = host.AddComponent<CoroutineHost>();
+            runner.StartCoroutine(GalbevelUIManager.Instance.LoadArScene("file://" + Application.streamingAssetsPath + "/JXRD_D_p.assetBundle"));
             Assert.True(World.Until(() => SceneManager.GetActiveScene().name == "ARRoom", 10));
-            Assert.NotNull(GameObject.Find("Room"));
+            var room = GameObject.Find("Room");
+            Assert.NotNull(room);
             Assert.NotNull(GameObject.Find("host"));
+            Assert.True(World.Until(() => !AssetBundle.GetAllLoadedAssetBundles().Any(), 10));
+            runner.StartCoroutine(GalbevelUIManager.Instance.LoadArScene("file://" + Application.streamingAssetsPath + "/JXRD_D_p.assetBundle"));
+            Assert.True(World.Until(() => room == null && GameObject.Find("Room") != null, 10));
+            Assert.False(World.Logged("can't be loaded") || World.Logged("Exception"));
         }
 
         [Fact]

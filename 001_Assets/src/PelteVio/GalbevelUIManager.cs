@@ -135,7 +135,8 @@ namespace PelteVio
         {
             // Hiding also destroys the object. Its key stays in uiDict until CheckNullUI drops it
             // after Unity has destroyed the object, and the next LoadUI then builds a new
-            // instance.
+            // instance. An entry whose object is already gone is dropped first.
+            CheckNullUI(uiName);
             if (uiDict.Count > 0 && uiDict.ContainsKey(uiName))
             {
                 uiDict[uiName].SetActive(false);
@@ -387,7 +388,7 @@ namespace PelteVio
                     GameObject obj = uiDict[key];
                     if (obj != null)
                     {
-                        Resources.UnloadAsset(obj);
+                        DestoryUI(obj, 0);
                     }
                     uiDict.Remove(key);
                 }
@@ -477,7 +478,11 @@ namespace PelteVio
                     }
                     yield return new WaitForEndOfFrame();
                 }
+                // Once the scene is in, the bundle is released so that it can be loaded again.
+                yield return async;
+                sceneBundle.Unload(false);
             }
+            www.Dispose();
         }
         #endregion
     }
