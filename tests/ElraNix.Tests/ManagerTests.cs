@@ -108,6 +108,13 @@ namespace ElraNix.Tests
             bool inline = false;
             MainThread.Invok(() => inline = true);
             Assert.True(inline);
+
+            bool back = false;
+            var failing = new Thread(() => { MainThread.Invok(() => throw new System.InvalidOperationException("boom")); back = true; });
+            failing.IsBackground = true;
+            failing.Start();
+            Assert.True(World.UntilReal(() => back));
+            Assert.True(World.Logged("boom"));
         }
     }
 }

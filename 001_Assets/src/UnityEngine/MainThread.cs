@@ -23,11 +23,18 @@ namespace UnityEngine
             public System.Action callback;
             public virtual void Do()
             {
-                if (action != null)
+                // Done even when the action throws, so the waiting thread goes on.
+                try
                 {
-                    action();
+                    if (action != null)
+                    {
+                        action();
+                    }
                 }
-                isDoen = true;
+                finally
+                {
+                    isDoen = true;
+                }
                 if (callback != null)
                 {
                     callback();
@@ -41,11 +48,17 @@ namespace UnityEngine
             public T ret = default(T);
             public override void Do()
             {
-                if (func != null)
+                try
                 {
-                    ret = func();
+                    if (func != null)
+                    {
+                        ret = func();
+                    }
                 }
-                isDoen = true;
+                finally
+                {
+                    isDoen = true;
+                }
                 if (callback != null)
                 {
                     callback();
