@@ -17,6 +17,9 @@ namespace ElraNix.Tests
         readonly HttpListener listener = new HttpListener();
         readonly byte[] file;
         public readonly List<long> RangeStarts = new List<long>();
+        /// <summary>Where a ranged answer stops: the end of a shorter answer, or with Drop a dropped connection.</summary>
+        public long CutAt = long.MaxValue;
+        public bool Drop;
         public string Url { get; private set; }
 
         public SlowFileServer(byte[] file)
@@ -54,13 +57,14 @@ namespace ElraNix.Tests
                     lock (RangeStarts) RangeStarts.Add(start);
                     ctx.Response.StatusCode = 206;
                 }
-                ctx.Response.ContentLength64 = file.Length - start;
-                for (long i = start; i < file.Length; i += 4096)
+                long end = range != null ? Math.Min(file.Length, CutAt) : file.Length;
+                if (end == file.Length || Drop) ctx.Response.ContentLength64 = file.Length - start;
+                for (long i = start; i < end; i += 4096)
                 {
-                    await ctx.Response.OutputStream.WriteAsync(file, (int)i, (int)Math.Min(4096, file.Length - i));
+                    await ctx.Response.OutputStream.WriteAsync(file, (int)i, (int)Math.Min(4096, end - i));
                     await Task.Delay(5);
                 }
-                ctx.Response.Close();
+                if (end < file.Length && Drop) ctx.Response.Abort(); else ctx.Response.Close();
             }
             catch (Exception) { }
         }
@@ -117,6 +121,45 @@ namespace ElraNix.Tests
                 third.Start();
                 WWWTask.AllTask_Cancel();
                 Assert.True(third.IsCancel);
+            }
+        }
+
+        [Fact]
+        public void ACutOffDownloadFailsFreesItsFileAndResumesFromItsBytes()
+        {
+            World.Start();
+            var data = Content(160 * 1024);
+            using (var server = new SlowFileServer(data))
+            {
+                var path = Path.Combine(World.Folder, "cut.bin");
+                var task = WWWTask.GetTask(server.Url, path);
+                int errors = 0;
+                task.OnError += (s, e) => errors++;
+                foreach (var drop in new[] { false, true })
+                {
+                    server.CutAt = task.nowLenth + 40 * 1024;
+                    server.Drop = drop;
+                    task.Start();
+                    Assert.True(SpinWait.SpinUntil(() => task.IsError, 10000));
+                    Assert.True(task.thread_download.Join(10000));
+                    Assert.InRange(task.nowLenth, 40 * 1024, server.CutAt);
+                    Assert.False(task.IsEnded || File.Exists(path));
+                    Assert.DoesNotContain(Directory.GetFiles("/proc/self/fd"), fd => (new FileInfo(fd).LinkTarget ?? "").EndsWith(".dldttmp"));
+                }
+                Assert.Equal(2, errors);
+                server.CutAt = long.MaxValue;
+                task.Start();
+                Assert.True(SpinWait.SpinUntil(() => task.IsEnded, 20000));
+                Assert.Equal(data, File.ReadAllBytes(path));
+                Assert.Contains(40 * 1024, server.RangeStarts);
+
+                var refused = new TcpListener(IPAddress.Loopback, 0);
+                refused.Start();
+                var url = "http://127.0.0.1:" + ((IPEndPoint)refused.LocalEndpoint).Port + "/files/none.bin";
+                refused.Stop();
+                var call = Task.Run(() => WWWTask.DownLoadFile_Cache(url));
+                Assert.True(call.Wait(10000));
+                Assert.False(File.Exists(call.Result));
             }
         }
 

@@ -212,6 +212,7 @@ namespace UnityEngine
         public void Start()
         {
             IsPauseed = false;
+            IsError = false;
             // A new thread is only made when there is none yet, or the old one has stopped or was
             // aborted; a paused thread is resumed through IsPauseed instead.
             if (thread_download == null)
@@ -223,6 +224,11 @@ namespace UnityEngine
                     }catch(Exception ex)
                     {
                         Debug.Log(ex);
+                        IsError = true;
+                        if (OnError != null)
+                        {
+                            OnError(this, EventArgs.Empty);
+                        }
                     }
                 });
                 thread_download.Start();
@@ -237,6 +243,11 @@ namespace UnityEngine
                     catch (Exception ex)
                     {
                         Debug.Log(ex);
+                        IsError = true;
+                        if (OnError != null)
+                        {
+                            OnError(this, EventArgs.Empty);
+                        }
                     }
                 });
                 thread_download.Start();
@@ -251,6 +262,11 @@ namespace UnityEngine
                     catch (Exception ex)
                     {
                         Debug.Log(ex);
+                        IsError = true;
+                        if (OnError != null)
+                        {
+                            OnError(this, EventArgs.Empty);
+                        }
                     }
                 });
                 thread_download.Start();
@@ -430,58 +446,76 @@ namespace UnityEngine
 			// Range header.
 			HttpWebRequest www2 = (HttpWebRequest)System.Net.WebRequest.Create(uri);
 
-            allLenth = www2.GetResponse().ContentLength;
+            using (WebResponse lengthResponse = www2.GetResponse())
+            {
+                allLenth = lengthResponse.ContentLength;
+            }
             SaveToFile();
 
 			FileStream fs = new FileStream(tempFilePath, FileMode.OpenOrCreate);
-			// File position and Range start must both equal nowLenth, or bytes end up at the wrong
-			// offset.
-			fs.Seek (nowLenth, SeekOrigin.Begin);
-			// The cast to int limits resume offsets to below 2 GB.
-			www.AddRange ((int)nowLenth);
-
-			Stream responseStream = www.GetResponse ().GetResponseStream();
-
-            int byteSize = 1024*8;
-            byte[] bytes = new byte[byteSize];
-            int osize = 0;
-            do
+            Stream responseStream = null;
+            // Both streams are closed on every way out, so a failed download leaves the temp file
+            // free for a resume.
+            try
             {
-                while (IsPauseed && !IsCancel)
+				// File position and Range start must both equal nowLenth, or bytes end up at the wrong
+				// offset.
+				fs.Seek (nowLenth, SeekOrigin.Begin);
+				// The cast to int limits resume offsets to below 2 GB.
+				www.AddRange ((int)nowLenth);
+
+				responseStream = www.GetResponse ().GetResponseStream();
+
+                int byteSize = 1024*8;
+                byte[] bytes = new byte[byteSize];
+                int osize = 0;
+                do
                 {
-                    System.Threading.Thread.Sleep(100);
-                    downLoadSpeed = 0;
-                }
-                if (IsCancel)
+                    while (IsPauseed && !IsCancel)
+                    {
+                        System.Threading.Thread.Sleep(100);
+                        downLoadSpeed = 0;
+                    }
+                    if (IsCancel)
+                    {
+                        return;
+                    }
+                    DateTime before = DateTime.Now;
+                    osize = responseStream.Read(bytes, 0, byteSize);
+                    fs.Write(bytes, 0, osize);
+                    nowLenth+=osize;
+                    fs.Flush();
+                    // The task file is rewritten after every 8 KB block so a break loses at most one
+                    // block.
+                    SaveToFile();
+                    DateTime after = DateTime.Now;
+
+                    var timeSpan = after - before;
+                    var sec = timeSpan.TotalSeconds;
+
+                    // Moving average: each block counts 1/30. Example: speed 0, block of 8192 bytes in
+                    // 0.01 s gives 819200/30 ≈ 27307 B/s.
+                    downLoadSpeed = (downLoadSpeed * 29 + ((osize ) / sec)) / 30;
+                    if (OnProgressChanged != null)
+                    {
+                        OnProgressChanged(this, EventArgs.Empty);
+                    }
+                } while (osize > 0 && nowLenth < allLenth);
+            }
+            finally
+            {
+                if (responseStream != null)
                 {
                     responseStream.Close();
-                    fs.Close();
-                    return;
                 }
-                DateTime before = DateTime.Now;
-                osize = responseStream.Read(bytes, 0, byteSize);
-                fs.Write(bytes, 0, osize);
-                nowLenth+=osize;
-                fs.Flush();
-                // The task file is rewritten after every 8 KB block so a break loses at most one
-                // block.
-                SaveToFile();
-                DateTime after = DateTime.Now;
-
-                var timeSpan = after - before;
-                var sec = timeSpan.TotalSeconds;
-
-                // Moving average: each block counts 1/30. Example: speed 0, block of 8192 bytes in
-                // 0.01 s gives 819200/30 ≈ 27307 B/s.
-                downLoadSpeed = (downLoadSpeed * 29 + ((osize ) / sec)) / 30;
-                if (OnProgressChanged != null)
-                {
-                    OnProgressChanged(this, EventArgs.Empty);
-                }
-            } while (nowLenth < allLenth);
-
-            responseStream.Close();
-            fs.Close();
+                fs.Close();
+            }
+            if (nowLenth < allLenth)
+            {
+                // The server closed the connection before the whole file came; the bytes so far
+                // stay in the temp file for a resume.
+                throw new IOException("The connection closed before the whole file was received.");
+            }
 			// Move fails if saveFilePath already exists; earlier branches delete it for that
 			// reason.
 			File.Move (tempFilePath, saveFilePath);
@@ -554,8 +588,9 @@ namespace UnityEngine
 			var path = GetCacheFilePath (downLoadDir, filename);
 			var task = WWWTask.GetTask (uri, path,true);
 			task.Start ();
-			// Blocks the calling thread until the download ends.
-			while(!task.IsEnded)
+			// Blocks the calling thread until the download ends, fails or is cancelled; only a
+			// whole download leaves a file at path.
+			while(!task.IsEnded && !task.IsError && !task.IsCancel)
 			{
 				Thread.Sleep (100);
 			}
@@ -589,12 +624,12 @@ namespace UnityEngine
 			var task = WWWTask.GetTask (uri, path,true);
 			task.Start ();
 
-	        // A background thread polls for the end and then runs the callback on that thread, not
-	        // Unity's main thread.
+	        // A background thread polls for the end (or a failure or cancel) and then runs the
+	        // callback on that thread, not Unity's main thread.
 	        new System.Threading.Thread (() => 
 			{
 				try{
-					while(!task.IsEnded)
+					while(!task.IsEnded && !task.IsError && !task.IsCancel)
 					{
 						Thread.Sleep (100);
 					}
