@@ -42,6 +42,10 @@ namespace ElraNix.Tests
             Assert.Same(own, ui.GetGameObjectByName("Mine"));
             var free = ui.LoadUI("TestPanel", CanvasType.none);
             Assert.Null(free.transform.parent);
+            ui.RemoveAllUI();
+            World.Frames(1);
+            Assert.True(free == null && own == null);
+            Assert.False(World.Logged("UnloadAsset"));
         }
 
         [Fact]
@@ -104,6 +108,13 @@ namespace ElraNix.Tests
             bool inline = false;
             MainThread.Invok(() => inline = true);
             Assert.True(inline);
+
+            bool back = false;
+            var failing = new Thread(() => { MainThread.Invok(() => throw new System.InvalidOperationException("boom")); back = true; });
+            failing.IsBackground = true;
+            failing.Start();
+            Assert.True(World.UntilReal(() => back));
+            Assert.True(World.Logged("boom"));
         }
     }
 }
