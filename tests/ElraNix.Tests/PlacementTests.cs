@@ -173,6 +173,33 @@ namespace ElraNix.Tests
         }
 
         [Fact]
+        public void ADraggedTargetPassesOverItsOwnChildCollidersAndStopsWhenLetGo()
+        {
+            // the camera looks down at A's foot over a cushion, a child collider standing out in front of it
+            var a = Boxes(3, 0, 0)[0];
+            Camera.main.transform.position = new Vector3(0, 3, -5);
+            Camera.main.transform.LookAt(Vector3.zero);
+            var cushion = new GameObject("Cushion").AddComponent<BoxCollider>();
+            cushion.transform.SetParent(a.transform, false);
+            cushion.center = new Vector3(0, 0.3f, -0.7f);
+            cushion.size = new Vector3(1, 0.6f, 0.4f);
+            a.IsSelected = true;
+            Input.SetMousePosition(Camera.main.WorldToScreenPoint(Vector3.zero));
+            // a drag started at once, then a press and a release on A
+            a.GetRule<Rule_MoveOnGround_intelligent>().StartDragImmediate();
+            World.Wait(0.3f);
+            Assert.Equal(0f, a.transform.position.z, 3);
+            UserActions.PointerDown(a.gameObject);
+            World.Wait(0.3f);
+            Assert.Equal(0f, a.transform.position.z, 3);
+            Assert.Equal(0f, a.transform.position.y, 3);
+            UserActions.PointerUp(a.gameObject);
+            Input.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(2, 0, 1)));
+            World.Wait(0.3f);
+            Assert.Equal(0f, a.transform.position.x, 3);
+        }
+
+        [Fact]
         public void TheDeleteKeyRemovesSelectedFurnitureAndOnlyHidesAPresetProduct()
         {
             OpenDesign();

@@ -98,9 +98,9 @@ namespace Assets.Plugins.GalbevelObjectPlacement.Scripts.Rules
                         if (item.collider.transform == target.transform) continue;
                         bool ischild = false;
 
-                        item.collider.transform.ForEach((child) =>
+                        target.transform.ForEach((child) =>
                         {
-                            if (item.collider.transform == target.transform)
+                            if (item.collider.transform == child)
                             {
                                 ischild = true;
                             }
@@ -154,6 +154,7 @@ namespace Assets.Plugins.GalbevelObjectPlacement.Scripts.Rules
         /// </summary>
         public void StartDragImmediate()
         {
+            if (draging != null) target.StopCoroutine(draging);
             draging = target.StartCoroutine(StartDrag());
         }
 
@@ -187,6 +188,7 @@ namespace Assets.Plugins.GalbevelObjectPlacement.Scripts.Rules
 
             //3.如果能移动 开启拖动
 
+            if (draging != null) target.StopCoroutine(draging);
             draging = target.StartCoroutine(StartDrag());
 
             Debuger.Log("鼠标按下");

@@ -484,9 +484,9 @@ namespace Assets.Plugins.GalbevelObjectPlacement.Scripts.Rules
 
 
                     bool isChild = false;
-                    item.collider.transform.ForEach(delegate(Transform item2)
+                    target.transform.ForEach(delegate(Transform item2)
                     {
-                        if (item.collider.transform == target.transform)
+                        if (item.collider.transform == item2)
                         {
                             isChild = true;
                             return;
