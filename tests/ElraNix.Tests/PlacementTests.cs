@@ -210,8 +210,13 @@ namespace ElraNix.Tests
             Assert.DoesNotContain(HouseDesignManager.instance.data_obj_list_dict.Values, list => list.Contains(sofa));
             Assert.Equal(3, HouseDesignManager.instance.data_obj_list_dict.Values.Sum(list => list.Count));
 
-            // the bed of the house's scene (under the lower right of the screen)
-            scene = App.Do("mouse 1000 100", "press 0", "release 0", "key Delete", "scene");
+            // the bed of the house's scene (under the lower right of the screen); the deleted sofa is no longer deselected
+            int destroyed = 0;
+            System.EventHandler<Target_UnityBoxCollider.SelecteEventArgs> count = (s, e) => { if (e.selected == null) destroyed++; };
+            Target_UnityBoxCollider.OnAnyDeSelectedEvent += count;
+            try { scene = App.Do("mouse 1000 100", "press 0", "release 0", "key Delete", "scene"); }
+            finally { Target_UnityBoxCollider.OnAnyDeSelectedEvent -= count; }
+            Assert.Equal(0, destroyed);
             Assert.DoesNotContain("House/Bed", scene);
             var bed = ElraNix.Pack.PreSceneManager.instance.productList[2];
             Assert.True(bed != null);

@@ -278,6 +278,7 @@ namespace Assets.Plugins.GalbevelObjectPlacement.Scripts.Targets
 
         void OnDestroy()
         {
+            allSelected.Remove(this);
             if (OnDestroyEvent != null)
             {
                 OnDestroyEvent(this, EventArgs.Empty);
