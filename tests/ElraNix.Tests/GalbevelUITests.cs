@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using Assets.Plugins.GalbevelUI;
 using Assets.Plugins.GalbevelUI.GalbevelUIComponents;
 using Assets.Plugins.GalbevelUI.GalbevelUIComponents.Buttons;
 using Assets.Plugins.GalbevelUI.GalbevelUIDialogs;
@@ -48,16 +49,18 @@ namespace ElraNix.Tests
             list.layoutDirection = GalbevelUIListview_Vertical.LayoutDirection.DownToUp;
             var shown = new SortedSet<int>();
             var rows = new Dictionary<int, GameObject>();
-            list.OnItemDisplayEvent += (s, e) => { shown.Add(e.index); rows[e.index] = e.gameobj; };
+            int lowest = 0;
+            list.OnItemDisplayEvent += (s, e) => { shown.Add(e.index); rows[e.index] = e.gameobj; lowest = System.Math.Min(lowest, e.index); };
             list.OnItemUndisplayEvent += (s, e) => shown.Remove(e.index);
 
             list.Count = 20;
             Assert.Equal(new[] { 0, 1, 2 }, shown);
             list.displayoffset = 80;
             list.UpdateUI();
-            Assert.Equal(new[] { 2, 3, 4 }, shown);
+            // 80..180: row 5 (175..205) shows its top 5 px
+            Assert.Equal(new[] { 2, 3, 4, 5 }, shown);
             Assert.Equal(105f, rows[3].GetComponent<RectTransform>().anchoredPosition.y);
-            Assert.Equal(3, list.content.childCount);
+            Assert.Equal(4, list.content.childCount);
 
             list.displayoffset = 0;
             Assert.True(list.Next());
@@ -66,9 +69,43 @@ namespace ElraNix.Tests
             Assert.Equal(new[] { 1, 2, 3 }, shown);
             Assert.True(list.hasForward());
 
+            // back to the top from the last row, the scroll passes the top by a step before it settles: no row before the first
+            list.displayoffset = 665;
+            list.Reset();
+            World.Wait(0.5f);
+            Assert.Equal(new[] { 0, 1, 2 }, shown);
+            Assert.Equal(0, lowest);
+
             list.Count = 0;
             Assert.Empty(shown);
             Assert.Equal(0, list.content.childCount);
+        }
+
+        [Fact]
+        public void AListviewHandsTheShownItemsIndexAndObjectToItsHandler()
+        {
+            World.Start();
+            var list = new GameObject("list").AddComponent<GalbevelUIListview>();
+            list.prefab = new GameObject("item");
+            list.cache = new GameObject("cache").transform;
+            list.content = new GameObject("content").transform;
+            GalbevelUIListview.DisplayItemArgs shown = null;
+            list.OnItemDisplayEvent += (s, e) => shown = e;
+            list.ShowItemByIndex(2);
+            Assert.Equal(2, shown.index);
+            Assert.Same(list.content, shown.gameobj.transform.parent);
+        }
+
+        [Fact]
+        public void ADestroyedWindowLeavesTheListOfWindows()
+        {
+            World.Start();
+            var window = new GameObject("window").AddComponent<GalbevelUIWindow>();
+            var windows = (List<GalbevelUIWindow>)typeof(GalbevelUIWindow).GetField("instantiates", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+            Assert.Contains(windows, w => ReferenceEquals(w, window));
+            Object.Destroy(window.gameObject);
+            World.Frames(1);
+            Assert.DoesNotContain(windows, w => ReferenceEquals(w, window));
         }
 
         [Fact]
@@ -98,6 +135,12 @@ namespace ElraNix.Tests
             Assert.Equal(1, changes);
             sw.IsOn = false;
             Assert.False(sw.GetComponent<UnityEngine.UI.Toggle>().isOn);
+            // one without a text view
+            var bare = new GameObject("bare").AddComponent<GalbevelUIButton_Switch>();
+            bare.IsOn = true;
+            World.Frames(2);
+            Assert.True(bare.GetComponent<UnityEngine.UI.Toggle>().isOn);
+            Assert.False(World.Logged("Exception"));
 
             var label = ui.transform.Find("caption").GetComponent<GalbevelUILabel>();
             label.Text = "3 items";

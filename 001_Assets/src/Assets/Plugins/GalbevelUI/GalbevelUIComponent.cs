@@ -270,8 +270,11 @@ namespace Assets.Plugins.GalbevelUI.GalbevelUIComponents
         public override void UpdateUI()
         {
             base.UpdateUI();
-            // Throws if no textView is assigned and Text is set.
-            textView.text = Text;
+            // A button without a text view keeps Text in the bag only.
+            if (textView != null)
+            {
+                textView.text = Text;
+            }
         }
     }
 }

@@ -12,12 +12,17 @@ namespace Assets.Plugins.GalbevelUI
     public class GalbevelUIWindow : GalbevelUIComponent
     {
         /// <summary>
-        /// Every constructed window is added here and stays referenced by the static list.
+        /// Every constructed window is added here and leaves the static list when it is destroyed.
         /// </summary>
         static List<GalbevelUIWindow> instantiates = new List<GalbevelUIWindow>();
         public GalbevelUIWindow()
         {
             instantiates.Add(this);
+        }
+
+        void OnDestroy()
+        {
+            instantiates.Remove(this);
         }
 
 

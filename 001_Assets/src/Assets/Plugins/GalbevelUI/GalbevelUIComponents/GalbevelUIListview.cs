@@ -239,7 +239,7 @@ namespace Assets.Plugins.GalbevelUI.GalbevelUIComponents
 
             if (OnItemDisplayEvent != null)
             {
-                OnItemDisplayEvent(this, new DisplayItemArgs());
+                OnItemDisplayEvent(this, new DisplayItemArgs() { index = index, gameobj = go });
             }
         }
 
@@ -255,7 +255,7 @@ namespace Assets.Plugins.GalbevelUI.GalbevelUIComponents
 
             if (OnItemUndisplayEvent != null)
             {
-                OnItemUndisplayEvent(this, new DisplayItemArgs());
+                OnItemUndisplayEvent(this, new DisplayItemArgs() { index = index });
             }
         }
 

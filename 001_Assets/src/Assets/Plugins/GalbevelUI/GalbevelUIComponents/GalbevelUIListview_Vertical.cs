@@ -215,11 +215,12 @@ namespace Assets.Plugins.GalbevelUI.GalbevelUIComponents
             var range = this.getDisplayRange();
             print("listview:rang = " + range.Min + "  " + range.Max);
             List<int> result = new List<int>();
-            // Steps one slot height at a time from the top of the display range, so each sample
-            // falls in a different row; rows past the last item are left out.
-            for (float i = range.Min; i < range.Max; i += itemHeight + spacing)
+            // Steps one slot height at a time from the start of the slot at the top of the display
+            // range, so each sample falls in a different row and a row partly shown at the far end
+            // is sampled too; rows before the first or past the last item are left out.
+            for (float i = range.Min - range.Min % (itemHeight + spacing); i < range.Max; i += itemHeight + spacing)
             {
-                if ((int)getItemIndexByOffset_viewspacing(i) < count)
+                if ((int)getItemIndexByOffset_viewspacing(i) >= 0 && (int)getItemIndexByOffset_viewspacing(i) < count)
                     result.Add((int)getItemIndexByOffset_viewspacing(i));
                 
             }
