@@ -99,6 +99,9 @@ namespace ElraNix.Tests
             Assert.Equal(30, line.points3.Count);
             Assert.Equal(LineType.Continuous, line.lineType);
             Assert.Equal(corners[4], line.points3[5]);
+            // each join runs along an edge: its two corners differ along one axis only
+            for (int i = 1; i < 30; i++)
+                Assert.Single(new[] { 0, 1, 2 }, k => line.points3[i][k] != line.points3[i - 1][k]);
             line.MakeTransformArrowY(box.transform, Color.green, 4);
             Assert.Equal(box.transform.position, line.points3[0]);
             Assert.Equal(new Vector3(0, 2, 0), line.points3[1]);

@@ -56,7 +56,7 @@ namespace Vectrosity
             line.points3.Add(ints[0]);
             line.points3.Add(ints[1]);
             line.points3.Add(ints[2]);
-            line.points3.Add(ints[4]);
+            line.points3.Add(ints[6]);
 
 
         }        
