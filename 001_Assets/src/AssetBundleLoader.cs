@@ -28,7 +28,8 @@ public class AssetBundleLoader : SingletonBehaviour<AssetBundleLoader> {
 
         public void InitLoad()
         {
-            StartCoroutine(LoadBundle());
+            // Made with new, this behaviour has no game object, so the scene's loader runs the load.
+            AssetBundleLoader.Instance.StartCoroutine(LoadBundle());
         }
 
         /// <summary>

@@ -77,6 +77,13 @@ namespace ElraNix.Tests
             World.Frames(1);
             var second = new GameObject("loader2").AddComponent<AssetBundleLoader>();
             Assert.Same(second, AssetBundleLoader.Instance);
+            // a load made with new runs on the scene's loader
+            App.Server.Reset();
+            var load = new AssetBundleLoader.AssetLoad("http://assets.example/windows54/sofa_fabric_02.assetbundle", 1, "sofa_fabric_02", "");
+            load.InitLoad();
+            var obj = typeof(AssetBundleLoader.AssetLoad).GetField("obj", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Assert.True(World.UntilReal(() => (Object)obj.GetValue(load) != null));
+            Assert.Equal("sofa_fabric_02", ((Object)obj.GetValue(load)).name);
             Assert.Same(SingletonBase<System.Text.StringBuilder>.Instance, SingletonBase<System.Text.StringBuilder>.Instance);
         }
 
