@@ -173,6 +173,33 @@ namespace ElraNix.Tests
         }
 
         [Fact]
+        public void ADraggedTargetPassesOverItsOwnChildCollidersAndStopsWhenLetGo()
+        {
+            // the camera looks down at A's foot over a cushion, a child collider standing out in front of it
+            var a = Boxes(3, 0, 0)[0];
+            Camera.main.transform.position = new Vector3(0, 3, -5);
+            Camera.main.transform.LookAt(Vector3.zero);
+            var cushion = new GameObject("Cushion").AddComponent<BoxCollider>();
+            cushion.transform.SetParent(a.transform, false);
+            cushion.center = new Vector3(0, 0.3f, -0.7f);
+            cushion.size = new Vector3(1, 0.6f, 0.4f);
+            a.IsSelected = true;
+            Input.SetMousePosition(Camera.main.WorldToScreenPoint(Vector3.zero));
+            // a drag started at once, then a press and a release on A
+            a.GetRule<Rule_MoveOnGround_intelligent>().StartDragImmediate();
+            World.Wait(0.3f);
+            Assert.Equal(0f, a.transform.position.z, 3);
+            UserActions.PointerDown(a.gameObject);
+            World.Wait(0.3f);
+            Assert.Equal(0f, a.transform.position.z, 3);
+            Assert.Equal(0f, a.transform.position.y, 3);
+            UserActions.PointerUp(a.gameObject);
+            Input.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(2, 0, 1)));
+            World.Wait(0.3f);
+            Assert.Equal(0f, a.transform.position.x, 3);
+        }
+
+        [Fact]
         public void TheDeleteKeyRemovesSelectedFurnitureAndOnlyHidesAPresetProduct()
         {
             OpenDesign();
@@ -183,8 +210,13 @@ namespace ElraNix.Tests
             Assert.DoesNotContain(HouseDesignManager.instance.data_obj_list_dict.Values, list => list.Contains(sofa));
             Assert.Equal(3, HouseDesignManager.instance.data_obj_list_dict.Values.Sum(list => list.Count));
 
-            // the bed of the house's scene (under the lower right of the screen)
-            scene = App.Do("mouse 1000 100", "press 0", "release 0", "key Delete", "scene");
+            // the bed of the house's scene (under the lower right of the screen); the deleted sofa is no longer deselected
+            int destroyed = 0;
+            System.EventHandler<Target_UnityBoxCollider.SelecteEventArgs> count = (s, e) => { if (e.selected == null) destroyed++; };
+            Target_UnityBoxCollider.OnAnyDeSelectedEvent += count;
+            try { scene = App.Do("mouse 1000 100", "press 0", "release 0", "key Delete", "scene"); }
+            finally { Target_UnityBoxCollider.OnAnyDeSelectedEvent -= count; }
+            Assert.Equal(0, destroyed);
             Assert.DoesNotContain("House/Bed", scene);
             var bed = ElraNix.Pack.PreSceneManager.instance.productList[2];
             Assert.True(bed != null);
