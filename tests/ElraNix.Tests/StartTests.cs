@@ -50,6 +50,24 @@ namespace ElraNix.Tests
         }
 
         [Fact]
+        public void LoginPressedAgainBeforeItsAnswerLogsInOnceAndAReLoginKeepsTheNewToken()
+        {
+            App.Start();
+            App.Do("type Account alice", "type Password alice123");
+            UserActions.Click(World.Find("Login"));
+            var screen = App.Do("click Login", "screen");
+            Assert.Contains("Canvas/MainPage/TitleUIView/UserName \" alice \"", screen);
+            Assert.Equal(1, App.Server.Requests.Count(r => r == "api.example/app1/index/version"));
+
+            // the session ended elsewhere; a re-login carries the token the server issued now
+            App.Server.State.Tokens["1"] = "from-another-login";
+            APIConnection.instance.ReLogin("alice", "alice123");
+            UserActions.Settle();
+            Assert.Equal(App.Server.State.Tokens["1"], LoginUI.userData.data.token);
+            Assert.Equal("alice123", LoginUI.userData.data.password);
+        }
+
+        [Fact]
         public void ForgotPasswordAndRegisterOpenTheMallsPages()
         {
             App.Start();

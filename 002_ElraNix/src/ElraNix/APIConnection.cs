@@ -1101,7 +1101,8 @@ namespace ElraNix
                             LoginUI.userData.code = _temp_LoginData.code;
                             LoginUI.userData.message = _temp_LoginData.message;
                             LoginUI.userData.data.user_name = _temp_LoginData.data.user_name;
-                            LoginUI.userData.data.password = _temp_LoginData.data.password;
+                            LoginUI.userData.data.token = _temp_LoginData.data.token;
+                            LoginUI.userData.data.password = _password;
                         }
                         MaterialUI.SnackbarManager.Show("重新登录成功", 0.5f, new Color(0, 0, 0, 1), new Color(255, 255, 255, 255), 18, string.Empty, delegate()
                         { Debuger.Log("Action clicked"); });

@@ -34,6 +34,7 @@ namespace ElraNix
         public Button Login_btn;
         public Toggle autoLoginToggle;
 		public bool m_LoginCorrect;
+		Coroutine m_LoginCoroutine;
         public static LoginData userData;
 
         private string loginworong_text = "密码或账号错误！";
@@ -59,7 +60,7 @@ namespace ElraNix
 		// Use this for initialization
 		private void init ()
 		{
-			Login_btn.onClick.AddListener(()=> {StopCoroutine(Login()); StartCoroutine(Login());});
+			Login_btn.onClick.AddListener(()=> {if (m_LoginCoroutine != null) StopCoroutine(m_LoginCoroutine); m_LoginCoroutine = StartCoroutine(Login());});
             Miss_password_btn.onClick.AddListener(openForgotPasswordAction);
             m_RegisterButton.onClick.AddListener(openRegisterAction);
             // try catch login
@@ -72,7 +73,7 @@ namespace ElraNix
                         autoLoginToggle.isOn = true;
                         Account.text = PlayerPrefs.GetString("UserName");
                         Password.text = PlayerPrefs.GetString("Password");
-                        StartCoroutine(Login());
+                        m_LoginCoroutine = StartCoroutine(Login());
                     }
                     else
                     {
