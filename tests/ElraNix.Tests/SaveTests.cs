@@ -132,6 +132,27 @@ namespace ElraNix.Tests
         }
 
         [Fact]
+        public void ASaveTheServerDoesNotTakeLeavesTheDesignAndItsDialogOpen()
+        {
+            Start();
+            App.Do("click HouseTab", "click " + L + "Houses/Grid/Card2/Image", "click " + H + "Scene/Download", "wait 1", "click " + H + "Scene/Design");
+            SaveRendering("Size720");
+            App.Server.Dropped.Add("api.example/app1/house/house_update");
+            App.Do("click " + Page + "SaveScene", "click " + Page + "SaveAsNew");
+            var screen = FillAndSave("阳光新居", "明亮的一居室", "Style");
+            Assert.Contains(Save + "Name [阳光新居]", screen);
+            Assert.False(World.Logged("Exception"));
+
+            // the session ended elsewhere: the server refuses the save
+            App.Server.Dropped.Clear();
+            App.Server.State.Tokens["1"] = "from-another-login";
+            screen = App.Do("click " + Save + "Save", "screen");
+            Assert.Contains(Save + "Name [阳光新居]", screen);
+            Assert.Contains(Page + "Exit <Button>", screen);
+            Assert.DoesNotContain("api.example/app1/design/design_to_virtual", App.Server.Requests);
+        }
+
+        [Fact]
         public void AnOpenedWorkIsSavedAsANewDesignWithItsPicturesOrOverwritten()
         {
             Start();

@@ -452,9 +452,8 @@ namespace ElraNix
 
             yield return StartCoroutine(request);
 
-            // This reads request.Response without a null check. If no response arrives, the read
-            // throws before the null-result check below.
-            string result = request.Response.DataAsText;
+            // A request with no response leaves result null, which keeps the dialog open below.
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("URL:"+ url+ "SaveHouseDesign resutl =》" + result);
             if (result == null)
             {
@@ -509,8 +508,8 @@ namespace ElraNix
         }
 
         /// <summary>
-        /// Updates the existing house by house_id, then always converts it to virtual, exits design
-        /// mode and closes the dialog, even if the save failed.
+        /// Updates the existing house by house_id; once the server has taken the save, converts it to
+        /// virtual, exits design mode and closes the dialog.
         /// </summary>
         public IEnumerator SaveHouseDesign()
         {
@@ -552,7 +551,8 @@ namespace ElraNix
             request.AddField("good_ids", GetProductIds());
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
+            bool saved = false;
             Debuger.Log("URL:" + url + "SaveHouseDesign resutl =》" + result);
             if (result == null)
             {
@@ -570,7 +570,7 @@ namespace ElraNix
                     }
                     else if (predata.code.Equals("1001"))
                     {
-
+                        saved = true;
                         try
                         {
                             DataNotConfuser.SaveHouseData data = JsonMapper.ToObject<DataNotConfuser.SaveHouseData>(result);
@@ -599,7 +599,12 @@ namespace ElraNix
                     Debuger.Log(e.ToString());
                 }
             }
-            // This runs whatever the server returned, since it sits outside the success branch.
+            // Only a save the server took converts the design, leaves the design mode and closes the
+            // dialog; otherwise the dialog stays open with the unsaved design.
+            if (!saved)
+            {
+                yield break;
+            }
             yield return StartCoroutine(APIConnection.instance.ChangeDesignToVirtual(HouseDesignManager.instance.house_id));
             if (DesignUI.instance != null)
             {
@@ -656,7 +661,8 @@ namespace ElraNix
 
 
 
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
+            bool saved = false;
             Debuger.Log("url:" + url + "SaveAsNewHouseDesign resutl =》" + result);
             if (result == null)
             {
@@ -674,7 +680,7 @@ namespace ElraNix
                     }
                     else if (predata.code.Equals("1001"))
                     {
-
+                        saved = true;
                         try
                         {
                             DataNotConfuser.SaveHouseData data = JsonMapper.ToObject<DataNotConfuser.SaveHouseData>(result);
@@ -712,6 +718,10 @@ namespace ElraNix
                 {
                     Debuger.Log(e.ToString());
                 }
+            }
+            if (!saved)
+            {
+                yield break;
             }
             yield return StartCoroutine(APIConnection.instance.ChangeDesignToVirtual(HouseDesignManager.instance.house_id));
 
