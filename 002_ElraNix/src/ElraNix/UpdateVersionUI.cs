@@ -193,7 +193,6 @@ namespace ElraNix
 					PreUIData predata = JsonMapper.ToObject<PreUIData> (result);
 					if (predata.code.Equals ("1000")) {
 						Debuger.LogError ("获取升级信息错误！");
-						TestFunction ();
 					} else if (predata.code.Equals ("1001")) {
 						SetNoUpdateUIData ();
 					} else if (predata.code.Equals ("1002")) {
