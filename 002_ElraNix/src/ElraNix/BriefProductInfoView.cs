@@ -40,10 +40,10 @@ namespace ElraNix {
             addModelButton.onClick.RemoveAllListeners();
             product_Text.text = _productBaseData.goods_name;
             bool isFavor = false;
-            // A missing if_collect counts as favourited; any value other than "1" counts as not
-            // favourited, and a non-numeric value makes int.Parse throw.
+            // A missing if_collect counts as not favourited, as does any value other than "1"; a
+            // non-numeric value makes int.Parse throw.
             if (_productBaseData.if_collect == null) {
-                isFavor = true;
+                isFavor = false;
             } else if (int.Parse( _productBaseData.if_collect)==1) {
                 isFavor = true;
             } else {
