@@ -152,7 +152,7 @@ namespace ElraNix
 
             if (favorButton != null)
             {
-                favorButton.GetComponent<FavorStateSetting>().setFavorState(true);
+                favorButton.GetComponent<FavorStateSetting>().setFavorState(_data.isfavor);
             }
 
             // Icons and full images are paired by index, so they are used only when both lists
@@ -160,7 +160,7 @@ namespace ElraNix
             if (_data.producticonurls != null && _data.productimageurls != null && _data.producticonurls.Count == _data.productimageurls.Count)
             {
                 imageIconList.setDataList(_data.producticonurls, _data.productimageurls);
-                if (_data.productimageurls.Count != 1)
+                if (_data.productimageurls.Count >= 1)
                     setDisplayImage(_data.productimageurls[0]);
             }
 
