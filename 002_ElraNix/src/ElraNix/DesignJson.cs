@@ -55,8 +55,8 @@ namespace ElraNix
         /// <summary>
         /// Builds one order line per product in the current design, with the number of placed
         /// instances as the quantity. Products with zero instances are left out. Returns null when
-        /// there is no HouseDesignManager. Every dictionary key is expected to be a
-        /// ProductBaseData.
+        /// there is no HouseDesignManager. Keys that are not a ProductBaseData (a picture, a house
+        /// message) are left out.
         /// </summary>
         public static string GenerateOneKeyOrderString()
         {
@@ -74,6 +74,10 @@ namespace ElraNix
             foreach (KeyValuePair<UIData, List<GameObject>> item in HouseDesignManager.instance.data_obj_list_dict)
             {
                 ProductBaseData _product_data = item.Key as ProductBaseData;
+                if (_product_data == null)
+                {
+                    continue;
+                }
                 SingleOrderData _item_data = new SingleOrderData();
                 _item_data.goods_id = _product_data.goods_id;
                 _item_data.num = item.Value.Count.ToString();

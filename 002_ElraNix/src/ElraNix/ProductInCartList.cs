@@ -187,15 +187,13 @@ namespace ElraNix
                     CartUIData cart = new CartUIData();
                     cart.shopnum = kv.Value.Count;
                     // Types with an empty object list are skipped, so no zero-quantity rows
-                    // appear.
-                    if (cart.shopnum == 0)
+                    // appear, and so are keys that are not ProductBaseData.
+                    if (cart.shopnum == 0 || !(kv.Key is ProductBaseData))
                     {
                         continue;
                     }
 
 
-                    // The cast gives null for keys that are not ProductBaseData. Here that case is
-                    // only logged, leaving icon_url null.
                     try
                     {
                         cart.icon_url = (kv.Key as ProductBaseData).goods_thumb;
