@@ -427,7 +427,7 @@ namespace ElraNix
 
         public static string GetUrl_Vroom_AoeKeyBuy_check()
         {
-            return base_url + "app1/order/order_buy_check ";
+            return base_url + "app1/order/order_buy_check";
         }
 
 		public static string GetUrl_Vroom_AoeKeyBuy_buy()
