@@ -126,6 +126,32 @@ namespace ElraNix.Tests
             Assert.Equal(ids.Skip(1), FavorIds(type));
         }
 
+        [Theory]
+        [InlineData("Houses", "FavorHouseButton", "1")]
+        [InlineData("Products", "FavorProductButton", "2")]
+        [InlineData("Designs", "FavorDesignButton", "3")]
+        public void OlderFavorListsSelectAllOfAShortLastPageOnlyAndShowTheirPagerAgainAfterItEmptied(string list, string tab, string type)
+        {
+            var data = type == "1" ? Houses : type == "2" ? Products : Designs;
+            App.Start();
+            // five favourite houses, so that the houses too end on a page of one
+            App.Server.State.List("favorites").Remove(App.Server.State.List("favorites").OfType<JsonObject>().First(f => (string)f["id"] == "108"));
+            var ids = data[0].Where(id => id != "108").ToList();
+            App.Login();
+            App.Do("click MyFavor");
+            var l = "click " + F + "Lists1/" + list + "/";
+            var lines = new[] { "click " + F + "Lists1/" + tab }.Concat(Enumerable.Repeat(l + "PageBar/Next", ids.Count / 2))
+                .Concat(new[] { l + "SelectMode", l + "SelectAll", l + "Delete" });
+            App.Do(lines.ToArray());
+            Assert.Equal(ids.Take(ids.Count - 1), FavorIds(type));
+
+            // the emptied last page hid the pager; the list's first page brings it back
+            var screen = App.Do("click " + F + "Lists1/" + tab, "screen");
+            Assert.Equal(Page(data[1], 0), Names(screen, "Lists1/" + list));
+            Assert.Contains(F + "Lists1/" + list + "/PageBar/Page \"1/" + (ids.Count - 1) / 2 + "\"", screen);
+            Assert.False(World.Logged("Exception"));
+        }
+
         [Fact]
         public void FavouriteCardsOpenTheirDetailsAndAProductsHoverPanelShowsIt()
         {

@@ -173,6 +173,11 @@ namespace ElraNix.Tests
             Assert.Equal(new[] { "现代轻奢一居", "新中式茶室" }, Names(screen, "Lists/Manager"));
             Assert.Contains(L + "Manager/PageBar/Page \"2/2\"", screen);
             Assert.Equal(new[] { "201", "202", "203", "204", "207" }, Ids("designs", "1"));
+
+            // select all on the short page takes its shown designs only; the emptied list shows its pager again
+            screen = App.Do("click " + L + "Manager/PageBar/Previous", next, "click " + L + "Manager/SelectAll", "click " + L + "Manager/Delete", "click ManagerTab", "screen");
+            Assert.Equal(new[] { "201", "202", "203" }, Ids("designs", "1"));
+            Assert.Contains(L + "Manager/PageBar/Page \"1/1\"", screen);
         }
 
         [Fact]

@@ -184,6 +184,7 @@ namespace ElraNix
                     totalPage++;
                 }
                 Debuger.Log("_total_page :" + totalPage);
+                m_UITurnPage.gameObject.SetActive(true);
                 m_UITurnPage.Init(totalPage, currentPage);
             }
             catch (System.Exception e)
@@ -353,9 +354,9 @@ namespace ElraNix
                 selectedGameObjects = new List<GameObject>();
             }
 
-            // This works as a toggle. If the number selected equals the pool size, everything is
-            // deselected. Otherwise every pooled view, hidden ones included, is selected.
-            if (num == selectedGameObjects.Count)
+            // This works as a toggle. If the number selected equals the number of shown views,
+            // everything is deselected. Otherwise every shown view is selected.
+            if (uis.FindAll(ui => ui.gameObject.activeSelf).Count == selectedGameObjects.Count)
             {
                 for (int i = 0; i < num; i++)
                 {
@@ -366,7 +367,8 @@ namespace ElraNix
             {
                 for (int i = 0; i < num; i++)
                 {
-                    uis[i].gameObject.GetComponent<BriefFavorDesignInfoView>().setSelectedState(true);
+                    if (uis[i].gameObject.activeSelf)
+                        uis[i].gameObject.GetComponent<BriefFavorDesignInfoView>().setSelectedState(true);
                 }
             }
         }

@@ -167,6 +167,7 @@ namespace ElraNix
                     totalPage++;
                 }
                 Debuger.Log("_total_page :" + totalPage);
+                m_UITurnPage.gameObject.SetActive(true);
                 m_UITurnPage.Init(totalPage, currentPage);
             }
             catch (System.Exception e)
@@ -321,9 +322,9 @@ namespace ElraNix
                 selectedGameObjects = new List<GameObject>();
             }
 
-            // This is a toggle. When the number selected equals the pool size, all are cleared.
-            // Otherwise every view is selected, hidden ones included.
-            if (num == selectedGameObjects.Count)
+            // This is a toggle. When the number selected equals the number of shown views, all are
+            // cleared. Otherwise every shown view is selected.
+            if (uis.FindAll(ui => ui.gameObject.activeSelf).Count == selectedGameObjects.Count)
             {
                 for (int i = 0; i < num; i++)
                 {
@@ -334,7 +335,8 @@ namespace ElraNix
             {
                 for (int i = 0; i < num; i++)
                 {
-                    uis[i].gameObject.GetComponent<BriefFavorHouseInfoView>().setSelectedState(true);
+                    if (uis[i].gameObject.activeSelf)
+                        uis[i].gameObject.GetComponent<BriefFavorHouseInfoView>().setSelectedState(true);
                 }
             }
         }

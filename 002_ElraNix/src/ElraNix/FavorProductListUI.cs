@@ -129,6 +129,7 @@ namespace ElraNix
                 }
             }
             //设置一共有多少页 (total_num / page_num rounded up), on the page shown
+            m_UITurnPage.gameObject.SetActive(true);
             m_UITurnPage.Init((int.Parse(_data.data.total_num) + page_num - 1) / page_num, currentPage);
         }
         /// <summary>
@@ -343,9 +344,9 @@ namespace ElraNix
             {
                 selectedGameObjects = new List<GameObject>();
             }
-            // Compares the selection count with the whole pool, hidden views included, so the "all
-            // selected, so unselect" branch only fires when every pool view is marked.
-            if (num == selectedGameObjects.Count)
+            // Compares the selection count with the shown views, so the "all selected, so
+            // unselect" branch fires when every shown view is marked; hidden views are never marked.
+            if (uis.FindAll(ui => ui.gameObject.activeSelf).Count == selectedGameObjects.Count)
             {
                 for (int i = 0; i < num; i++)
                 {
@@ -356,7 +357,8 @@ namespace ElraNix
             {
                 for (int i = 0; i < num; i++)
                 {
-                    uis[i].gameObject.GetComponent<BriefFavorProductInfoView>().setSelectedState(true);
+                    if (uis[i].gameObject.activeSelf)
+                        uis[i].gameObject.GetComponent<BriefFavorProductInfoView>().setSelectedState(true);
                 }
             }
         }

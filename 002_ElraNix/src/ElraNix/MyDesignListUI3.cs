@@ -130,6 +130,7 @@ namespace ElraNix
                 if (_total_num % page_num != 0)
                     _total_page += 1;
                 Debuger.Log("_total_page :" + _total_page);
+                m_UITurnPage.gameObject.SetActive(true);
                 m_UITurnPage.Init(_total_page, currentPage);
             }
             catch (Exception e)
@@ -274,8 +275,8 @@ namespace ElraNix
         /// </summary>
         void selectedAllGameObjects()
         {
-            // Toggles: if everything is already selected it clears all, otherwise it selects all.
-            // The views are expected to update selectedGameObjects when their state changes.
+            // Toggles: if every shown item is selected it clears all, otherwise it selects the shown
+            // ones. The views are expected to update selectedGameObjects when their state changes.
             int all = uis.Count;
 
             if (selectedGameObjects == null)
@@ -283,7 +284,7 @@ namespace ElraNix
                 selectedGameObjects = new List<GameObject>();
             }
 
-            if (all == selectedGameObjects.Count)
+            if (uis.FindAll(ui => ui.gameObject.activeSelf).Count == selectedGameObjects.Count)
             {
                 for (int i = 0; i < all; i++)
                 {
@@ -294,7 +295,8 @@ namespace ElraNix
             {
                 for (int i = 0; i < all; i++)
                 {
-                    uis[i].gameObject.GetComponent<BriefMyDesignInfoView>().setSelectedState(true);
+                    if (uis[i].gameObject.activeSelf)
+                        uis[i].gameObject.GetComponent<BriefMyDesignInfoView>().setSelectedState(true);
                 }
             }
         }
