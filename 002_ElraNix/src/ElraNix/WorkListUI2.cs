@@ -55,7 +55,7 @@ namespace ElraNix
         }
 
         /// <summary>
-        /// Only HouseListData is rendered; any other non-null payload is ignored.
+        /// Only WorkListData is rendered; any other non-null payload is ignored.
         /// </summary>
         public override void setUIData(UIData _data)
         {
@@ -66,7 +66,7 @@ namespace ElraNix
                     uis[i].gameObject.SetActive(false);
                 }
             }
-            else if (_data is HouseListData)
+            else if (_data is WorkListData)
             {
                 SetWorkListData(_data as WorkListData);
             }
@@ -241,7 +241,7 @@ namespace ElraNix
         }
 
         /// <summary>
-        /// Compares against all of uis, including hidden rows, and selects hidden rows too.
+        /// Compares against the shown rows and selects only those; hidden rows stay unselected.
         /// </summary>
         private void selectedAllGameObjects()
         {
@@ -250,7 +250,7 @@ namespace ElraNix
             {
                 selectedGameObjects = new List<GameObject>();
             }
-            if (count == selectedGameObjects.Count)
+            if (uis.FindAll(ui => ui.gameObject.activeSelf).Count == selectedGameObjects.Count)
             {
                 for (int i = 0; i < count; i++)
                 {
@@ -261,7 +261,8 @@ namespace ElraNix
             {
                 for (int i = 0; i < count; i++)
                 {
-                    uis[i].gameObject.GetComponent<BriefWorkInfoView>().setSelectedState(true);
+                    if (uis[i].gameObject.activeSelf)
+                        uis[i].gameObject.GetComponent<BriefWorkInfoView>().setSelectedState(true);
                 }
             }
         }
