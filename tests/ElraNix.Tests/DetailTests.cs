@@ -83,10 +83,12 @@ namespace ElraNix.Tests
             Assert.Contains(D + "Strip/Scroller/Container/Thumb[1]/Delete <Button>", screen);
             Assert.DoesNotContain(D + "Favor", screen);
 
-            // a house without panoramas has no panorama button
+            // a house without panoramas has no panorama button, one without effect images no thumbnails
+            App.Server.State.Root["house_details"]["108"]["house_img_effect"] = new JsonArray();
             screen = App.Do("click HouseTab", "type " + L + "Houses/Search F1", "click " + L + "Houses/Grid/Card0/Image", "screen");
             Assert.Contains(D + "Title \"江景花园F1\"", screen);
             Assert.DoesNotContain(D + "Panorama", screen);
+            Assert.Empty(Thumbs(screen, D + "Strip/Scroller/Container/"));
         }
 
         [Fact]

@@ -45,12 +45,13 @@ namespace ElraNix.ImageList
 				_data = new SmallList<BaseImageData> ();
 			}
 
-			// On empty input the method returns before ReloadData, so the scroller keeps showing
-			// the previous cells until its next reload.
+			// On empty input the scroller is reloaded with the empty list before the return.
 			if (_housedata2.house_img_effect == null) {
+				scroller.ReloadData ();
 				return;
 			}
 			if (_housedata2.house_img_effect.Count == 0) {
+				scroller.ReloadData ();
 				return;
 			}
 
@@ -89,9 +90,11 @@ namespace ElraNix.ImageList
 			}
 
 			if (_productDetailsBaseData.goods_pictures == null) {
+				scroller.ReloadData ();
 				return;
 			}
 			if (_productDetailsBaseData.goods_pictures.Count == 0) {
+				scroller.ReloadData ();
 				return;
 			}
 			// Unlike the house overload, no id is set here, so product pictures carry no id into

@@ -40,11 +40,13 @@ namespace ElraNix.ImageList
 				_data = new SmallList<BaseImageData> ();
 			}
 
-			// As in the other lists, an empty source clears the list but skips the reload.
+			// As in the other lists, an empty source clears the list and reloads it empty.
 			if (_housedata2.house_img_panorama == null) {
+				scroller.ReloadData ();
 				return;
 			}
 			if (_housedata2.house_img_panorama.Count == 0) {
+				scroller.ReloadData ();
 				return;
 			}
 
