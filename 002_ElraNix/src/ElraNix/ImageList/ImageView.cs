@@ -32,6 +32,7 @@ namespace ElraNix.ImageList
 					m_OnHoverDeleteButton.gameObject.SetActive (false);
 				}
 			} else if (_data is ProductListImageData) {
+				m_OnHoverDeleteButton.gameObject.SetActive (false);
 				loader.loadImage (((_data as ProductListImageData).iconUrl));
 			}
 
