@@ -73,6 +73,7 @@ public class CategoryView_layer2 : MonoBehaviour ,IPointerEnterHandler,IPointerE
                 currentRowWidth = width;
                 // Needs enough row boxes in lineboxs; one row too many runs past the list.
                 currentLineIndex++;
+                lineboxs[currentLineIndex].gameObject.SetActive(true);
                 button.transform.SetParent(lineboxs[currentLineIndex].m_children_root);
             }
         }

@@ -18,9 +18,10 @@ namespace ElraNix.Tests
                 .Select(l => l.Substring(l.IndexOf('(') + 1).Split('_')[0]).ToArray();
         }
 
-        static void OpenMall()
+        static void OpenMall(System.Action beforeLogin = null)
         {
             StartWithoutFavouriteProducts();
+            if (beforeLogin != null) beforeLogin();
             // a new start has no categories until its login's request brings them (not the test before's)
             CategorySystem.s_categorys = null;
             App.Login();
@@ -31,7 +32,9 @@ namespace ElraNix.Tests
         [Fact]
         public void CategoriesAfterLoginListOnlyTheChosenCategorysProductsInTheMall()
         {
-            OpenMall();
+            // a third sub-category of 卧室 too wide for the first row
+            OpenMall(() => App.Server.State.Root["categories"][1]["cat_id"].AsArray()
+                .Add(System.Text.Json.Nodes.JsonNode.Parse("{\"id\": \"23\", \"name\": \"儿童床书桌组合\", \"cat_desc\": \"\", \"cat_id\": []}")));
             var screen = App.Screen();
             Assert.Contains(Mall + "Categories/TopCategory(Clone)[1]/Text \"卧室\"", screen);
             Assert.Equal(new[] { "501", "502", "503", "504" }, Thumbs(screen, Mall + "Products/Grid"));
@@ -41,6 +44,7 @@ namespace ElraNix.Tests
             screen = App.Do("mouse 140 432", "press 0", "release 0", "wait 1", "screen");
             Assert.Equal(new[] { "516", "517", "518", "519" }, Thumbs(screen, Mall + "Products/Grid"));
             Assert.Contains(Popup + "Row0/SubCategory(Clone)[1]/Text \"衣柜\"", screen);
+            Assert.Contains(Popup + "Row1/SubCategory(Clone)/Text \"儿童床书桌组合\"", screen);
 
             screen = App.Do("mouse 63 408", "press 0", "release 0", "wait 1", "screen");
             Assert.Equal(new[] { "521", "522", "523", "524" }, Thumbs(screen, Mall + "Products/Grid"));
