@@ -130,22 +130,22 @@ public class CategorySystem
             }
         }
 
-        // With no search key, every item passes the filter. Note that the loop below then adds
-        // name matches to the same list again, though with an empty or null key only empty-named
-        // or null-named items match.
+        // With no search key, every item passes the filter; otherwise the loop below keeps the
+        // name matches.
         if (searchKey == string.Empty || searchKey == null)
         {
             tmpl2 = tmpl;
         }
-
-
-        foreach (var tt in tmpl)
+        else
         {
-            // Matching is an exact, case-sensitive equality on the name. It is not a substring
-            // search.
-            if (tt.name == searchKey)
+            foreach (var tt in tmpl)
             {
-                tmpl2.Add(tt);
+                // Matching is an exact, case-sensitive equality on the name. It is not a substring
+                // search.
+                if (tt.name == searchKey)
+                {
+                    tmpl2.Add(tt);
+                }
             }
         }
         s_ShowingProducts = tmpl2;
