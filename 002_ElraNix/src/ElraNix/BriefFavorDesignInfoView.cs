@@ -92,12 +92,14 @@ namespace ElraNix
             isSelected = _isselected;
             if (isSelected)
             {
-                selectButton.GetComponent<Image>().color = selectedColor;
+                if (selectButton != null)
+                    selectButton.GetComponent<Image>().color = selectedColor;
                 SendMessageUpwards("addToSelectedGameObjects", gameObject);
             }
             else
             {
-                selectButton.GetComponent<Image>().color = unselectedColor;
+                if (selectButton != null)
+                    selectButton.GetComponent<Image>().color = unselectedColor;
                 SendMessageUpwards("removeFromSelectedGameObjects", gameObject);
 
             }
