@@ -150,6 +150,12 @@ namespace ElraNix.Tests
             Assert.Equal(Page(data[1], 0), Names(screen, "Lists1/" + list));
             Assert.Contains(F + "Lists1/" + list + "/PageBar/Page \"1/" + (ids.Count - 1) / 2 + "\"", screen);
             Assert.False(World.Logged("Exception"));
+
+            if (type != "1") return;
+            // a list request with no response keeps the page shown
+            App.Server.Dropped.Add("api.example/app1/collection/collect_list");
+            Assert.Equal(Page(data[1], 0), Names(App.Do("click " + F + "Lists1/" + tab, "screen"), "Lists1/" + list));
+            Assert.False(World.Logged("Exception"));
         }
 
         [Fact]

@@ -178,6 +178,11 @@ namespace ElraNix.Tests
             screen = App.Do("click " + L + "Manager/PageBar/Previous", next, "click " + L + "Manager/SelectAll", "click " + L + "Manager/Delete", "click ManagerTab", "screen");
             Assert.Equal(new[] { "201", "202", "203" }, Ids("designs", "1"));
             Assert.Contains(L + "Manager/PageBar/Page \"1/1\"", screen);
+
+            // a list request with no response keeps the page shown
+            App.Server.Dropped.Add("api.example/app1/virtual/person_virtual");
+            Assert.Equal(new[] { "现代简约三居", "北欧原木两居", "新中式雅居" }, Names(App.Do("click ManagerTab", "screen"), "Lists/Manager"));
+            Assert.False(World.Logged("Exception"));
         }
 
         [Fact]

@@ -342,7 +342,7 @@ namespace ElraNix
 
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
 
             Debuger.Log("resutl =》" + result);
             Debuger.Log("URL: " + UrlManager.GetMyDesignListURL());
