@@ -68,6 +68,27 @@ namespace ElraNix.Tests
         }
 
         [Fact]
+        public void ListsAndStylesWhoseRequestsAreDroppedShowNothingAndLoadWhenShownAgain()
+        {
+            App.Start();
+            App.Login();
+            foreach (var path in new[] { "house/house_list", "house/house_style", "virtual/virtual_list" })
+                App.Server.Dropped.Add("api.example/app1/" + path);
+            var screen = App.Do("click DesignTab", "screen");
+            Assert.Empty(Names(screen, "Lists/Designs/Hot"));
+            screen = App.Do("click HouseTab", "click " + L + "Houses/Filter", "screen");
+            Assert.Empty(Names(screen, "Lists/Houses"));
+            Assert.DoesNotContain("Tag", screen);
+            Assert.False(World.Logged("Exception"));
+
+            App.Server.Dropped.Clear();
+            screen = App.Do("click " + L + "Houses/Filter", "click " + L + "Houses/Filter", "screen");
+            Assert.Contains("Tag[1]/Text \"北欧\"", screen);
+            screen = App.Do("click DesignTab", "select " + L + "Designs/StyleDropdown 3", "screen");
+            Assert.Equal(new[] { "新中式雅居", "新中式茶室", "新中式四居" }, Names(screen, "Lists/Designs/Hot"));
+        }
+
+        [Fact]
         public void MainTabsShowTheChosenListFromItsFirstPageAndRefreshReloadsIt()
         {
             App.Start();

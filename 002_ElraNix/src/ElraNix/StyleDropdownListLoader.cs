@@ -65,7 +65,7 @@ namespace ElraNix
             request.AddField("user_id", LoginUI.userData.data.user_id);
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
 
             Debuger.Log("MutipleLabel resutl =》" + result);
 

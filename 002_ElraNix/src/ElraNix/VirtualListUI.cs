@@ -215,7 +215,7 @@ namespace ElraNix
             request.Send ();
             yield return StartCoroutine (request);
 
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log (getLoadUrl () + ":resutl =》" + result);
             Debuger.Log ("Request url: " + getLoadUrl ());
             if (result != null) {

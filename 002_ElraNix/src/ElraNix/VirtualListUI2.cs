@@ -355,10 +355,10 @@ namespace ElraNix
             request.AddField("token", LoginUI.userData.data.token);
 
             request.Send();
-            // Response is read right after the wait; a request with no response throws here.
+            // A request with no response (a network failure) gives a null result.
             yield return StartCoroutine(request);
 
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("URL:" + getLoadUrl() + "resutl =》" + result);
 
             Debuger.Log("Request url: " + getLoadUrl());
@@ -393,7 +393,7 @@ namespace ElraNix
                     }
 
                     // Reached for every code, including errors and re-login, so only a parse
-                    // exception leaves LoadWithError for OnEnable to retry.
+                    // exception or a request with no response leaves LoadWithError for OnEnable to retry.
                     loadingState = DataNotConfuser.LoadingState.Loaded;
                 }
                 catch (Exception e)
@@ -407,6 +407,10 @@ namespace ElraNix
                     Debuger.Log(e.ToString());
                     loadingState = DataNotConfuser.LoadingState.LoadWithError;
                 }
+            }
+            else
+            {
+                loadingState = DataNotConfuser.LoadingState.LoadWithError;
             }
             yield return null;
         }

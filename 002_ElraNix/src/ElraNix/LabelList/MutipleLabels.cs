@@ -115,11 +115,11 @@ namespace ElraNix.LabelList
             request.AddField("token", LoginUI.userData.data.token);
             request.AddField("user_id", LoginUI.userData.data.user_id);
             request.Send();
-            // Waits for the request to finish; Response is read right after, so a request that
-            // produced no response throws here.
+            // Waits for the request to finish; a request that produced no response gives a null
+            // result, and the state stays Loading.
             yield return StartCoroutine(request);
 
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
 
             Debuger.Log("MutipleLabel resutl =》" + result);
 
