@@ -85,6 +85,16 @@ namespace ElraNix.Tests
             Assert.Equal(Page(Designs[1], 0), Names(screen, "Lists2/Designs"));
         }
 
+        [Fact]
+        public void OlderFavouriteListsWhoseRequestIsDroppedShowNoCards()
+        {
+            Open();
+            App.Server.Dropped.Add("api.example/app1/collection/collect_list");
+            Assert.Empty(Names(App.Do("click " + F + "Lists1/FavorProductButton", "screen"), "Lists1/Products"));
+            Assert.Empty(Names(App.Do("click " + F + "Lists1/FavorDesignButton", "screen"), "Lists1/Designs"));
+            Assert.False(World.Logged("Exception"));
+        }
+
         [Theory]
         [InlineData("HouseDesignGrid/Designs", "", "3")]
         [InlineData("HouseDesignGrid/Houses", "HouseButton", "1")]

@@ -414,7 +414,7 @@ namespace ElraNix
             yield return StartCoroutine(request);
 
 
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("resutl =》" + result);
             Debuger.Log("URL: " + UrlManager.GetFavorListUrl());
             Debuger.Log("user_id: " + LoginUI.userData.data.user_id);

@@ -396,7 +396,7 @@ namespace ElraNix
             request.Send();
             // Waits on the request object itself; Send() has already queued it.
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
 
 
             Debuger.Log("resutl =》" + result);
