@@ -192,7 +192,7 @@ public class ProductListUI2 : VirtualListUI2<ProductListDataJson>
         // Wait until the download is finish
         yield return StartCoroutine(request);
 
-        string result = request.Response.DataAsText;
+        string result = request.Response != null ? request.Response.DataAsText : null;
         Debuger.LogError("resutl =》" + result + ":" + gameObject.name);
         Debuger.Log("Request: " + request.ToString());
 

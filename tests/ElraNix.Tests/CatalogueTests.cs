@@ -77,6 +77,16 @@ namespace ElraNix.Tests
         }
 
         [Fact]
+        public void AMallSearchWhoseRequestIsDroppedKeepsTheShownCards()
+        {
+            OpenMall();
+            App.Server.Dropped.Add("api.example/app1/furniture/furniture_list");
+            var screen = App.Do("type " + Mall + "Search/Keyword 皮沙发", "click " + Mall + "Search/Go", "screen");
+            Assert.Equal(new[] { "501", "502", "503", "504" }, Thumbs(screen, Mall + "Products/Grid"));
+            Assert.False(World.Logged("Exception"));
+        }
+
+        [Fact]
         public void DesignListFollowsTheOlderCatalogueTypesAndLabelsAndListsTheFavouritesOfAType()
         {
             StartWithoutFavouriteProducts();
