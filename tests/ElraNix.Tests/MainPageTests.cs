@@ -65,6 +65,17 @@ namespace ElraNix.Tests
         }
 
         [Fact]
+        public void ALoginWhoseUnreadCountRequestIsDroppedShowsNoUnreadMark()
+        {
+            App.Start();
+            App.Server.Dropped.Add("api.example/app1/message/message_list");
+            var screen = App.Login();
+            Assert.Contains("TitleUIView/UserName \" alice \"", screen);
+            Assert.DoesNotContain("UnreadMark", screen);
+            Assert.False(World.Logged("Exception"));
+        }
+
+        [Fact]
         public void MessagesOfALoginReplacedElsewhereGoBackToTheLoginPage()
         {
             App.Start();
