@@ -161,6 +161,29 @@ namespace ElraNix.Tests
         }
 
         [Fact]
+        public void DroppedTopUpRequestsShowNoPayPageNoPaymentsAndKeepThePage()
+        {
+            App.Start();
+            App.Login();
+            int orders = App.Server.State.List("pay_orders").Count;
+            App.Server.Dropped.Add("api.example/app1/order/order_product");
+            var screen = App.Do("click Menu", "click DropdownItem[2]", "click Wechat", "click Month", "click Confirm", "screen");
+            Assert.DoesNotContain(WX, screen);
+            Assert.Equal(orders, App.Server.State.List("pay_orders").Count);
+            // the order is made, its QR code request is dropped
+            App.Server.Dropped.Add("api.example/app1/order/qrcode_wxpay");
+            App.Server.Dropped.Remove("api.example/app1/order/order_product");
+            Assert.DoesNotContain(WX, App.Do("click Confirm", "screen"));
+            Assert.Equal("0", (string)Last("pay_orders")["status"]);
+
+            App.Server.Dropped.Add("api.example/app1/order/pay_list");
+            Assert.Empty(Column(App.Do("click ViewPayList", "click RechargeTab", "screen"), "Recharges", "Number"));
+            App.Server.Dropped.Add("api.example/app1/order/user_account_mes");
+            Assert.Contains(Pay + "Month/Price \"39\"", App.Do("click Back", "click Back", "click Menu", "click DropdownItem[2]", "screen"));
+            Assert.False(World.Logged("Exception"));
+        }
+
+        [Fact]
         public void TheBalanceAndPaymentHistoryArePagedAndBackLeavesThem()
         {
             App.Start();

@@ -275,9 +275,8 @@ namespace ElraNix
             request.AddField("token", LoginUI.userData.data.token);
             request.Send();
             yield return StartCoroutine(request);
-            // Response is read without checking request state, so a failed request with no
-            // response throws here before the null check below.
-            string result = request.Response.DataAsText;
+            // A failed request with no response gives a null result, which the check below ends on.
+            string result = request.Response != null ? request.Response.DataAsText : null;
 
             Debuger.Log("resutl =》" + result);
             Debuger.Log("Request Url: " + UrlManager.GetMemberInfoUrl());
@@ -388,7 +387,7 @@ namespace ElraNix
             request.AddField("order_name", _inputOrderData.order_name);
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
 
             Debuger.Log("CreateOrderThread resutl =》" + result);
             Debuger.Log("Url: " + UrlManager.GetCreateOrderUrl());
@@ -455,7 +454,7 @@ namespace ElraNix
             request.AddField("order_number", _createOrderData.data.order_number);
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
 
             Debuger.Log("FetchWXPayQRCodeThread resutl =》" + result);
             Debuger.Log("Url: " + UrlManager.GetQRCodePayUrl());
