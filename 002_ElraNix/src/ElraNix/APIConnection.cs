@@ -41,11 +41,15 @@ namespace ElraNix
             yield return StartCoroutine(request);
             
             
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
 
 
             Debuger.Log("sendDesignContentToServerThread finished! Download Data: ");
             Debuger.Log(result);
+            if (result == null)
+            {
+                yield break;
+            }
 
             ReceiveData rdata = JsonMapper.ToObject<ReceiveData>(result.Trim());
 
@@ -70,10 +74,14 @@ namespace ElraNix
 
 
 
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
 
             Debuger.Log("loadDesignContentFromServerThread finished! Download Data: ");
             Debuger.Log(result);
+            if (result == null)
+            {
+                yield break;
+            }
 
             ReceiveData rdata = JsonMapper.ToObject<ReceiveData>(result.Trim());
             Debuger.Log(("deserilize correct!"));
@@ -195,7 +203,7 @@ namespace ElraNix
             request.AddField("token", _data.token);
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("FavorState resutl =》" + result);
             Debuger.Log("change state to : " + _data.isFavor.ToString());
             if (result != null)
@@ -252,7 +260,7 @@ namespace ElraNix
           
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("URL:" + UrlManager.GetRemovePersonVirtualUrl());
             Debuger.Log("RemovePersonVirtual resutl =》" + result);
             Debuger.Log("house_ids =》" + _list);
@@ -292,7 +300,7 @@ namespace ElraNix
 
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("RemoveWorkFromWorkList resutl =》" + result);
             Debuger.Log("house_ids =》" + _list);
             Debuger.Log("url =》" + url);
@@ -335,7 +343,7 @@ namespace ElraNix
 
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("Remove upload house id  resutl =》" + result);
             Debuger.Log("remove upload house id  =》" + _remove_house_id);
             Debuger.Log("url =》" + url);
@@ -377,7 +385,7 @@ namespace ElraNix
            
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("GetEmptyHouseId result =》" + result);
             Debuger.Log("url =》" + url);
             if (result != null)
@@ -418,7 +426,7 @@ namespace ElraNix
            
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("ChangeDesignToVirtual result =》" + result);
             Debuger.Log("url =》" + url);
             if (result != null)
@@ -461,7 +469,7 @@ namespace ElraNix
             m_GalbevelProgressIndicator.ShowProgress();
             yield return StartCoroutine(request);
             m_GalbevelProgressIndicator.HideProgress();
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("url =》" + url);
             Debuger.Log("AddEffectImage result =》" + result);
             string save_img_id = null;
@@ -525,7 +533,7 @@ namespace ElraNix
             yield return StartCoroutine(request);
             
             m_GalbevelProgressIndicator.HideProgress();
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("GetAddVRImageUrl result =》" + result);
             Debuger.Log("url =》" + url);
             if (result != null)
@@ -568,7 +576,7 @@ namespace ElraNix
             request.Send();
             yield return StartCoroutine(request);
 
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("SetCoverImage resutl =》" + result);
             if (result != null)
             {
@@ -622,7 +630,7 @@ namespace ElraNix
             request.Send();
             yield return StartCoroutine(request);
 
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("SetCoverImage resutl =》" + result);
             if (result != null)
             {
@@ -674,7 +682,7 @@ namespace ElraNix
             request.AddField("user_id", LoginUI.userData.data.user_id);
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("MutipleLabel resutl =》" + result);
             if (result != null)
             {
@@ -728,7 +736,7 @@ namespace ElraNix
             request.AddField("user_id", LoginUI.userData.data.user_id);
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("OneKeyConfirm resutl =》" + result);
             Debuger.Log("OneKeyConfirm Url: "+UrlManager.GetCheckOrderUrl());
             bool isconfirm = false;
@@ -773,7 +781,7 @@ namespace ElraNix
             request.AddField("order_data", DesignJson.GenerateOneKeyOrderString());
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("OneKeyOrder resutl =》" + result);
             if (result != null)
             {
@@ -824,7 +832,7 @@ namespace ElraNix
             request.AddField("order_data", DesignJson.GenerateOneProductOrderString(_product_id, 1));
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("UrlManager.GetOrderUrl():" + UrlManager.GetOrderUrl());
             Debuger.Log("BuySingleProductThread resutl =》" + result);
             if (result != null)
@@ -879,7 +887,7 @@ namespace ElraNix
 
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("resutl =》" + result);
             if (result != null)
             {
@@ -941,7 +949,7 @@ namespace ElraNix
             request.Send();
             yield return StartCoroutine(request);
 
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("RemoveEffectImageThread resutl =》" + result);
             if (result != null)
             {
@@ -1030,7 +1038,7 @@ namespace ElraNix
 
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("Order: "+_order_number+"CheckOrderStatusThread resutl =》" + result);
             if (result != null)
             {
@@ -1078,7 +1086,7 @@ namespace ElraNix
 
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("Login Url: " + UrlManager.GetLoginUrl());
             Debuger.Log("result=>" + result);
             Debuger.Log("user_name==>" + _user_name);
@@ -1136,7 +1144,7 @@ namespace ElraNix
             Debuger.Log("URL: "+UrlManager.GetVersionUpdateUrl());
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("resutl =》" + result);
             if (result != null)
             {
