@@ -76,6 +76,29 @@ namespace ElraNix.Tests
         }
 
         [Fact]
+        public void MessagesFeedbackAndVersionWithNoAnswerKeepTheirScreens()
+        {
+            App.Start();
+            App.Server.Dropped.Add("api.example/app1/index/version");
+            App.Login();
+            foreach (var path in new[] { "message_list", "message_all_read", "message_delall", "message_del", "option_add" })
+                App.Server.Dropped.Add("api.example/app1/message/" + path);
+            Assert.DoesNotContain(List + "Msg0/Title", App.Do("click Messages", "screen"));
+            App.Server.Dropped.Remove("api.example/app1/message/message_list");
+            App.Do("click Back", "click Messages", "click " + List + "Msg0/Delete", "click ReadAll", "click RemoveRead", "click Confirm");
+            Assert.Contains(List + "Msg0/Title \"通知17\"", App.Screen());
+            Assert.Equal(17, Messages("1").Length);
+
+            var screen = App.Do("click Back", "click Settings", "click DropdownItem[1]", "screen");
+            Assert.Contains("Canvas/UpdateBG/VersionBar \"当前版本:瞄再买VR(1.2)\"", screen);
+            const string F = "Canvas/MainPage/Feedback/";
+            App.Do("click Canvas/UpdateBG/Close", "click Settings", "click DropdownItem[2]", "type " + F + "Title 慢", "type " + F + "Content 慢", "click Submit");
+            App.Server.Dropped.Clear();
+            Assert.Contains("Canvas/Snackbar/Text \"提交成功\"", App.Do("click Submit", "screen"));
+            Assert.False(World.Logged("Exception"));
+        }
+
+        [Fact]
         public void FeedbackIsRefusedEmptyAndStoredWhenFilled()
         {
             App.Start();

@@ -161,7 +161,7 @@ namespace ElraNix
             request.AddField("token", LoginUI.userData.data.token);
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("resutl =》" + result);
             Debuger.Log("Request Url: " + UrlManager.GetMessageListUrl());
             if (result != null)
@@ -213,7 +213,7 @@ namespace ElraNix
             request.AddField("token", LoginUI.userData.data.token);
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("resutl =》" + result);
             Debuger.Log("Request Url: " + UrlManager.GetMessageAllReadUrl());
             if (result != null)
@@ -288,7 +288,7 @@ namespace ElraNix
             request.AddField("token", LoginUI.userData.data.token);
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("resutl =》" + result);
             Debuger.Log("Request Url: " + UrlManager.GetRemoveAllReadMsgsUrl());
             if (result != null)
@@ -336,7 +336,7 @@ namespace ElraNix
             request.AddField("message_id", _message_id);
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("resutl =》" + result);
             Debuger.Log("Request Url: " + UrlManager.GetRemoveSingleMsgUrl());
             if (result != null)

@@ -112,7 +112,7 @@ namespace ElraNix
             request.AddField("content", m_ContentInputField.text);
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             if (result != null)
             {
                 try
