@@ -191,6 +191,20 @@ namespace ElraNix.Tests
             Assert.Contains(Pay + "Title", App.Do("click Menu", "click DropdownItem[2]", "screen"));
         }
 
+        [Fact]
+        public void TheBalanceWithNoAnswerStaysEmptyAndLoadsWhenOpenedAgain()
+        {
+            App.Start();
+            App.Login();
+            App.Server.Dropped.Add("api.example/app1/order/balance_list");
+            var screen = App.Do("click Menu", "click DropdownItem[2]", "click ViewPayList", "screen");
+            Assert.Empty(Column(screen, "Balances", "Id"));
+            Assert.False(World.Logged("Exception"));
+            App.Server.Dropped.Clear();
+            screen = App.Do("click Back", "click ViewPayList", "screen");
+            Assert.Equal(new[] { "C1010", "C1009", "C1008", "C1007" }, Column(screen, "Balances", "Id"));
+        }
+
         static string[] Column(string screen, string list, string field)
         {
             var rows = Enumerable.Range(0, 4).Select(i => List + list + "/Row" + i + "/" + field);

@@ -136,7 +136,7 @@ namespace ElraNix
             request.AddField("token", LoginUI.userData.data.token);
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("resutl =》" + result);
             Debuger.Log("Request url: " + getLoadUrl());
             if (result != null)
