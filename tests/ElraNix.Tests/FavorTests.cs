@@ -127,6 +127,24 @@ namespace ElraNix.Tests
         }
 
         [Fact]
+        public void FavouriteProductsWithNoAnswerKeepTheirListAndLoadWhenShownAgain()
+        {
+            const string C = "api.example/app1/collection/";
+            Open();
+            App.Server.Dropped.Add(C + "collect_list");
+            Assert.Empty(Names(App.Do("click " + F + "Lists2/FavorProductButton", "screen"), "Lists2/Products"));
+            App.Server.Dropped.Clear();
+            var screen = App.Do("click " + F + "Lists2/FavorHouseButton", "click " + F + "Lists2/FavorProductButton", "screen");
+            Assert.Equal(Page(Products[1], 0), Names(screen, "Lists2/Products"));
+
+            App.Server.Dropped.Add(C + "collect_delete");
+            screen = App.Do("click " + CardOf(screen, "Lists2/Products", Products[1][0]) + "/Unfavor", "screen");
+            Assert.Equal(Page(Products[1], 0), Names(screen, "Lists2/Products"));
+            Assert.Equal(Products[0], FavorIds("2"));
+            Assert.False(World.Logged("Exception"));
+        }
+
+        [Fact]
         public void FavouriteCardsOpenTheirDetailsAndAProductsHoverPanelShowsIt()
         {
             Open("HouseDesignGrid/Designs/Grid/Card1/Open");

@@ -181,7 +181,7 @@ namespace ElraNix
             request.AddField("type", "2");
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("收藏数据 resutl =》" + result);
             Debuger.Log("Request url: " + getLoadUrl());
             if (result != null)
