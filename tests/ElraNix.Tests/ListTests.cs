@@ -52,6 +52,19 @@ namespace ElraNix.Tests
         }
 
         [Fact]
+        public void HotKeywordsWithNoAnswerLeaveTheSearchWorking()
+        {
+            App.Start();
+            App.Login();
+            App.Server.Dropped.Add("api.example/app1/house/hot_keywords");
+            var screen = App.Do("click SearchHouse", "screen");
+            Assert.DoesNotContain(S + "Hot/Hot1 \"阳光\"", screen);
+            screen = App.Do("type " + S + "Keyword 阳光", "click " + S + "Search", "screen");
+            Assert.Equal(new[] { "阳光小区C1", "阳光小区C2" }, Names(screen, "SearchResult"));
+            Assert.False(World.Logged("Exception"));
+        }
+
+        [Fact]
         public void PickingAStyleTagOrAStyleInTheDropdownListsOnlyThatStylesItems()
         {
             App.Start();

@@ -86,11 +86,11 @@ namespace ElraNix {
 			request.AddField("area_id", _area_id);
 			request.AddField("token", LoginUI.userData.data.token); //令牌
 			request.Send();  //发送数据
-			// Waits until the request finishes; Response is read right after, with no check for a
-			// failed request.
+			// Waits until the request finishes; a failed request has no Response and leaves the list
+			// as it is.
 			yield return StartCoroutine(request); //等待请求完成
 			
-			var result = request.Response.DataAsText;
+			var result = request.Response != null ? request.Response.DataAsText : null;
 			Debuger.Log("resutl =》" + result);
 			Debuger.Log("Request url: " + getLoadUrl());
 			if (result != null)               //返回的数据不为空
