@@ -132,6 +132,20 @@ namespace ElraNix.Tests
         }
 
         [Fact]
+        public void TheDetailPanelAndAFavouriteWithNoAnswerLeaveTheScreenAsItWas()
+        {
+            App.Start();
+            App.Login();
+            App.Server.Dropped.Add("api.example/app1/house/house_detail");
+            App.Server.Dropped.Add("api.example/app1/collection/collect_add");
+            var screen = App.Do("click DesignTab", "click " + L + "Designs/Hot/Grid/Card0/Favor", "click " + L + "Designs/Hot/Grid/Card0/Image", "wait 1", "screen");
+            Assert.Null(Favorite("3", "201"));
+            Assert.DoesNotContain(P + "Description \"120㎡", screen);
+            Assert.DoesNotContain("DetailPanel", App.Do("click " + P + "Close", "screen"));
+            Assert.False(World.Logged("Exception"));
+        }
+
+        [Fact]
         public void TheBigHouseInfoPopupShowsACardsHouseBesideTheListAndCloses()
         {
             App.Start();

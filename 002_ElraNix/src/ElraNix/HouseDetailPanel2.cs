@@ -197,7 +197,7 @@ namespace ElraNix {
 			request.Send();  //发送数据
 			yield return StartCoroutine(request); //等待请求完成
 
-			var result = request.Response.DataAsText;
+			var result = request.Response != null ? request.Response.DataAsText : null;
 			Debuger.Log("resutl =》" + result);
 			Debuger.Log("Request: " + request.ToString());
 			if (result != null)               //返回的数据不为空
