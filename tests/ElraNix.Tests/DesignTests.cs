@@ -91,6 +91,19 @@ namespace ElraNix.Tests
         }
 
         [Fact]
+        public void PresetProductsWhoseDetailsHaveNoAnswerAreMarkedFailed()
+        {
+            App.Start();
+            App.Login();
+            DownloadTheFirstHotDesign();
+            App.Server.Dropped.Add("api.example/app1/furniture/furniture_detail");
+            var scene = App.Do("click " + P + "Scene/Container/Design", "scene");
+            Assert.Contains(Root + "sofa_leather_011 (2.74, 0.00, 2.74)", scene);
+            Assert.Equal(ElraNix.DataNotConfuser.LoadingState.LoadWithError, World.Find("House/Sofa").GetComponent<ProductBaseDataBehaviour>().m_LoadingState);
+            Assert.False(World.Logged("Exception"));
+        }
+
+        [Fact]
         public void LeavingTheDesignLoadsTheEmptySceneAndBringsBackTheMainPage()
         {
             App.Start();

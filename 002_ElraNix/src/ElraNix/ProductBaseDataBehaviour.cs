@@ -61,10 +61,10 @@ namespace ElraNix
 
             yield return StartCoroutine(request);
 
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
 
             Debuger.Log("resutl =》" + result);
-            // When the result is null the state stays Loading.
+            // A request with no response marks the state LoadWithError.
             if (result != null)
             {
                 try
@@ -96,6 +96,10 @@ namespace ElraNix
                     Debuger.Log(e.ToString());
                     m_LoadingState = LoadingState.LoadWithError;
                 }
+            }
+            else
+            {
+                m_LoadingState = LoadingState.LoadWithError;
             }
 
             yield return null;
