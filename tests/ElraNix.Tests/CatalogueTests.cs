@@ -53,6 +53,21 @@ namespace ElraNix.Tests
         }
 
         [Fact]
+        public void CategoryAndOrderCheckRequestsWithNoAnswerEndAsRequestedButNotParsed()
+        {
+            App.Start();
+            App.Server.Dropped.Add("api.example/app1/furniture/category");
+            App.Server.Dropped.Add("api.example/app1/order/order_buy_check");
+            var category = new ElraNix.DataNotConfuser.Vroom_CategoryJsonRequest { user_id = "1", token = "t" };
+            var check = new ElraNix.DataNotConfuser.Vroom_AoeKeyBuyJsonRequest_check { user_id = "1", token = "t" };
+            category.DoRequestDatas(new System.Uri(UrlManager.GetFunitureCategoryUrl()));
+            check.DoRequestDatas(new System.Uri(UrlManager.GetUrl_Vroom_AoeKeyBuy_check()));
+            Assert.True(World.UntilReal(() => category.requested && check.requested));
+            Assert.False(category.parsed || check.parsed);
+            Assert.False(World.Logged("Exception"));
+        }
+
+        [Fact]
         public void MallListPagesSearchesAndListsTheFavourites()
         {
             OpenMall();

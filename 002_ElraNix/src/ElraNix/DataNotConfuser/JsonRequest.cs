@@ -92,7 +92,7 @@ public abstract class JsonRequest
     /// </summary>
     public void OnRequestFinished(HTTPRequest request, HTTPResponse response)
     {
-        var data = request.Response.DataAsText;
+        var data = request.Response != null ? request.Response.DataAsText : null;
         resultData = data;
         requested = true;
 
@@ -189,7 +189,7 @@ public abstract class JsonRequest<T> where T : JsonRequestData
     /// </summary>
     public virtual void OnRequestFinished(HTTPRequest request, HTTPResponse response)
     {
-        var data = request.Response.DataAsText;
+        var data = request.Response != null ? request.Response.DataAsText : null;
         resultData = data;
         requested = true;
 
