@@ -22,10 +22,10 @@ public static class AoeKeyToBuySystem
         // The 10000 passed here and to the buy request is presumably a timeout in milliseconds.
         // Each call blocks the calling thread.
         Vroom_AoeKeyBuyJsonRequest_check vroom_AoeKeyBuyJsonRequest_Check = Vroom_AoeKeyBuyJsonRequest_check.DoRequestDatas(checkUri, user_id, token, 10000);
-        if (vroom_AoeKeyBuyJsonRequest_Check.parsed && vroom_AoeKeyBuyJsonRequest_Check.requested)
+        if (vroom_AoeKeyBuyJsonRequest_Check != null && vroom_AoeKeyBuyJsonRequest_Check.parsed && vroom_AoeKeyBuyJsonRequest_Check.requested)
         {
             Vroom_AoeKeyBuyJsonRequest_buy vroom_AoeKeyBuyJsonRequest_Buy = Vroom_AoeKeyBuyJsonRequest_buy.DoRequestDatas(buyUri, user_name, password, orderData, 10000);
-            if (vroom_AoeKeyBuyJsonRequest_Buy.parsed && vroom_AoeKeyBuyJsonRequest_Buy.requested)
+            if (vroom_AoeKeyBuyJsonRequest_Buy != null && vroom_AoeKeyBuyJsonRequest_Buy.parsed && vroom_AoeKeyBuyJsonRequest_Buy.requested)
             {
                 return true;
             }

@@ -49,8 +49,7 @@ public class CategorySystem
            user_id,
            token
              ,60000);
-            // On a null result, s_categorys keeps its old value. If it was never set, the log line
-            // below throws.
+            // On a null result, s_categorys keeps its old value, which may still be null.
             if (serializer != null)
             {
                 s_categorys = serializer.data.data.list;
@@ -58,7 +57,7 @@ public class CategorySystem
                 // polling code that new data is ready.
                 s_sourcedata_changed = true;
             }
-            Debuger.Log("请求完成  数据个数=" + s_categorys.Count);
+            Debuger.Log("请求完成  数据个数=" + (s_categorys != null ? s_categorys.Count : 0));
         }
              ).Start();
     }

@@ -69,6 +69,13 @@ namespace ElraNix.Tests
             Assert.True(World.UntilReal(() => category.requested && check.requested));
             Assert.False(category.parsed || check.parsed);
             Assert.False(World.Logged("Exception"));
+
+            // a login's category request on its worker thread ends, after its 60 s wait, with no list and no throw
+            CategorySystem.s_categorys = null;
+            Debuger.EnableLog = true;
+            CategorySystem.Login("1", "no answer");
+            Assert.True(World.UntilReal(() => World.Logged("数据个数=0"), 70000));
+            Debuger.EnableLog = false;
         }
 
         [Fact]
