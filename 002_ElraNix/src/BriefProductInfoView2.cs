@@ -215,6 +215,7 @@ public class BriefProductInfoView2 : UIInterface, IPointerUpHandler, IPointerDow
             if (modelLoadingState == LoadingState.Loading)
             {
                 LoadingStateFunc();
+                StartCoroutine(trackLoadingProgress());
             }
             else if (modelLoadingState == LoadingState.NotStart)
             {
@@ -260,6 +261,7 @@ public class BriefProductInfoView2 : UIInterface, IPointerUpHandler, IPointerDow
             if (modelLoadingState == LoadingState.Loading)
             {
                 LoadingStateFunc();
+                StartCoroutine(trackLoadingProgress());
             }
             else if (modelLoadingState == LoadingState.NotStart)
             {

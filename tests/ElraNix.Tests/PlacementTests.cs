@@ -60,6 +60,17 @@ namespace ElraNix.Tests
             Assert.Equal("502", model.GetComponent<ProductBaseDataBehaviour>().productBaseData.goods_id);
         }
 
+        [Fact]
+        public void AMallCardListedWhileItsModelDownloadsForAnotherCardPlacesItOnceDownloaded()
+        {
+            OpenDesign();
+            // the design list's card starts 502's download; the mall lists 502 while it loads
+            World.Click("Canvas/MainPage/LeftPanel/DesignList/Products/Grid/Card1/Model");
+            App.Do("click Canvas/MainPage/LeftPanel/Mall", "wait 1");
+            var scene = App.Do("click Canvas/MainPage/LeftPanel/MallList/Products/Grid/Card1/Download", "scene");
+            Assert.Contains("HouseDesignManager/House Root/sofa_fabric_020 (0.00, 0.00, 0.00)", scene);
+        }
+
         /// <summary>A line a placement rule keeps (privately) for the selection or the candidate edges.</summary>
         static VectorLine Line(Target_UnityBoxCollider target, string rule, string field)
         {
