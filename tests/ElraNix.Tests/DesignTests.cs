@@ -138,5 +138,21 @@ namespace ElraNix.Tests
             Assert.Equal(2, BundleRequests("house_102.assetbundle"));
             Assert.Contains("House/Floor", App.Do("scene"));
         }
+
+        [Fact]
+        public void AHouseWhoseBundleHoldsNoSceneLetsItsBundleGoAndCanBeTriedAgain()
+        {
+            App.Start();
+            System.IO.File.WriteAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "bundles", "scenes", "house_none.assetbundle"),
+                "{\"name\": \"house_none\", \"prefabs\": {}}");
+            App.Server.State.Root["house_details"]["101"]["asset_win"] = "assets/scenes/win/house_none.assetbundle";
+            App.Login();
+            App.Do("click HouseTab", "click " + L + "Houses/Grid/Card0/Image", "click " + H + "Scene/Download", "wait 1");
+            var screen = App.Do("click " + H + "Scene/Design", "wait 1", "click " + H + "Scene/Design", "wait 1", "screen");
+            Assert.False(World.Logged("Exception"));
+            Assert.DoesNotContain(AssetBundle.GetAllLoadedAssetBundles(), b => b.name == "house_none");
+            Assert.DoesNotContain(Page, screen);
+            Assert.Contains(H + "Title \"江景花园A1\"", screen);
+        }
     }
 }

@@ -793,10 +793,13 @@ namespace ElraNix
                 // 创建 AssetBundle 对象来存储 www 下载的资源
                 AssetBundle sceneBundle = www.assetBundle;
                 string[] t_paths = sceneBundle.GetAllScenePaths();
-                // An empty scene list is only logged; the next line then reads t_paths[0] anyway.
+                // A bundle without a scene is released and ends the load like a download error.
                 if (t_paths == null || t_paths.Length == 0)
                 {
                     Debuger.LogError("遇到不能解析的场景，里面没有场景名称！");
+                    sceneBundle.Unload(false);
+                    www.Dispose();
+                    yield break;
                 }
                 yield return SceneManager.LoadSceneAsync(System.IO.Path.GetFileNameWithoutExtension(t_paths[0]));
                 //加载户型页面
@@ -844,6 +847,8 @@ namespace ElraNix
                 www.Dispose();
 
                 yield return null;
+                //卸载包 once the next frame has loaded the scene from it
+                sceneBundle.Unload(false);
             }
 
             // 结束该协同程序
