@@ -11,9 +11,9 @@ public class SHandController_3DEvent : SteamVR_TrackedController
     [SerializeField]
     private GameObject s_pSelectObject;//触碰的Obje
 
-    public static Transform s_pFurnitureParent = null;//抓取前家具的父节点
+    public Transform s_pFurnitureParent = null;//抓取前家具的父节点
 
-    public static Vector3 s_vPrePostion;//记录抓取时上一帧家具位置
+    public Vector3 s_vPrePostion;//记录抓取时上一帧家具位置
 
     void Start()
     {
@@ -77,9 +77,9 @@ public class SHandController_3DEvent : SteamVR_TrackedController
     public override void OnGripped(ClickedEventArgs e)
     {
         base.OnGripped(e);
-        // The grab goes ahead only while nothing is held; the original parent is stored so the
-        // release can restore it.
-        if (s_pFurnitureParent == null && s_pSelectObject  && s_pSelectObject.tag == "FurnitureShow")//抓取家具
+        // The grab goes ahead only while this hand holds nothing (a held piece hangs on the hand); the
+        // original parent, which is null for a piece at the scene's root, is stored so the release can restore it.
+        if (s_pSelectObject && s_pSelectObject.transform.parent != transform && s_pSelectObject.tag == "FurnitureShow")//抓取家具
         {
             s_pFurnitureParent = s_pSelectObject.transform.parent;
             s_pSelectObject.transform.SetParent(transform);
@@ -96,7 +96,7 @@ public class SHandController_3DEvent : SteamVR_TrackedController
     public override void OnUngripped(ClickedEventArgs e)
     {
         base.OnUngripped(e);
-        if (s_pFurnitureParent != null && s_pSelectObject  && s_pSelectObject.tag == "FurnitureShow")
+        if (s_pSelectObject && s_pSelectObject.transform.parent == transform && s_pSelectObject.tag == "FurnitureShow")
         {
             // The position at release is stored so the next frame's movement gives the throw
             // direction.
@@ -132,7 +132,7 @@ public class SHandController_3DEvent : SteamVR_TrackedController
     private void UpdateSelectGameObject()
     {
         // The target is frozen while a piece is held so release acts on the grabbed object.
-        if(s_pFurnitureParent)
+        if(s_pSelectObject && s_pSelectObject.transform.parent == transform)
         {
             return;
         }

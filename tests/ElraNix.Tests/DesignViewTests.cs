@@ -217,5 +217,39 @@ namespace ElraNix.Tests
             Assert.Contains("FirstPerson", scene);
             Assert.DoesNotContain("VRView(Clone)", scene);
         }
+
+        [Fact]
+        public void TheVRGripLetsGoOfAPieceThatStandsAtTheScenesRoot()
+        {
+            // house 101's scene with its sofa at the root of the scene, not under House
+            var dir = System.IO.Path.Combine(System.AppContext.BaseDirectory, "bundles", "scenes");
+            var bundle = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(dir, "house_101.assetbundle"))
+                .Replace("@House/Sofa", "@Sofa"));
+            bundle["name"] = "house_101_root";
+            var objects = bundle["scenes"]["house_101"].AsArray();
+            var house = objects[0]["children"].AsArray();
+            var sofa = house.First(o => (string)o["name"] == "Sofa");
+            house.Remove(sofa);
+            objects.Add(sofa);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "house_101_root.assetbundle"), bundle.ToJsonString());
+            App.Start();
+            App.Server.State.Root["house_details"]["101"]["asset_win"] = "assets/scenes/win/house_101_root.assetbundle";
+            App.Login();
+            const string H = "Canvas/MainPage/Lists/HouseDetails/";
+            App.Do("click HouseTab", "click Canvas/MainPage/Lists/Houses/Grid/Card0/Image", "click " + H + "Scene/Download", "wait 1", "click " + H + "Scene/Design");
+            OpenVR.ConnectHeadset(true);
+            App.Do("click " + Page + "VR");
+            var right = World.Find("VRView(Clone)").GetComponentInChildren<SHandController_3DEvent>();
+
+            right.transform.position = new Vector3(-2.36f, 1.2f, 0.5f);
+            right.transform.LookAt(World.Find("Sofa").transform);
+            World.Frames(1);
+            right.RaiseGripped();
+            Assert.Same(right.transform, World.Find("Sofa").transform.parent);
+            right.RaiseUngripped();
+            World.Frames(2);
+            Assert.Null(World.Find("Sofa").transform.parent);
+            Assert.NotNull(World.Find("Sofa").GetComponent<Rigidbody>());
+        }
     }
 }
