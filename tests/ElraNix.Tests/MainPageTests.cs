@@ -199,6 +199,20 @@ namespace ElraNix.Tests
         }
 
         [Fact]
+        public void PathMenuSavesTheStoredPathMapsFlagsAsTheyWere()
+        {
+            App.Start();
+            App.Login();
+            // a stored path map whose ground is an obstacle and whose path turns
+            GalbevelHttpNew.pathMapData = new PathMapData { land_obstacle = true, patherRotation = true };
+            try { App.Do("click PathTool", "click Canvas/MainPage/PathMenu/Save"); }
+            finally { GalbevelHttpNew.pathMapData = new PathMapData(); }
+            var saved = (JsonObject)App.Server.State.List("path_maps").Single();
+            Assert.True((bool)saved["path_map"]["land_obstacle"]);
+            Assert.True((bool)saved["path_map"]["patherRotation"]);
+        }
+
+        [Fact]
         public void ClearingTheCacheShowsANoticeThatClosesAfterItsTime()
         {
             App.Start();

@@ -22,10 +22,12 @@ namespace ElraNix
             CleanPlantPathManager.brushAlpha = BrushAlpha.value;
             CleanPlantPathManager.brushSize = BrushSize.value;
 
-            // The retrieve flag is set before the stored flags are written back unchanged through
-            // GeneratePathMap.
+            // The retrieve flag is set, the stored flags are taken as the panel's own and written back
+            // unchanged through GeneratePathMap.
             GalbevelHttpNew.PathMapDataRetrieve = true;
-            GeneratePathMap(GalbevelHttpNew.pathMapData.land_obstacle, GalbevelHttpNew.pathMapData.patherRotation);
+            landObstacle = GalbevelHttpNew.pathMapData.land_obstacle;
+            patePathRotation = GalbevelHttpNew.pathMapData.patherRotation;
+            GeneratePathMap(landObstacle, patePathRotation);
 
         }
 
@@ -91,8 +93,8 @@ namespace ElraNix
         }
 
         /// <summary>
-        /// Writes the two local flags into the shared path data, uploads it, then closes the panel.
-        /// Both flags are only ever false here because nothing in this class assigns them.
+        /// Writes the two local flags (those taken from the stored path map when the panel opened) into
+        /// the shared path data, uploads it, then closes the panel.
         /// </summary>
         public void SavePlantPath()
         {
