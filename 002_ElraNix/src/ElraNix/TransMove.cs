@@ -112,24 +112,24 @@ namespace ElraNix
             if (Input.GetKey(KeyCode.A) || Input.GetKey(KeyCode.LeftArrow))
             {
                 vec_move_direction = camera.transform.TransformDirection(Vector3.left);
-                First_person.transform.Translate(new Vector3(vec_move_direction.x, 0, vec_move_direction.z).normalized * Person_Movespeed_PerSecond * Time.deltaTime);
+                First_person.Move(new Vector3(vec_move_direction.x, 0, vec_move_direction.z).normalized * Person_Movespeed_PerSecond * Time.deltaTime);
             }
             else if (Input.GetKey(KeyCode.W) || Input.GetKey(KeyCode.UpArrow))
             {
                 vec_move_direction = camera.transform.TransformDirection(Vector3.forward);
-                First_person.transform.Translate(new Vector3(vec_move_direction.x, 0, vec_move_direction.z).normalized * Person_Movespeed_PerSecond * Time.deltaTime);
+                First_person.Move(new Vector3(vec_move_direction.x, 0, vec_move_direction.z).normalized * Person_Movespeed_PerSecond * Time.deltaTime);
 
             }
             else if (Input.GetKey(KeyCode.S) || Input.GetKey(KeyCode.DownArrow))
             {
                 vec_move_direction = camera.transform.TransformDirection(Vector3.back);
-                First_person.transform.Translate(new Vector3(vec_move_direction.x, 0, vec_move_direction.z).normalized * Person_Movespeed_PerSecond * Time.deltaTime);
+                First_person.Move(new Vector3(vec_move_direction.x, 0, vec_move_direction.z).normalized * Person_Movespeed_PerSecond * Time.deltaTime);
 
             }
             else if (Input.GetKey(KeyCode.D) || Input.GetKey(KeyCode.RightArrow))
             {
                 vec_move_direction = camera.transform.TransformDirection(Vector3.right);
-                First_person.transform.Translate(new Vector3(vec_move_direction.x, 0, vec_move_direction.z).normalized * Person_Movespeed_PerSecond * Time.deltaTime);
+                First_person.Move(new Vector3(vec_move_direction.x, 0, vec_move_direction.z).normalized * Person_Movespeed_PerSecond * Time.deltaTime);
             }
         }
 
