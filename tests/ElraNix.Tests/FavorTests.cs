@@ -95,6 +95,23 @@ namespace ElraNix.Tests
             Assert.False(World.Logged("Exception"));
         }
 
+        [Fact]
+        public void FavouriteListsAndProductDetailsWhoseRequestsAreDroppedKeepWhatTheyShowed()
+        {
+            Open("ProductButton");
+            App.Server.Dropped.Add("api.example/app1/collection/collect_list");
+            App.Server.Dropped.Add("api.example/app1/furniture/furniture_detail");
+            var screen = App.Do("click " + F + "ProductGrid/Products/Grid/Card0/Image", "click " + F + "ProductButton", "click " + F + "Lists2/FavorHouseButton", "screen");
+            Assert.Contains("Canvas/MainPage/Lists/ProductDetails/Back <Button>", screen);
+            Assert.Equal(Page(Products[1], 0), Names(screen, "ProductGrid/Products"));
+            Assert.Equal(Page(Houses[1], 0), Names(screen, "Lists2/Houses"));
+            screen = App.Do("click " + F + "HouseButton", "click " + F + "Lists2/FavorDesignButton", "screen");
+            Assert.Empty(Names(screen, "HouseDesignGrid/Houses"));
+            Assert.Empty(Names(screen, "Lists2/Designs"));
+            Assert.Equal(Page(Designs[1], 0), Names(App.Do("click " + F + "DesignButton", "screen"), "HouseDesignGrid/Designs"));
+            Assert.False(World.Logged("Exception"));
+        }
+
         [Theory]
         [InlineData("HouseDesignGrid/Designs", "", "3")]
         [InlineData("HouseDesignGrid/Houses", "HouseButton", "1")]

@@ -52,7 +52,7 @@ namespace ElraNix
             // has finished.
             yield return StartCoroutine(request);
 
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("resutl =》" + result);
             Debuger.Log("Request url: " + getLoadUrl());
 
