@@ -89,6 +89,21 @@ namespace ElraNix.Tests
         }
 
         [Fact]
+        public void HouseDetailsAndWorksWhoseRequestsAreDroppedShowNoData()
+        {
+            App.Start();
+            App.Login();
+            App.Do("click HouseTab");
+            App.Server.Dropped.Add("api.example/app1/house/house_detail");
+            App.Server.Dropped.Add("api.example/app1/design/design_list");
+            var screen = App.Do("click " + L + "Houses/Grid/Card0/Image", "screen");
+            Assert.Contains(L + "HouseDetails/Back <Button>", screen);
+            screen = App.Do("click " + L + "HouseDetails/Back", "click WorkTab", "screen");
+            Assert.Empty(Names(screen, "Lists/Works"));
+            Assert.False(World.Logged("Exception"));
+        }
+
+        [Fact]
         public void MainTabsShowTheChosenListFromItsFirstPageAndRefreshReloadsIt()
         {
             App.Start();

@@ -284,7 +284,7 @@ namespace ElraNix
 
             // An exception thrown while parsing the response is caught and logged only, so the
             // screen keeps its old content.
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("resutl =》" + result);
 
             Debuger.Log("Request: " + request.ToString());

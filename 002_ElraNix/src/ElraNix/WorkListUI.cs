@@ -400,7 +400,7 @@ namespace ElraNix
             request.AddField("token", LoginUI.userData.data.token);
             request.Send();
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("resutl =》" + result);
             Debuger.Log("URL: " + UrlManager.GetMyWorkListUrl());
             // Response codes: 1000 does nothing, 1001 renders the list, 1002 clears it, and any
