@@ -124,6 +124,27 @@ namespace ElraNix.Tests
             Assert.DoesNotContain(L + "Products/PageBar", screen);
         }
 
+        [Fact]
+        public void DesignListDetailsAndCategoriesWhoseRequestsAreDroppedKeepWhatTheyShowed()
+        {
+            StartWithoutFavouriteProducts();
+            App.Login();
+            const string L = "Canvas/MainPage/LeftPanel/DesignList/", G = L + "Products/Grid", P = "Canvas/MainPage/DetailPanel/Panel/Scene/";
+            App.Server.Dropped.Add("api.example/app1/furniture/furniture_list");
+            App.Server.Dropped.Add("api.example/app1/furniture/furniture_detail");
+            var screen = App.Do("click " + L + "Products/PageBar/Next", "click " + G + "/Card0/Details", "screen");
+            Assert.Equal(new[] { "501", "502", "503", "504" }, Thumbs(screen, G));
+            Assert.Contains("Canvas/MainPage/LeftPanel/Details/Back <Button>", screen);
+            // the categories an opened design loads; its placed furniture's details load as usual
+            App.Server.Dropped.Clear();
+            App.Server.Dropped.Add("api.example/app1/furniture/category");
+            screen = App.Do("click Canvas/MainPage/LeftPanel/Details/Back", "click DesignTab", "click Canvas/MainPage/Lists/Designs/Hot/Grid/Card0/Image",
+                "click " + P + "Download", "wait 1", "click " + P + "Container/Design", "screen");
+            Assert.Contains("Canvas/MainPage/DesignPage/Exit <Button>", screen);
+            Assert.DoesNotContain(L + "Categories/Labels/", screen);
+            Assert.False(World.Logged("Exception"));
+        }
+
         /// <summary>The start, with alice's seed favourite products taken away so that the lists show only what a test favours.</summary>
         static void StartWithoutFavouriteProducts()
         {

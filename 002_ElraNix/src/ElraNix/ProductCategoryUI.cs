@@ -211,9 +211,8 @@ namespace ElraNix
             request.AddField("user_id", LoginUI.userData.data.user_id);
             request.Send();
             yield return StartCoroutine(request);
-            // Response is assumed non-null here; a failed request without a response throws before
-            // the null check.
-            string result = request.Response.DataAsText;
+            // A request with no response (a network failure) gives a null result.
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("ProductCategory resutl =》" + result);
             if (result != null)
             {

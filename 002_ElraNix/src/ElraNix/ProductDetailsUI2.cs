@@ -228,7 +228,7 @@ namespace ElraNix
 			request.AddField("goods_id", _id);
 			request.Send();
 			yield return StartCoroutine(request);
-			string result = request.Response.DataAsText;
+			string result = request.Response != null ? request.Response.DataAsText : null;
 
 			Debuger.Log("resutl =》" + result);
 			Debuger.Log("GetProductDetailsUrl: " + UrlManager.GetProductDetailsUrl());

@@ -166,7 +166,7 @@ namespace ElraNix
 
             // Waits for the request to finish before reading Response.
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debuger.Log("resutl =》" + result);
             Debuger.Log("Request: " + request.ToString());
             // Server codes: 1000 no data, 1001 success, 1002 empty list; any other code is treated
