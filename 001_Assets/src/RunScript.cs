@@ -84,6 +84,13 @@ public class RunScript : MonoBehaviour
             if (t_paths == null || t_paths.Length != 1)
             {
                 Debug.LogError("没有场景，或场景过多");
+                // A bundle with no scene is released and ends the load, as a download error does.
+                if (t_paths == null || t_paths.Length == 0)
+                {
+                    sceneBundle.Unload(false);
+                    www.Dispose();
+                    yield break;
+                }
             }
             async = SceneManager.LoadSceneAsync(Path.GetFileNameWithoutExtension(t_paths[0]));
 
@@ -108,6 +115,10 @@ public class RunScript : MonoBehaviour
                 }
                 yield return new WaitForEndOfFrame();
             }
+            // Once the scene is in, the bundle is released so that it can be loaded again.
+            yield return async;
+            sceneBundle.Unload(false);
         }
+        www.Dispose();
     }
 }

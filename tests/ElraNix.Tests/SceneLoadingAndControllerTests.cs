@@ -11,11 +11,17 @@ namespace ElraNix.Tests
     {
         const string Bundle = "{\"name\": \"ar\", \"scenes\": {\"ARRoom\": [{\"name\": \"Room\", \"children\": [{\"name\": \"Floor\"}]}]}}";
 
-        static void WriteBundle()
+        /// <summary>Writes the bundle to the streaming assets and to RunScript's folder (fixed at its first use, so an earlier test's).</summary>
+        static void WriteBundle(string bundle)
         {
-            Directory.CreateDirectory(Application.streamingAssetsPath);
-            File.WriteAllText(Application.streamingAssetsPath + "/JXRD_D_p.assetBundle", Bundle);
+            foreach (var folder in new[] { Application.streamingAssetsPath, RunScript.PathURL.Substring("file://".Length) })
+            {
+                Directory.CreateDirectory(folder);
+                File.WriteAllText(folder + "/JXRD_D_p.assetBundle", bundle);
+            }
         }
+
+        static void WriteBundle() { WriteBundle(Bundle); }
 
         [Fact]
         public void RunScriptLoadsTheBundledSceneAndKeepsTheARRoot()
@@ -25,6 +31,28 @@ namespace ElraNix.Tests
             Assert.NotNull(GameObject.Find("Room/Floor"));
             Assert.NotNull(GameObject.Find("AR"));
             Assert.Null(GameObject.Find("Runner"));
+        }
+
+        [Fact]
+        public void RunScriptOnTheARRootReleasesTheBundleOnceTheSceneIsIn()
+        {
+            World.Start(null, WriteBundle);
+            // on the root that it keeps across the scene load, its load runs to the end
+            new GameObject("AR").AddComponent<RunScript>();
+            Assert.True(World.Until(() => SceneManager.GetActiveScene().name == "ARRoom", 10));
+            Assert.True(World.Until(() => !AssetBundle.GetAllLoadedAssetBundles().Any(), 10));
+        }
+
+        [Fact]
+        public void ABundleWithoutASceneIsReleasedAndLoadsNothing()
+        {
+            World.Start("RunScriptTest", () => WriteBundle("{\"name\": \"ar\"}"));
+            new GameObject("host").AddComponent<CoroutineHost>().StartCoroutine(GalbevelUIManager.Instance.LoadArScene(RunScript.PathURL + "JXRD_D_p.assetBundle"));
+            Assert.True(World.Until(() => World.Log.Count(l => l.Contains("没有场景")) == 2, 10));
+            World.Frames(5);
+            Assert.Empty(AssetBundle.GetAllLoadedAssetBundles());
+            Assert.Equal("RunScriptTest", SceneManager.GetActiveScene().name);
+            Assert.False(World.Logged("can't be loaded") || World.Logged("Exception"));
         }
 
         [Fact]

@@ -452,6 +452,13 @@ namespace PelteVio
                 if (t_paths == null || t_paths.Length != 1)
                 {
                     Debug.LogError("没有场景，或场景过多");
+                    // A bundle with no scene is released and ends the load, as a download error does.
+                    if (t_paths == null || t_paths.Length == 0)
+                    {
+                        sceneBundle.Unload(false);
+                        www.Dispose();
+                        yield break;
+                    }
                 }
                 async = SceneManager.LoadSceneAsync(Path.GetFileNameWithoutExtension(t_paths[0]));
 
