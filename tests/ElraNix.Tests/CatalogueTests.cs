@@ -71,11 +71,14 @@ namespace ElraNix.Tests
             Assert.False(World.Logged("Exception"));
 
             // a login's category request on its worker thread ends, after its 60 s wait, with no list and no throw
+            // (first an earlier test's login thread, whose answer the frames above delivered, sets its list: it looks every 2 s)
+            World.UntilReal(() => false, 2500);
             CategorySystem.s_categorys = null;
+            bool enableLog = Debuger.EnableLog;
             Debuger.EnableLog = true;
             CategorySystem.Login("1", "no answer");
             Assert.True(World.UntilReal(() => World.Logged("数据个数=0"), 70000));
-            Debuger.EnableLog = false;
+            Debuger.EnableLog = enableLog;
         }
 
         [Fact]
