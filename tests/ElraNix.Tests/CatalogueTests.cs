@@ -35,6 +35,8 @@ namespace ElraNix.Tests
             // a third sub-category of 卧室 too wide for the first row
             OpenMall(() => App.Server.State.Root["categories"][1]["cat_id"].AsArray()
                 .Add(System.Text.Json.Nodes.JsonNode.Parse("{\"id\": \"23\", \"name\": \"儿童床书桌组合\", \"cat_desc\": \"\", \"cat_id\": []}")));
+            // an earlier test's login thread may bring the categories first, without the third: the mall shows this login's
+            Assert.True(World.UntilReal(() => CategorySystem.s_categorys[1].cat_id.Count == 3 && !CategorySystem.s_sourcedata_changed));
             var screen = App.Screen();
             Assert.Contains(Mall + "Categories/TopCategory(Clone)[1]/Text \"卧室\"", screen);
             Assert.Equal(new[] { "501", "502", "503", "504" }, Thumbs(screen, Mall + "Products/Grid"));
