@@ -224,11 +224,7 @@ namespace UnityEngine
                     }catch(Exception ex)
                     {
                         Debug.Log(ex);
-                        IsError = true;
-                        if (OnError != null)
-                        {
-                            OnError(this, EventArgs.Empty);
-                        }
+                        RaiseError();
                     }
                 });
                 thread_download.Start();
@@ -243,11 +239,7 @@ namespace UnityEngine
                     catch (Exception ex)
                     {
                         Debug.Log(ex);
-                        IsError = true;
-                        if (OnError != null)
-                        {
-                            OnError(this, EventArgs.Empty);
-                        }
+                        RaiseError();
                     }
                 });
                 thread_download.Start();
@@ -262,11 +254,7 @@ namespace UnityEngine
                     catch (Exception ex)
                     {
                         Debug.Log(ex);
-                        IsError = true;
-                        if (OnError != null)
-                        {
-                            OnError(this, EventArgs.Empty);
-                        }
+                        RaiseError();
                     }
                 });
                 thread_download.Start();
@@ -274,6 +262,15 @@ namespace UnityEngine
             if (OnStartEvent != null)
             {
                 OnStartEvent(this, EventArgs.Empty);
+            }
+        }
+        /// <summary>Marks a failed download and raises OnError.</summary>
+        void RaiseError()
+        {
+            IsError = true;
+            if (OnError != null)
+            {
+                OnError(this, EventArgs.Empty);
             }
         }
         public void Pause()
