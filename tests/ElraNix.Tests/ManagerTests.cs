@@ -122,6 +122,12 @@ namespace ElraNix.Tests
             failing.Start();
             Assert.True(World.UntilReal(() => back));
             Assert.True(World.Logged("boom"));
+
+            bool after = false;
+            MainThread.asyncInvok(() => throw new System.InvalidOperationException("first"));
+            MainThread.asyncInvok(() => after = true);
+            World.Frames(1);
+            Assert.True(after);
         }
     }
 }

@@ -164,12 +164,19 @@ namespace UnityEngine
         {
             // Tasks run while the lock is held: other threads block on enqueue until the drain
             // ends, while a task on the main thread can enqueue again and is run in the same
-            // drain.
+            // drain. A task that throws is logged and the rest still run this frame.
             lock (tasks)
             {
                 while (tasks.Count > 0)
                 {
-                    tasks.Dequeue().Do();
+                    try
+                    {
+                        tasks.Dequeue().Do();
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
                 }
             }
         }
