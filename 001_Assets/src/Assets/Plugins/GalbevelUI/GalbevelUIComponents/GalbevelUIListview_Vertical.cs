@@ -220,8 +220,9 @@ namespace Assets.Plugins.GalbevelUI.GalbevelUIComponents
             // is sampled too; rows before the first or past the last item are left out.
             for (float i = range.Min - range.Min % (itemHeight + spacing); i < range.Max; i += itemHeight + spacing)
             {
-                if ((int)getItemIndexByOffset_viewspacing(i) >= 0 && (int)getItemIndexByOffset_viewspacing(i) < count)
-                    result.Add((int)getItemIndexByOffset_viewspacing(i));
+                int index = (int)getItemIndexByOffset_viewspacing(i);
+                if (index >= 0 && index < count)
+                    result.Add(index);
                 
             }
 
