@@ -13,13 +13,13 @@ namespace UnityEngine
         /// call Invok from Awake.
         /// </summary>
         static Thread threadMain = null;
-        static MainThread instense = null;
+        static MainThread instance = null;
         public static event EventHandler OnUpdateEvent;
         class Task
         {
             public System.Action action;
             public Thread thread;
-            public bool isDoen = false;
+            public bool isDone = false;
             public System.Action callback;
             public virtual void Do()
             {
@@ -33,7 +33,7 @@ namespace UnityEngine
                 }
                 finally
                 {
-                    isDoen = true;
+                    isDone = true;
                 }
                 if (callback != null)
                 {
@@ -57,7 +57,7 @@ namespace UnityEngine
                 }
                 finally
                 {
-                    isDoen = true;
+                    isDone = true;
                 }
                 if (callback != null)
                 {
@@ -78,10 +78,10 @@ namespace UnityEngine
         {
             // Only the first call creates the host; DontDestroyOnLoad keeps it across scene loads,
             // and HideAndDontSave keeps it out of the hierarchy and saved scenes.
-            if (instense == null)
+            if (instance == null)
             {
                 var obj = new GameObject("mainThread");
-                instense = obj.AddComponent<MainThread>();
+                instance = obj.AddComponent<MainThread>();
                 GameObject.DontDestroyOnLoad(obj);
                 obj.hideFlags = HideFlags.HideAndDontSave;
                 threadMain = Thread.CurrentThread;
@@ -110,7 +110,7 @@ namespace UnityEngine
             }
             // Polls every 100 ms; the caller waits until the next MainThread Update has run the
             // task.
-            while (!task.isDoen)
+            while (!task.isDone)
             {
                 Thread.Sleep(100);
             }
@@ -135,7 +135,7 @@ namespace UnityEngine
             {
                 tasks.Enqueue(task);
             }
-            while (!task.isDoen)
+            while (!task.isDone)
             {
                 Thread.Sleep(100);
             }
