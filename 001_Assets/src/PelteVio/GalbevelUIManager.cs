@@ -180,14 +180,7 @@ namespace PelteVio
         /// </summary>
         public void DestoryUI(GameObject obj, float time = 0)
         {
-            if (time > 1)
-            {
-                GameObject.Destroy(obj, time);
-            }
-            else
-            {
-                GameObject.Destroy(obj, time);
-            }
+            GameObject.Destroy(obj, time);
         }
 
         /// <summary>
