@@ -221,7 +221,7 @@ namespace PelteVio
                 {
                     // worldPositionStays false keeps the prefab's local layout relative to the
                     // canvas.
-                    uiObj = GameObject.Instantiate(Resources.Load(uiPath) as GameObject, parentNode, false) as GameObject;
+                    uiObj = GameObject.Instantiate(Resources.Load(uiPath) as GameObject, parentNode, false);
                 }
                 uiObj.name = uiName;
                 uiDict.Add(uiName, uiObj);
@@ -250,7 +250,7 @@ namespace PelteVio
                 else
                 {
                     Debuger.Log("parentTransform is not null!");
-                    moduleObj = GameObject.Instantiate(Resources.Load(uiPath) as GameObject, parentTransform, false) as GameObject;
+                    moduleObj = GameObject.Instantiate(Resources.Load(uiPath) as GameObject, parentTransform, false);
                 }
                 moduleObj.name = moduleName;
                 uiDict.Add(moduleName, moduleObj);
@@ -276,7 +276,7 @@ namespace PelteVio
                 else
                 {
                     Debuger.Log("parentTransform is not null!");
-                    uiObj = GameObject.Instantiate(Resources.Load(uiPath) as GameObject, parentTransform, false) as GameObject;
+                    uiObj = GameObject.Instantiate(Resources.Load(uiPath) as GameObject, parentTransform, false);
                 }
                 uiObj.name = uiName;
                 uiDict.Add(uiName, uiObj);
@@ -307,7 +307,7 @@ namespace PelteVio
                 else
                 {
                     Debuger.Log("parentTransform is not null!");
-                    uiObj = GameObject.Instantiate(Resources.Load(uiPath) as GameObject, parentTransform, false) as GameObject;
+                    uiObj = GameObject.Instantiate(Resources.Load(uiPath) as GameObject, parentTransform, false);
                 }
                 uiObj.name = uiName;
                 uiDict.Add(uiName, uiObj);
@@ -328,8 +328,7 @@ namespace PelteVio
             CheckNullUI(uiName);
             if (uiDict.ContainsKey(uiName))
             {
-                GameObject obj = uiDict[uiName];
-                return obj;
+                return uiDict[uiName];
             }
             return null;
         }
