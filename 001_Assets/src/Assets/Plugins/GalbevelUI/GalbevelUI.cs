@@ -158,8 +158,7 @@ namespace Assets.Plugins.GalbevelUI
 
             if (ui != null)
             {
-                T ins = UnityEngine.Object.Instantiate(ui) as T;
-                return ins;
+                return UnityEngine.Object.Instantiate(ui);
             }
 
             return null;
