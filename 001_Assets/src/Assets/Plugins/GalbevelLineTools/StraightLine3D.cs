@@ -25,10 +25,7 @@ namespace Assets.Plugins.GalbevelLineTools
         public Vector3 Direction;
         public override string ToString()
         {
-            string str = string.Empty;
-
-            str = "StraightLine3D{p(" + PointOne + "),v(" + Direction + ")}";
-            return str;
+            return "StraightLine3D{p(" + PointOne + "),v(" + Direction + ")}";
         }
         /// <summary>
         /// 计算两直线之间的距离
