@@ -50,9 +50,9 @@ namespace Assets.Plugins.GalbevelLineTools
             Vector3 BC = pointC - pointB;
             // Normal of the plane holding A and line two; zero if A lies on line two, which makes
             // the result zero.
-            Vector3 normalnormal = Vector3.Cross(AB, AC);
+            Vector3 planeNormal = Vector3.Cross(AB, AC);
             // Unit vector in the plane, perpendicular to line two, pointing across the gap.
-            Vector3 distance_AB = Vector3.Cross(BC, normalnormal).normalized;
+            Vector3 distance_AB = Vector3.Cross(BC, planeNormal).normalized;
 
             return Vector3.Dot(AB, distance_AB);
         }
@@ -76,8 +76,8 @@ namespace Assets.Plugins.GalbevelLineTools
             Vector3 AB = pointB - pointA;
             Vector3 AC = pointC - pointA;
             Vector3 BC = pointC - pointB;
-            Vector3 normalnormal = Vector3.Cross(AB, AC);
-            Vector3 distance_AB = Vector3.Cross(BC, normalnormal).normalized;
+            Vector3 planeNormal = Vector3.Cross(AB, AC);
+            Vector3 distance_AB = Vector3.Cross(BC, planeNormal).normalized;
 
             float distance = Vector3.Dot(AB, distance_AB);
             // Signed length times unit direction: the vector that moves line two onto line one.
@@ -100,9 +100,9 @@ namespace Assets.Plugins.GalbevelLineTools
             Vector3 AC = pointC - pointA;
 
             // Not normalized; its length grows with the distance between the lines.
-            Vector3 normalnormal = Vector3.Cross(AB, AC);
+            Vector3 planeNormal = Vector3.Cross(AB, AC);
 
-            return normalnormal;
+            return planeNormal;
         }
 
         /// <summary>
