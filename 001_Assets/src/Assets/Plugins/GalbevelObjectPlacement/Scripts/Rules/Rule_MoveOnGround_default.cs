@@ -12,7 +12,7 @@ namespace Assets.Plugins.GalbevelObjectPlacement.Scripts.Rules
     public class Rule_MoveOnGround_default : Rule<Target_UnityBoxCollider>
     {
         /// <summary>
-        /// Never read in the shown code; dragging is controlled through the coroutine handle.
+        /// Never read; dragging is controlled through the coroutine handle.
         /// </summary>
         bool isPointerDowning = false;
 
