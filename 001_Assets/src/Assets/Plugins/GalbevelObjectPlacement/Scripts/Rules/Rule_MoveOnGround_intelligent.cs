@@ -457,7 +457,7 @@ namespace Assets.Plugins.GalbevelObjectPlacement.Scripts.Rules
             Camera camera = Camera.main;
             // Screen offset between the object and the cursor at press time. It is added to every
             // later ray so the object does not jump to the cursor.
-            Vector3 _vector3 = camera.WorldToScreenPoint(target.transform.position) - Input.mousePosition;
+            Vector3 offset = camera.WorldToScreenPoint(target.transform.position) - Input.mousePosition;
 
             while (Enable)
             {
@@ -470,7 +470,7 @@ namespace Assets.Plugins.GalbevelObjectPlacement.Scripts.Rules
                 {
                     continue; 
                 }
-                Ray ray = camera.ScreenPointToRay(Input.mousePosition + _vector3);
+                Ray ray = camera.ScreenPointToRay(Input.mousePosition + offset);
 
                 RaycastHit[] raycasthits = Physics.RaycastAll(ray, 1000f);
                 if (raycasthits.Length < 0) break;
@@ -557,9 +557,9 @@ namespace Assets.Plugins.GalbevelObjectPlacement.Scripts.Rules
         void Target_OnUpdateEvent(object sender, EventArgs e)
         {
             //不写在底下是因为不知道Enable=false是否会破坏底下的代码
-            IRule target_MoveOnGround_default = target.Rules[typeof(Rule_MoveOnGround_default)];
-            if (target_MoveOnGround_default != null)
-                target_MoveOnGround_default.Enable = false;
+            IRule defaultRule = target.Rules[typeof(Rule_MoveOnGround_default)];
+            if (defaultRule != null)
+                defaultRule.Enable = false;
             if (!target.CanMove) return;
 
             if (!Enable || !target.IsSelected || !autoalignment)
