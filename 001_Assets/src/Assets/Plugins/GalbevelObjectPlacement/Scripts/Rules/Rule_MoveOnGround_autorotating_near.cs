@@ -107,13 +107,13 @@ namespace Assets.Plugins.GalbevelObjectPlacement.Scripts.Rules
 
                     // The facing faces match when one normal is the reverse of the other, so the
                     // angle is taken against the negated normal; 0 means already aligned.
-                    float agle = Vector3.Angle(vect_ni_kan_wo.Value, vect_wo_kan_ni.Value * -1);
-                    Quaternion totf = Quaternion.FromToRotation(vect_ni_kan_wo.Value, vect_wo_kan_ni.Value * -1);
-                    Vector3 ttofv = totf.eulerAngles;
-                    Debug.Log("agle=" + agle);
+                    float angle = Vector3.Angle(vect_ni_kan_wo.Value, vect_wo_kan_ni.Value * -1);
+                    Quaternion fromTo = Quaternion.FromToRotation(vect_ni_kan_wo.Value, vect_wo_kan_ni.Value * -1);
+                    Vector3 fromToEuler = fromTo.eulerAngles;
+                    Debug.Log("agle=" + angle);
 
 
-                    if (agle > 0)
+                    if (angle > 0)
                     {
                         // Waiting on the dialog holds the loop, so no overlaps are scanned until
                         // it is answered.
@@ -126,7 +126,7 @@ namespace Assets.Plugins.GalbevelObjectPlacement.Scripts.Rules
                         {
                             // Only the yaw part of the rotation is applied, keeping the target
                             // upright.
-                            target.transform.Rotate(Vector3.up, ttofv.y);
+                            target.transform.Rotate(Vector3.up, fromToEuler.y);
                         }
                     }
                 }
