@@ -259,12 +259,10 @@ namespace Assets.Plugins.GalbevelUI.GalbevelUIComponents
             {
                 case LayoutDirection.DownToUp:
                     rect.anchorMin = rect.anchorMax = Vector2.zero;
-                    rect.anchorMax = Vector2.zero;
                     rect.anchoredPosition = new Vector2(0, getItemViewRangeByIndex(index).Min);
                     break;
                 case LayoutDirection.UpToDown:
                     rect.anchorMin = rect.anchorMax = Vector2.zero;
-                    rect.anchorMax = Vector2.zero;
                     rect.anchoredPosition = new Vector2(0, getHeightOfTotal() - (getItemViewRangeByIndex(index).Min));
                     break;
                 default:
