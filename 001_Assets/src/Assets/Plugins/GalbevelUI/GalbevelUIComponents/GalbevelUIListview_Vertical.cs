@@ -364,7 +364,7 @@ namespace Assets.Plugins.GalbevelUI.GalbevelUIComponents
             if (nows != null)
                 foreach (var item in nows)
                 {
-                    int i = (int)item;
+                    int i = item;
                     if (!showingItems.ContainsKey(i))
                     {
                         ShowItemByIndex(i);
