@@ -323,8 +323,8 @@ namespace Assets.Plugins.GalbevelUI.GalbevelUIComponents
                 int _num = (int)_fengxi;
                 if (count < _num)
                 {
-                    var offset = count * (itemHeight + spacing) - spacing;
-                    rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, offset);
+                    var height = count * (itemHeight + spacing) - spacing;
+                    rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height);
                 }
 
             }
@@ -338,7 +338,7 @@ namespace Assets.Plugins.GalbevelUI.GalbevelUIComponents
                 float _fengxi = (_viewheight + spacing) / (itemHeight + spacing);
                 int _num = (int)_fengxi;
 
-                var offset = _num * (itemHeight + spacing) - spacing; rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, offset);
+                var height = _num * (itemHeight + spacing) - spacing; rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height);
             }
         }
 
@@ -413,13 +413,13 @@ namespace Assets.Plugins.GalbevelUI.GalbevelUIComponents
         public void ShowIndex(int index)
         {
             currentIndex = index;
-            var rang = getItemViewRangeByIndex(index);
-            Debuger.Log("ShowIndex = " + index+"    "+rang.Min);
+            var range = getItemViewRangeByIndex(index);
+            Debuger.Log("ShowIndex = " + index+"    "+range.Min);
 
-            StartCoroutine(ShowIndexAnimation(displayoffset, rang.Min, 0.3f, () =>
+            StartCoroutine(ShowIndexAnimation(displayoffset, range.Min, 0.3f, () =>
             {
                 // Sets the exact end offset, absorbing rounding from the stepped movement.
-                this.displayoffset = rang.Min;
+                this.displayoffset = range.Min;
             }));
         }
 
@@ -434,7 +434,7 @@ namespace Assets.Plugins.GalbevelUI.GalbevelUIComponents
 
             float times = dtime / updatetime;
 
-            float ddex = (endy - starty) / times;
+            float step = (endy - starty) / times;
 
 
             float time = 0;
@@ -442,7 +442,7 @@ namespace Assets.Plugins.GalbevelUI.GalbevelUIComponents
             {
                 yield return new WaitForSeconds(updatetime);
 
-                displayoffset += ddex;
+                displayoffset += step;
                 UpdateUI();
                 time += updatetime;
             }
