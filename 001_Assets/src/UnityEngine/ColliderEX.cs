@@ -11,14 +11,14 @@ namespace UnityEngine
         /// </summary>
         public static Vector3? GetNormalOnRay(this Collider collider, Ray sight, float maxDistance = 1000)
         {
-            var s = new RaycastHit();
-            if (!collider.Raycast(sight, out s, maxDistance))
+            var hit = new RaycastHit();
+            if (!collider.Raycast(sight, out hit, maxDistance))
             {
                 return null;
             }
             else
             {
-                return s.normal;
+                return hit.normal;
             }
 
         }
