@@ -441,9 +441,9 @@ namespace UnityEngine
 
 			// The second request is only used to read the total length; the first one carries the
 			// Range header.
-			HttpWebRequest www2 = (HttpWebRequest)System.Net.WebRequest.Create(uri);
+			HttpWebRequest lengthRequest = (HttpWebRequest)System.Net.WebRequest.Create(uri);
 
-            using (WebResponse lengthResponse = www2.GetResponse())
+            using (WebResponse lengthResponse = lengthRequest.GetResponse())
             {
                 allLenth = lengthResponse.ContentLength;
             }
@@ -551,10 +551,10 @@ namespace UnityEngine
                         // With force, the old task for this path is cancelled and replaced; its
                         // end handler removes the entry before Add.
                         task.Cancel();
-						var aa = new WWWTask(uri, saveFile);
-						allWWWTask.Add(saveFile, aa);
-                        aa.OnEndEvent += s_Task_OnEndEvent;
-                        return aa;
+						var newTask = new WWWTask(uri, saveFile);
+						allWWWTask.Add(saveFile, newTask);
+                        newTask.OnEndEvent += s_Task_OnEndEvent;
+                        return newTask;
                     }
                     else
                     {
@@ -565,10 +565,10 @@ namespace UnityEngine
             }
             else
             {
-				var aa = new WWWTask(uri, saveFile);
-				allWWWTask.Add(saveFile, aa);
-                aa.OnEndEvent += s_Task_OnEndEvent;
-                return aa;
+				var newTask = new WWWTask(uri, saveFile);
+				allWWWTask.Add(saveFile, newTask);
+                newTask.OnEndEvent += s_Task_OnEndEvent;
+                return newTask;
             }
         }
 
