@@ -69,7 +69,6 @@ namespace Vectrosity
 
             line.SetColor(color);
             line.SetWidth(width);
-            line.SetColor(color);
             line.points3.Clear();
             line.lineType = LineType.Continuous;
 
