@@ -310,9 +310,9 @@ namespace Assets.Plugins.GalbevelObjectPlacement.Scripts.Rules
             list_pingxinxian_smalldistances = list2.ToArray();
 
             //用字典统计哪些方向是最合适的
-            Dictionary<string, KeyValuePair<StraightLine3D, StraightLine3D>> dic = new Dictionary<string, KeyValuePair<StraightLine3D, StraightLine3D>>();
+            Dictionary<string, KeyValuePair<StraightLine3D, StraightLine3D>> bestPairs = new Dictionary<string, KeyValuePair<StraightLine3D, StraightLine3D>>();
 
-            Dictionary<string, float> dic2 = new Dictionary<string, float>();
+            Dictionary<string, float> bestDistances = new Dictionary<string, float>();
             foreach (var item in list2)
             {
                 // The absolute direction is used as the key so that opposite edges share one
@@ -321,25 +321,25 @@ namespace Assets.Plugins.GalbevelObjectPlacement.Scripts.Rules
                 Vector3 abs = ExtVector3.Abs(item.Key.Direction);
 
                 float dis = StraightLine3D.GetDistance(item.Key, item.Value);
-                if (!dic.ContainsKey(abs.ToString()))
+                if (!bestPairs.ContainsKey(abs.ToString()))
                 {
-                    dic.Add(abs.ToString(), item);
-                    dic2.Add(abs.ToString(), dis);
+                    bestPairs.Add(abs.ToString(), item);
+                    bestDistances.Add(abs.ToString(), dis);
                 }
                 else
                 {
-                    float dist = dic2[abs.ToString()];
+                    float dist = bestDistances[abs.ToString()];
                     if (dis < dist)
                     {
-                        dic[abs.ToString()] = item;
-                        dic2[abs.ToString()] = dis;
+                        bestPairs[abs.ToString()] = item;
+                        bestDistances[abs.ToString()] = dis;
                     }
                 }
             }
 
             // At most one pair is kept per direction key: the pair with the smallest line distance
             // among those under autoalignment_distance.
-            list_pingxinxian_wantuse = dic.Values.ToArray();
+            list_pingxinxian_wantuse = bestPairs.Values.ToArray();
 
         }
 
