@@ -103,14 +103,14 @@ namespace ElraNix
             _pBigHouseInfoObj.SetActive(true);
 
 
-            BigHouseInfoView viewComponnet = _pBigHouseInfoObj.GetComponent<BigHouseInfoView>();
-            if (viewComponnet == null)
+            BigHouseInfoView viewComponent = _pBigHouseInfoObj.GetComponent<BigHouseInfoView>();
+            if (viewComponent == null)
             {
                 Debuger.Log("BigHouseInfoView is Null!");
                 _pBigHouseInfoObj.SetActive(false);
                 return;
             }
-            viewComponnet.SetData(_data);
+            viewComponent.SetData(_data);
 
             SetLocalPosition(_pBigHouseInfoObj);
         }
