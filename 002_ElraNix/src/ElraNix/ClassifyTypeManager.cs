@@ -71,9 +71,9 @@ namespace ElraNix
 
         public void RefreshUI()
         {
-            int _bc = m_SelectedButtonList.Count;
+            int buttonCount = m_SelectedButtonList.Count;
 
-            for (int i = 0; i < _bc; ++i)
+            for (int i = 0; i < buttonCount; ++i)
             {
                 if (m_SelectedButtonList[i].IsTypeIdExist())
                 {
