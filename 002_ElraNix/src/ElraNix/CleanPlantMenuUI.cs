@@ -6,7 +6,7 @@ namespace ElraNix
     public class CleanPlantMenuUI : MonoBehaviour
     {
         private bool landObstacle;
-        private bool patePathRotation;
+        private bool pathRotation;
 
         public Slider BrushSize;
         public Slider BrushAlpha;
@@ -26,8 +26,8 @@ namespace ElraNix
             // unchanged through GeneratePathMap.
             GalbevelHttpNew.PathMapDataRetrieve = true;
             landObstacle = GalbevelHttpNew.pathMapData.land_obstacle;
-            patePathRotation = GalbevelHttpNew.pathMapData.patherRotation;
-            GeneratePathMap(landObstacle, patePathRotation);
+            pathRotation = GalbevelHttpNew.pathMapData.patherRotation;
+            GeneratePathMap(landObstacle, pathRotation);
 
         }
 
@@ -98,7 +98,7 @@ namespace ElraNix
         /// </summary>
         public void SavePlantPath()
         {
-            GeneratePathMap(landObstacle, patePathRotation);
+            GeneratePathMap(landObstacle, pathRotation);
             GalbevelHttpNew.GetInstance().UploadPathMap(GalbevelHttpNew.pathMapData);
             this.gameObject.SetActive(false);
         }
