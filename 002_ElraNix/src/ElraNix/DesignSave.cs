@@ -125,12 +125,12 @@ namespace ElraNix
        HouseDesignManager.instance.m_EffectImage_Dict.Count != 0)
             {
                 var ee = HouseDesignManager.instance.m_EffectImage_Dict.Count;
-                List<string> tempList = new List<string>();
-                foreach (var VARIABLE in HouseDesignManager.instance.m_EffectImage_Dict)
+                List<string> imagePaths = new List<string>();
+                foreach (var effectImage in HouseDesignManager.instance.m_EffectImage_Dict)
                 {
-                    tempList.Add(VARIABLE.Key);
+                    imagePaths.Add(effectImage.Key);
                 }
-                DynamicLoadImage(tempList);
+                DynamicLoadImage(imagePaths);
             }
         }
 
@@ -163,11 +163,11 @@ namespace ElraNix
         {
             // GetComponentsInChildren also returns an Image on m_pExampleRoomView itself, if it
             // has one. Destroying that would remove the container too.
-            Image[] temp = m_pExampleRoomView.GetComponentsInChildren<Image>();
+            Image[] oldImages = m_pExampleRoomView.GetComponentsInChildren<Image>();
             m_pExampleRoomImgView.SetActive(true);
-            for (int a = 0; a < temp.Length; a++)
+            for (int a = 0; a < oldImages.Length; a++)
             {
-                DestroyImmediate(temp[a].gameObject);
+                DestroyImmediate(oldImages[a].gameObject);
             }
             for (int i = 0; i < szPath.Count; i++)
             {
@@ -286,17 +286,17 @@ namespace ElraNix
         /// </summary>
         public void RefreshHouseDesignStyle()
         {
-            List<string> _slecettedId = HouseDesignManager.instance.GetHouseSelectedStyleList();
+            List<string> selectedIds = HouseDesignManager.instance.GetHouseSelectedStyleList();
 
             if (m_DesignStyleBtnList == null)
             {
                 return;
             }
-            var ss = m_DesignStyleBtnList.Count;
-            for (int a = 0; a < ss; a++)
+            var btnCount = m_DesignStyleBtnList.Count;
+            for (int a = 0; a < btnCount; a++)
             {
 
-                if (_slecettedId.Contains(m_DesignStyleBtnList[a].m_id))
+                if (selectedIds.Contains(m_DesignStyleBtnList[a].m_id))
                 {
                     m_DesignStyleBtnList[a].state = true;
 
