@@ -309,14 +309,14 @@ namespace ElraNix
         }
 
         /// <summary>
-        /// Despite the name, columnCount is the number of rows. For example, 7 photos with 5 per
+        /// Sets the content height from the number of photo rows. For example, 7 photos with 5 per
         /// row gives CeilToInt(1.4) = 2 rows, so the height is 280 + 129 × 2 = 538.
         /// </summary>
         private void FitSize(int examplePhotoCount)
         {
-            int columnCount = Mathf.CeilToInt((float)examplePhotoCount / (float)m_nColumnCount);
+            int rowCount = Mathf.CeilToInt((float)examplePhotoCount / (float)m_nColumnCount);
 
-            m_pContentView.GetComponent<RectTransform>().sizeDelta = new Vector2(m_fDefWidth, m_fDefHight + m_fSpacing * columnCount);
+            m_pContentView.GetComponent<RectTransform>().sizeDelta = new Vector2(m_fDefWidth, m_fDefHight + m_fSpacing * rowCount);
         }
 
 
