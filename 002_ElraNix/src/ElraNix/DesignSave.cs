@@ -46,12 +46,12 @@ namespace ElraNix
         private string m_DesignContentStr;
 
         /// <summary>
-        /// m_fDefWidth, m_fDefHight and m_fSpacing size the example photo content in FitSize. One
+        /// m_fDefWidth, m_fDefHeight and m_fSpacing size the example photo content in FitSize. One
         /// photo row adds m_fSpacing to the base height.
         /// </summary>
         private readonly float m_fDefWidth = 872.0f;
 
-        private readonly float m_fDefHight = 280.0f;
+        private readonly float m_fDefHeight = 280.0f;
 
         private readonly float m_fSpacing = 129.0f;
 
@@ -316,7 +316,7 @@ namespace ElraNix
         {
             int rowCount = Mathf.CeilToInt((float)examplePhotoCount / (float)m_nColumnCount);
 
-            m_pContentView.GetComponent<RectTransform>().sizeDelta = new Vector2(m_fDefWidth, m_fDefHight + m_fSpacing * rowCount);
+            m_pContentView.GetComponent<RectTransform>().sizeDelta = new Vector2(m_fDefWidth, m_fDefHeight + m_fSpacing * rowCount);
         }
 
 
