@@ -101,7 +101,6 @@ namespace ElraNix
             {
                 return null;
             }
-            string _result = string.Empty;
             HouseDesignContent _json_out = new HouseDesignContent();
 
             _json_out.housemessage = (HouseDesignManager.instance.m_HouseMessage);

@@ -124,7 +124,6 @@ namespace ElraNix
             if (HouseDesignManager.instance.m_EffectImage_Dict != null &&
        HouseDesignManager.instance.m_EffectImage_Dict.Count != 0)
             {
-                var ee = HouseDesignManager.instance.m_EffectImage_Dict.Count;
                 List<string> imagePaths = new List<string>();
                 foreach (var effectImage in HouseDesignManager.instance.m_EffectImage_Dict)
                 {
