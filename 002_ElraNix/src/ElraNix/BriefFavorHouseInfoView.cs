@@ -46,7 +46,7 @@ namespace ElraNix
             if (_data is HouseBaseData)
             {
                 basedata = _data as HouseBaseData;
-                setMyDesignBaseData();
+                setHouseBaseData();
                 setSelectedState(false);
             }
 
@@ -54,7 +54,7 @@ namespace ElraNix
         }
 
 
-        void setMyDesignBaseData()
+        void setHouseBaseData()
         {
             namesizeText.text = basedata.name + " " + basedata.area;
             briefinfoText.text = basedata.outline;
