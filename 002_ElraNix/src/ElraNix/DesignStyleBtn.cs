@@ -95,11 +95,11 @@ namespace ElraNix
         /// Setting state here applies the initial colours and registers the button in the shared
         /// list if it starts selected.
         /// </summary>
-        public void Init(string style,string _id, bool ishave)
+        public void Init(string style,string _id, bool isSelected)
         {
             u_txtBtnText.text = style;
             m_id = _id;
-            state = ishave;
+            state = isSelected;
         }
 	}
 }
