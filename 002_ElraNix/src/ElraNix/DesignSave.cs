@@ -46,12 +46,12 @@ namespace ElraNix
         private string m_DesignContentStr;
 
         /// <summary>
-        /// m_fDefWidth, m_fDefHight and m_fSpacing size the example photo content in FitSize. One
+        /// m_fDefWidth, m_fDefHeight and m_fSpacing size the example photo content in FitSize. One
         /// photo row adds m_fSpacing to the base height.
         /// </summary>
         private readonly float m_fDefWidth = 872.0f;
 
-        private readonly float m_fDefHight = 280.0f;
+        private readonly float m_fDefHeight = 280.0f;
 
         private readonly float m_fSpacing = 129.0f;
 
@@ -124,13 +124,12 @@ namespace ElraNix
             if (HouseDesignManager.instance.m_EffectImage_Dict != null &&
        HouseDesignManager.instance.m_EffectImage_Dict.Count != 0)
             {
-                var ee = HouseDesignManager.instance.m_EffectImage_Dict.Count;
-                List<string> tempList = new List<string>();
-                foreach (var VARIABLE in HouseDesignManager.instance.m_EffectImage_Dict)
+                List<string> imagePaths = new List<string>();
+                foreach (var effectImage in HouseDesignManager.instance.m_EffectImage_Dict)
                 {
-                    tempList.Add(VARIABLE.Key);
+                    imagePaths.Add(effectImage.Key);
                 }
-                DynamicLoadImage(tempList);
+                DynamicLoadImage(imagePaths);
             }
         }
 
@@ -163,11 +162,11 @@ namespace ElraNix
         {
             // GetComponentsInChildren also returns an Image on m_pExampleRoomView itself, if it
             // has one. Destroying that would remove the container too.
-            Image[] temp = m_pExampleRoomView.GetComponentsInChildren<Image>();
+            Image[] oldImages = m_pExampleRoomView.GetComponentsInChildren<Image>();
             m_pExampleRoomImgView.SetActive(true);
-            for (int a = 0; a < temp.Length; a++)
+            for (int a = 0; a < oldImages.Length; a++)
             {
-                DestroyImmediate(temp[a].gameObject);
+                DestroyImmediate(oldImages[a].gameObject);
             }
             for (int i = 0; i < szPath.Count; i++)
             {
@@ -286,17 +285,17 @@ namespace ElraNix
         /// </summary>
         public void RefreshHouseDesignStyle()
         {
-            List<string> _slecettedId = HouseDesignManager.instance.GetHouseSelectedStyleList();
+            List<string> selectedIds = HouseDesignManager.instance.GetHouseSelectedStyleList();
 
             if (m_DesignStyleBtnList == null)
             {
                 return;
             }
-            var ss = m_DesignStyleBtnList.Count;
-            for (int a = 0; a < ss; a++)
+            var btnCount = m_DesignStyleBtnList.Count;
+            for (int a = 0; a < btnCount; a++)
             {
 
-                if (_slecettedId.Contains(m_DesignStyleBtnList[a].m_id))
+                if (selectedIds.Contains(m_DesignStyleBtnList[a].m_id))
                 {
                     m_DesignStyleBtnList[a].state = true;
 
@@ -309,14 +308,14 @@ namespace ElraNix
         }
 
         /// <summary>
-        /// Despite the name, columnCount is the number of rows. For example, 7 photos with 5 per
+        /// Sets the content height from the number of photo rows. For example, 7 photos with 5 per
         /// row gives CeilToInt(1.4) = 2 rows, so the height is 280 + 129 × 2 = 538.
         /// </summary>
         private void FitSize(int examplePhotoCount)
         {
-            int columnCount = Mathf.CeilToInt((float)examplePhotoCount / (float)m_nColumnCount);
+            int rowCount = Mathf.CeilToInt((float)examplePhotoCount / (float)m_nColumnCount);
 
-            m_pContentView.GetComponent<RectTransform>().sizeDelta = new Vector2(m_fDefWidth, m_fDefHight + m_fSpacing * columnCount);
+            m_pContentView.GetComponent<RectTransform>().sizeDelta = new Vector2(m_fDefWidth, m_fDefHeight + m_fSpacing * rowCount);
         }
 
 
