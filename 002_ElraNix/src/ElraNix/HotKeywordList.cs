@@ -44,18 +44,18 @@ namespace ElraNix {
 			}
 			// Shows as many keywords as both the list and the reply have; extra text slots are
 			// hidden, extra keywords are dropped.
-			int _data1_count = mKeywordTextList.Count;   //列表的长度
-			int _data2_count = _data.data.Count;   //后台数据的长度
-			int _common_count = _data1_count;
-			if (_data2_count<_data1_count) {
-				_common_count = _data2_count;
+			int _text_count = mKeywordTextList.Count;   //列表的长度
+			int _keyword_count = _data.data.Count;   //后台数据的长度
+			int _common_count = _text_count;
+			if (_keyword_count<_text_count) {
+				_common_count = _keyword_count;
 			}
 			for (int i = 0; i < _common_count; i++) {
 				mKeywordTextList[i].text = _data.data[i].keywords;
 				mKeywordTextList[i].gameObject.SetActive(true);   //这个显示出来
 			}
-			if (_data1_count>_data2_count) {
-				for (int i = _data2_count; i < _data1_count; i++) {
+			if (_text_count>_keyword_count) {
+				for (int i = _keyword_count; i < _text_count; i++) {
 					mKeywordTextList[i].gameObject.SetActive(false);   //不显示
 				}
 			}
