@@ -257,9 +257,9 @@ namespace ElraNix
         {
             // If the loaded dialog lacks TwoCallBacksDialog, it is destroyed at once and nothing
             // is deleted.
-            GameObject _widow = PelteVio.GalbevelUIManager.Instance.LoadUI("TwoCallBackDialog", UIManager.instance.m_pMainCanvas.transform);
-            _widow.SetActive(true);
-            TwoCallBacksDialog _dialog = _widow.GetComponent<TwoCallBacksDialog>();
+            GameObject _window = PelteVio.GalbevelUIManager.Instance.LoadUI("TwoCallBackDialog", UIManager.instance.m_pMainCanvas.transform);
+            _window.SetActive(true);
+            TwoCallBacksDialog _dialog = _window.GetComponent<TwoCallBacksDialog>();
             if(_dialog == null)
             {
                 PelteVio.GalbevelUIManager.Instance.DestoryUI("TwoCallBackDialog", 0f);
