@@ -37,7 +37,7 @@ namespace ElraNix
 		Coroutine m_LoginCoroutine;
         public static LoginData userData;
 
-        private string loginworong_text = "密码或账号错误！";
+        private string loginwrong_text = "密码或账号错误！";
         private string relogin_text = "请重新登录！";
 
         private static UnityEngine.Events.UnityAction openForgotPasswordAction = () =>
