@@ -277,16 +277,16 @@ namespace ElraNix
             }
             else if (loadingstate == DataNotConfuser.LoadingState.Loading)   //正在下载中 等待
             {
-                StartCoroutine(createHouseModelWaithingThread(_house));
+                StartCoroutine(createHouseModelWaitingThread(_house));
             }
             else//未开始 开始
             {
                 mModelManager.addSingleProductModel(_house.win_name);
-                StartCoroutine(createHouseModelWaithingThread(_house));
+                StartCoroutine(createHouseModelWaitingThread(_house));
             }
         }
 
-        IEnumerator createHouseModelWaithingThread(DataNotConfuser.HouseMessage _house)
+        IEnumerator createHouseModelWaitingThread(DataNotConfuser.HouseMessage _house)
         {
             // Polls every 0.05 s with no timeout; a download that never reaches Loaded keeps this
             // coroutine running.
@@ -375,17 +375,17 @@ namespace ElraNix
             else if (loadingstate == DataNotConfuser.LoadingState.Loading)//正在下载中 等待
             {
                 Debuger.Log("HouseDesignManager.createFurnitureModel Loading state!");
-                StartCoroutine(createFurnitureModelWaithingThread(_productBaseData));
+                StartCoroutine(createFurnitureModelWaitingThread(_productBaseData));
             }
             else//未开始 开始
             {
 
                 mModelManager.addSingleProductModel(_productBaseData.model_name);
-                StartCoroutine(createFurnitureModelWaithingThread(_productBaseData));
+                StartCoroutine(createFurnitureModelWaitingThread(_productBaseData));
             }
         }
 
-        IEnumerator createFurnitureModelWaithingThread(DataNotConfuser.ProductBaseData _productBaseData)
+        IEnumerator createFurnitureModelWaitingThread(DataNotConfuser.ProductBaseData _productBaseData)
         {
             while (isModelAvailble(_productBaseData) != DataNotConfuser.LoadingState.Loaded)
             {
