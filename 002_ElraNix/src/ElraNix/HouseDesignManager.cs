@@ -870,15 +870,15 @@ namespace ElraNix
                 return string.Empty;
             }
             string idsString = null;
-            foreach (string key in m_EffectImage_Dict.Values)
+            foreach (string id in m_EffectImage_Dict.Values)
             {
                 if (idsString == null)
                 {
-                    idsString = key;
+                    idsString = id;
                 }
                 else
                 {
-                    idsString = idsString + ',' + key;
+                    idsString = idsString + ',' + id;
                 }
             }
             return idsString;
@@ -895,15 +895,15 @@ namespace ElraNix
                 return string.Empty;
             }
             string idsString = null;
-            foreach (string key in m_VRImage_Dict.Values)
+            foreach (string id in m_VRImage_Dict.Values)
             {
                 if (idsString == null)
                 {
-                    idsString = key;
+                    idsString = id;
                 }
                 else
                 {
-                    idsString = idsString + ',' + key;
+                    idsString = idsString + ',' + id;
                 }
             }
             return idsString;
