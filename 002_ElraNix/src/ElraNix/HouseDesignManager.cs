@@ -771,15 +771,15 @@ namespace ElraNix
             StartCoroutine(LoadVRSceneThread(_message.asset_win, _message.win_name));
         }
         /// <summary>
-        /// 载入场景包 m_Abs_Url：全路径与Zip包 ; m_SceneName:不包含后缀的文件名
+        /// 载入场景包 _abs_url：全路径与Zip包 ; _scene_name:不包含后缀的文件名
         /// </summary>
-        /// <param name="m_Abs_Url"></param>
-        /// <param name="m_SceneName"></param>
+        /// <param name="_abs_url"></param>
+        /// <param name="_scene_name"></param>
         /// <returns></returns>
-        IEnumerator LoadSceneThread(string m_Abs_Url, string m_SceneName)
+        IEnumerator LoadSceneThread(string _abs_url, string _scene_name)
         {
             // WWW 类实例 www 读取服务器端资源情况 传递指定的 URL 地址作为参数
-            WWW www = WWW.LoadFromCacheOrDownload(m_Abs_Url, 0);
+            WWW www = WWW.LoadFromCacheOrDownload(_abs_url, 0);
             // 等待 www 将资源下载直至结束
             yield return www;
             // 如果在下载 www 时发生错误
@@ -817,10 +817,10 @@ namespace ElraNix
             yield return null;
         }
 
-        IEnumerator LoadVRSceneThread(string m_Abs_Url, string m_SceneName)
+        IEnumerator LoadVRSceneThread(string _abs_url, string _scene_name)
         {
             // WWW 类实例 www 读取服务器端资源情况 传递指定的 URL 地址作为参数
-            WWW www = WWW.LoadFromCacheOrDownload(m_Abs_Url, 0);
+            WWW www = WWW.LoadFromCacheOrDownload(_abs_url, 0);
             // 等待 www 将资源下载直至结束
             yield return www;
             // 如果在下载 www 时发生错误
@@ -838,7 +838,7 @@ namespace ElraNix
                 SViewManage.instance.SetView(SViewManage.view.VR);
                 // The scene is loaded by the given name, not by the bundle's scene path as
                 // LoadSceneThread does.
-                SceneManager.LoadScene(m_SceneName);
+                SceneManager.LoadScene(_scene_name);
 
                 if (UIManager.instance != null)
                 {
