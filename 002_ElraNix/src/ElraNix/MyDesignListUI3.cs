@@ -143,8 +143,8 @@ namespace ElraNix
 
         public void displaySelectedMarks(bool _isdisplay)
         {
-            int _nStart = uis.Count;
-            for (int i = 0; i < _nStart; i++)
+            int count = uis.Count;
+            for (int i = 0; i < count; i++)
             {
                 if (uis[i] is BriefMyDesignInfoView)
                 {
@@ -155,8 +155,8 @@ namespace ElraNix
 
         private void unSelectedMarks()
         {
-            int _nStart = uis.Count;
-            for (int i = 0; i < _nStart; i++)
+            int count = uis.Count;
+            for (int i = 0; i < count; i++)
             {
                 if (uis[i] is BriefMyDesignInfoView)
                 {
