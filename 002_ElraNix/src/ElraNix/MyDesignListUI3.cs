@@ -234,9 +234,8 @@ namespace ElraNix
                 return;
             }
 
-            int nCount = _nCount;
             List<string> selectedIds = new List<string>();
-            for (int i = nCount - 1; i >= 0; i--)
+            for (int i = _nCount - 1; i >= 0; i--)
             {
                 selectedGameObjects[i].SetActive(false);
                 // Parenting to this object first and then to the grid makes the item move to the
