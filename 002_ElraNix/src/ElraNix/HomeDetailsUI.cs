@@ -301,8 +301,8 @@ namespace ElraNix
                     }
                     else if (predata.code.Equals("1001"))
                     {
-                        HouseDetailsJson houseListData = JsonMapper.ToObject<HouseDetailsJson>(result);
-                        setUIData(houseListData.data);
+                        HouseDetailsJson houseDetails = JsonMapper.ToObject<HouseDetailsJson>(result);
+                        setUIData(houseDetails.data);
                     }
                     else if (predata.code.Equals("1002"))
                     {

@@ -210,8 +210,8 @@ namespace ElraNix {
 						Debuger.LogError("Error Info in HomeDetailsUI!");
 					} else if (predata.code.Equals("1001"))         //请求正确，服务器正确返回数据
 					{
-						HouseDetailsJson houseListData = JsonMapper.ToObject<HouseDetailsJson>(result);
-						setUIData(houseListData.data);
+						HouseDetailsJson houseDetails = JsonMapper.ToObject<HouseDetailsJson>(result);
+						setUIData(houseDetails.data);
 					} else if (predata.code.Equals("1002"))       //服务器中没有数据
 					  {
 					} else if (predata.code.Equals("1003") || predata.code.Equals("1009")) {
