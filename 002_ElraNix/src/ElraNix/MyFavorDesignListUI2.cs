@@ -195,10 +195,10 @@ namespace ElraNix
         /// Wraps one id in a list so single removal goes through the same server call and reload as
         /// bulk removal.
         /// </summary>
-        public void RemoveSingleDesignAndRefresh(string _removeProductId)
+        public void RemoveSingleDesignAndRefresh(string _removeDesignId)
         {
             List<string> tempAllWorkIDList = new List<string>();
-            tempAllWorkIDList.Add(_removeProductId);
+            tempAllWorkIDList.Add(_removeDesignId);
             StartCoroutine(RemoveAndRefresh(tempAllWorkIDList));
         }
 

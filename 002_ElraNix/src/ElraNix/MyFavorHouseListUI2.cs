@@ -198,10 +198,10 @@ namespace ElraNix
         /// Wraps one id in a list so single removal goes through the same server call and reload as
         /// bulk removal.
         /// </summary>
-        public void RemoveSingleHouseAndRefresh(string _removeProductId)
+        public void RemoveSingleHouseAndRefresh(string _removeHouseId)
         {
             List<string> tempAllWorkIDList = new List<string>();
-            tempAllWorkIDList.Add(_removeProductId);
+            tempAllWorkIDList.Add(_removeHouseId);
             StartCoroutine(RemoveAndRefresh(tempAllWorkIDList));
         }
 
