@@ -268,7 +268,7 @@ namespace ElraNix
             {
                 return null;
             }
-            GameObject obj = (GameObject)GameObject.Instantiate(bundle.prefabInstance);
+            GameObject obj = GameObject.Instantiate(bundle.prefabInstance);
             Debuger.Log("getModelInstance and return obj: " + _model_name);
             return obj;
         }
