@@ -51,7 +51,7 @@ namespace ElraNix {
 				
 				_ui.SetSearchName (m_InputField.text);
 				
-				(m_UIInterface as HouseListUI).loadData (0);
+				_ui.loadData (0);
 
 			} else if (m_UIInterface is DesignListUI) {
 
