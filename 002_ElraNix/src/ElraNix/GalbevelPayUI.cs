@@ -198,7 +198,7 @@ namespace ElraNix
                 Debuger.Log("UserType is " + _info.data.user_mes.user_type.Trim());
                 if (_info.data.user_mes.user_type.Trim().Equals("0"))
                 {
-                    Debuger.Log("UserType is " + (int)0);
+                    Debuger.Log("UserType is " + 0);
                     m_NoticeText.text = "现在成为年卡会员，立即享受极致体验!";
                 }
                 else if (_info.data.user_mes.user_type.Trim().Equals("1"))
