@@ -203,21 +203,21 @@ namespace ElraNix
                 }
                 else if (_info.data.user_mes.user_type.Trim().Equals("1"))
                 {
-                    Debuger.Log("UserType is " + (int)1);
+                    Debuger.Log("UserType is " + (int)PayPriceType.Month);
                     m_NoticeText.text = string.Format("您现在是{0}会员，VIP将于{1}到期，请知悉！",
                                                                     "月卡",
                                                                     StaticFunction.GetStringDayTime(_info.data.user_mes.end_time));
                 }
                 else if (_info.data.user_mes.user_type.Trim().Equals("2"))
                 {
-                    Debuger.Log("UserType is " + (int)2);
+                    Debuger.Log("UserType is " + (int)PayPriceType.Season);
                     m_NoticeText.text = string.Format("您现在是{0}会员，VIP将于{1}到期，请知悉！",
                                                                     "季卡",
                                                                     StaticFunction.GetStringDayTime(_info.data.user_mes.end_time));
                 }
                 else if (_info.data.user_mes.user_type.Trim().Equals("3"))
                 {
-                    Debuger.Log("UserType is " + (int)3);
+                    Debuger.Log("UserType is " + (int)PayPriceType.Year);
                     m_NoticeText.text = string.Format("您现在是{0}会员，VIP将于{1}到期，请知悉！",
                                                                     "年卡",
                                                                     StaticFunction.GetStringDayTime(_info.data.user_mes.end_time));
