@@ -143,8 +143,8 @@ namespace ElraNix
 
         public void displaySelectedMarks(bool _isdisplay)
         {
-            int _nStart = uis.Count;
-            for (int i = 0; i < _nStart; i++)
+            int count = uis.Count;
+            for (int i = 0; i < count; i++)
             {
                 if (uis[i] is BriefMyDesignInfoView)
                 {
@@ -155,8 +155,8 @@ namespace ElraNix
 
         private void unSelectedMarks()
         {
-            int _nStart = uis.Count;
-            for (int i = 0; i < _nStart; i++)
+            int count = uis.Count;
+            for (int i = 0; i < count; i++)
             {
                 if (uis[i] is BriefMyDesignInfoView)
                 {
@@ -234,9 +234,8 @@ namespace ElraNix
                 return;
             }
 
-            int nCount = _nCount;
             List<string> selectedIds = new List<string>();
-            for (int i = nCount - 1; i >= 0; i--)
+            for (int i = _nCount - 1; i >= 0; i--)
             {
                 selectedGameObjects[i].SetActive(false);
                 // Parenting to this object first and then to the grid makes the item move to the
