@@ -502,9 +502,8 @@ namespace ElraNix
             m_DisplayCaptureResult.sprite = Sprite.Create(m_EffectImageTexture, new Rect(0, 0, m_EffectImageTexture.width, m_EffectImageTexture.height), new Vector2(0.5f, 0.5f));
             
             byte[] bytes = m_EffectImageTexture.EncodeToPNG();
-            string filename = path;
             // Overwrites any existing file at path.
-            File.WriteAllBytes(filename, bytes);
+            File.WriteAllBytes(path, bytes);
 
             dialog.Hide();
             yield return null;

@@ -349,7 +349,7 @@ namespace ElraNix
                 float tempBefore = Caching.spaceOccupied;
 
                 //Show Notice
-                float tempSpaceNumber = (float)tempBefore / (float)(1000 * 1000);
+                float tempSpaceNumber = tempBefore / (float)(1000 * 1000);
                 string tempText = "已经清除缓存" + tempSpaceNumber.ToString("F2") + "M";
 
                 GameObject tempgameObj = GalbevelUIManager.Instance.LoadUI("NoticePrefab", UIManager.instance.m_pMainCanvas.transform);

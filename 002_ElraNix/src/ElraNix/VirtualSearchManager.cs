@@ -8,7 +8,7 @@ namespace ElraNix
 
 		public virtual void SetUIInterface(UIInterface _ui)
 		{
-			m_UIInterface = (UIInterface)_ui;
+			m_UIInterface = _ui;
 		}
 
 		public virtual void Reset()
