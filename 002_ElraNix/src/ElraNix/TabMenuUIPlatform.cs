@@ -22,20 +22,20 @@ namespace ElraNix {
                     toggle.onValueChanged.AddListener(TriggerFilterMenu);
             }
         }
-        private void TriggerFilterMenu(bool _flag1)
+        private void TriggerFilterMenu(bool _isOn)
         {
-            Debuger.Log("TriggerFilterMenu : " + _flag1);
-            bool _flag = false;
+            Debuger.Log("TriggerFilterMenu : " + _isOn);
+            bool _anyOn = false;
             // Every toggle is rechecked instead of trusting the argument, because the toggle that
             // fired may not be the only one on.
             foreach (Toggle toggle in menuList)
             {
                 if (toggle.isOn)
                 {
-                    _flag = true;
+                    _anyOn = true;
                 }
             }
-            panelCategory.SetActive(_flag);
+            panelCategory.SetActive(_anyOn);
         }
     }
 }
