@@ -46,12 +46,12 @@ namespace ElraNix
         /// </summary>
         public void setClassifyData(OpenSecondClassifyButton _open)
         {
-            int _num1 = _open.classify_item_name_list.Count;
-            int _num2 = second_classify_btn_list.Count;
+            int _nameCount = _open.classify_item_name_list.Count;
+            int _buttonCount = second_classify_btn_list.Count;
 
-            for (int i = 0; i < _num2; ++i)
+            for (int i = 0; i < _buttonCount; ++i)
             {
-                if (i < _num1)
+                if (i < _nameCount)
                 {
                     setButtonTextAndListen(_open.placeName, _open.classify_item_name_list[i], second_classify_btn_list[i]);
                 }
