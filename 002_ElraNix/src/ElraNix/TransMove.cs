@@ -143,10 +143,10 @@ namespace ElraNix
                 return null;
             }
 
-            int _finalindex = _hitobj.Length;
+            int _hitCount = _hitobj.Length;
             RaycastHit _finalhit = new RaycastHit();
 			_finalhit.distance=10f;
-            for (int i = 0 ; i < _finalindex; i++)
+            for (int i = 0 ; i < _hitCount; i++)
             {
                 if (_hitobj[i].collider.gameObject == obj)
                 {
