@@ -302,14 +302,14 @@ namespace ElraNix
 						// 尝试获取大小  
 						if (!PlayerPrefs.HasKey ("DownloadLength"))
 						{
-							string rangeHeader = resp.GetFirstHeaderValue ("content-length");
+							string lengthHeader = resp.GetFirstHeaderValue ("content-length");
 
 
 
-							if (!string.IsNullOrEmpty (rangeHeader))
+							if (!string.IsNullOrEmpty (lengthHeader))
 							{
 
-								PlayerPrefs.SetInt ("DownloadLength", int.Parse (rangeHeader));
+								PlayerPrefs.SetInt ("DownloadLength", int.Parse (lengthHeader));
 							}
 						}
 
