@@ -303,26 +303,26 @@ namespace ElraNix
             }
             // Recaptures at the chosen save resolution, e.g. a size of 1920x1080 gives a 1920x1080
             // PNG, replacing the preview-sized texture.
-            var Rect = new Rect(0, 0, SelectedSaveImageType.m_SelectedSaveImageType.m_ResolutionSize.x, SelectedSaveImageType.m_SelectedSaveImageType.m_ResolutionSize.y);
+            var rect = new Rect(0, 0, SelectedSaveImageType.m_SelectedSaveImageType.m_ResolutionSize.x, SelectedSaveImageType.m_SelectedSaveImageType.m_ResolutionSize.y);
 
             if (SViewManage.instance)
                 Debuger.LogError("当前的视角是:" + (SViewManage.instance.GetViewMode().ToString()));
 
             if (!SViewManage.instance)
             {
-                yield return StartCoroutine(CaptureCameraThread(Camera.main, Rect, m_EffectImageUrl));
+                yield return StartCoroutine(CaptureCameraThread(Camera.main, rect, m_EffectImageUrl));
             }
             else
             {
                 if (SViewManage.instance.GetViewMode() == SViewManage.view.D3)
                 {
-                    yield return StartCoroutine(CaptureCameraThread(Camera.main, Rect, m_EffectImageUrl));
+                    yield return StartCoroutine(CaptureCameraThread(Camera.main, rect, m_EffectImageUrl));
                 }
                 else
                 {
                     // Outside the D3 view the bird-view camera is captured instead of the main
                     // camera.
-                    yield return StartCoroutine(CaptureCameraThread(mBirdViewCamera, Rect, m_EffectImageUrl));
+                    yield return StartCoroutine(CaptureCameraThread(mBirdViewCamera, rect, m_EffectImageUrl));
                 }
             }
             // CaptureCameraThread sets the texture before it yields, so this loop usually exits
@@ -343,7 +343,7 @@ namespace ElraNix
 
         IEnumerator AddVRImageThread()
         {
-            var oldCamRoat = Camera.main.transform.rotation;
+            var oldCamRotation = Camera.main.transform.rotation;
             // Levels the main camera so it looks at the horizon in its current heading before the
             // panorama is taken; the old rotation is saved to restore afterwards.
             Camera.main.transform.LookAt(Camera.main.transform.position + Vector3.ProjectOnPlane(Camera.main.transform.forward, Vector3.up).normalized * 3f);
@@ -382,7 +382,7 @@ namespace ElraNix
 
             // The rotation is restored only after both captures are finished, so the panorama uses
             // the levelled view.
-            Camera.main.transform.rotation = oldCamRoat;
+            Camera.main.transform.rotation = oldCamRotation;
 
             // m_EffectImageUrl may still be the preview path; it is sent along with the panorama.
             yield return StartCoroutine(APIConnection.instance.AddVRImage(m_EffectImageTexture, m_EffectImageUrl, m_VRImageTexture, m_VRImageUrl));
