@@ -26,7 +26,7 @@ namespace ElraNix
         GameObject mFavorPanelBG;
         [SerializeField]
         GameObject mRightPanel, mOperaiontPanel, mDetailsPanel;
-        bool mIsFaverPanelOpen;
+        bool mIsFavorPanelOpen;
         public bool mIsDetailsPanelOpen;
 		#endregion
 		public FullView m_FullView;
@@ -79,7 +79,7 @@ namespace ElraNix
         public void gotoDesign()
         {
             LogInPage.SetActive(false);
-            mIsFaverPanelOpen = mFavorPanelBG.activeSelf;
+            mIsFavorPanelOpen = mFavorPanelBG.activeSelf;
             mIsDetailsPanelOpen = mDetailsPanel.activeSelf;
             mDetailsPanel.SetActive(false);
             mFavorPanelBG.SetActive(false);
@@ -97,7 +97,7 @@ namespace ElraNix
         {
             LogInPage.SetActive(false);
             mRightPanel.SetActive(true);
-            mFavorPanelBG.SetActive(mIsFaverPanelOpen);
+            mFavorPanelBG.SetActive(mIsFavorPanelOpen);
             mDetailsPanel.SetActive(mIsDetailsPanelOpen);
             mOperaiontPanel.SetActive(false);
             m_EasyTouch.SetActive(false);
