@@ -58,7 +58,7 @@ namespace ElraNix
         /// -1 means not measured yet; the first layout pass records the scroller's designed height,
         /// and later passes add to that value instead of to an already enlarged height.
         /// </summary>
-        float orgin_height = -1;
+        float origin_height = -1;
         void OnEnable()
         {
         }
@@ -183,11 +183,11 @@ namespace ElraNix
         IEnumerator setScrollerRect()
         {
             yield return new WaitForEndOfFrame();
-            if (orgin_height == -1)
+            if (origin_height == -1)
             {
-                orgin_height = scrollerRect.sizeDelta.y;
+                origin_height = scrollerRect.sizeDelta.y;
             }
-			scrollerRect.sizeDelta = new Vector2(scrollerRect.sizeDelta.x, orgin_height + textDesRect.sizeDelta.y + 40);
+			scrollerRect.sizeDelta = new Vector2(scrollerRect.sizeDelta.x, origin_height + textDesRect.sizeDelta.y + 40);
         }
             
         public IEnumerator loadProductDetailsDataThread(string _id)

@@ -280,18 +280,18 @@ namespace ElraNix
 		IEnumerator setScrollerRect()
 		{
 			yield return new WaitForEndOfFrame();
-			if (orgin_height == -1)
+			if (origin_height == -1)
 			{
-				orgin_height = scrollerRect.sizeDelta.y;
+				origin_height = scrollerRect.sizeDelta.y;
 			}
-			scrollerRect.sizeDelta = new Vector2(scrollerRect.sizeDelta.x, orgin_height + textDesRect.sizeDelta.y + 40);
+			scrollerRect.sizeDelta = new Vector2(scrollerRect.sizeDelta.x, origin_height + textDesRect.sizeDelta.y + 40);
 		}
 
 
 
 
 
-		float orgin_height = -1;
+		float origin_height = -1;
         
 		//状态：未下载/上传
 		private void NotStartStateFunc()
