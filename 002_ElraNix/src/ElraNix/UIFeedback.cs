@@ -122,16 +122,16 @@ namespace ElraNix
                     // other code shows the failure message.
                     if (predata.code.Equals("1001"))
                     {
-                        string ss = "提交成功";
+                        string notice = "提交成功";
                         m_TitleInputField.text = string.Empty;
                         m_ContentInputField.text = string.Empty;
-                        MaterialUI.SnackbarManager.Show(ss, 2.0f, new Color(0, 0, 0, 1), new Color(255, 255, 255, 255), 18, string.Empty, () => { Debuger.Log("Action clicked"); });
+                        MaterialUI.SnackbarManager.Show(notice, 2.0f, new Color(0, 0, 0, 1), new Color(255, 255, 255, 255), 18, string.Empty, () => { Debuger.Log("Action clicked"); });
 
                     }
                     else
                     {
-                        string ss = "提交失败";
-                        MaterialUI.SnackbarManager.Show(ss, 2.0f, new Color(0, 0, 0, 1), new Color(255, 255, 255, 255), 18, string.Empty, () => { Debuger.Log("Action clicked"); });
+                        string notice = "提交失败";
+                        MaterialUI.SnackbarManager.Show(notice, 2.0f, new Color(0, 0, 0, 1), new Color(255, 255, 255, 255), 18, string.Empty, () => { Debuger.Log("Action clicked"); });
                     }
                 }
                 catch (Exception e)
