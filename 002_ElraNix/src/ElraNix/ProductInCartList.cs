@@ -92,12 +92,12 @@ namespace ElraNix
             {
                 gameObject.SetActive(true);
                 // An ImageLoader already on the image is reused. One is only added the first time.
-                ImageLoader _finder = m_ProductImage.GetComponent<ImageLoader>();
-                if (_finder == null)
+                ImageLoader _loader = m_ProductImage.GetComponent<ImageLoader>();
+                if (_loader == null)
                 {
-                    _finder = m_ProductImage.gameObject.AddComponent<ImageLoader>();
+                    _loader = m_ProductImage.gameObject.AddComponent<ImageLoader>();
                 }
-                _finder.loadImage(_abs_url);
+                _loader.loadImage(_abs_url);
             }
             private void DeleteThisProduct()
             {
@@ -293,8 +293,8 @@ namespace ElraNix
                                 // If the goods_id is already listed, that row gains one unit and
                                 // the total gains its price. Otherwise the product gets its own
                                 // row below.
-                                bool _result = AddFurnitureToCart(_basedataBehaviour.productBaseData.goods_id);
-                                if (_result)
+                                bool _alreadyListed = AddFurnitureToCart(_basedataBehaviour.productBaseData.goods_id);
+                                if (_alreadyListed)
                                 {
                                     continue;
                                 }
