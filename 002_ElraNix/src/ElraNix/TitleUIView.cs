@@ -142,10 +142,10 @@ namespace ElraNix
                     }
                     else if (predata.code.Equals("1001"))
                     {
-                        MessageListData m_vMessageList = JsonMapper.ToObject<MessageListData>(result);
+                        MessageListData messageList = JsonMapper.ToObject<MessageListData>(result);
                         // int.Parse throws on a missing or non-numeric no_read; the catch below
                         // then leaves both the count and the mark unchanged.
-                        m_iNotReadMsgNumber = int.Parse(m_vMessageList.data.no_read);
+                        m_iNotReadMsgNumber = int.Parse(messageList.data.no_read);
 
                     }
                     else if (predata.code.Equals("1002"))

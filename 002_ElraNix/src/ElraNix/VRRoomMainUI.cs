@@ -86,9 +86,9 @@ namespace ElraNix
             // With no data the icon, level and nickname keep whatever they showed before.
             if (data != null)
             {
-                ImageLoader m_ImageLoader = userIcon.GetComponent<ImageLoader>();
-                if (m_ImageLoader == null)
-                    m_ImageLoader = userIcon.GetAddComponent<ImageLoader>();
+                ImageLoader imageLoader = userIcon.GetComponent<ImageLoader>();
+                if (imageLoader == null)
+                    imageLoader = userIcon.GetAddComponent<ImageLoader>();
                 // A null head image skips both images; the default image is used only when the
                 // head image is present but blank after trimming.
                 if (data.data.headimg != null)
@@ -96,11 +96,11 @@ namespace ElraNix
                     if (!data.data.headimg.Trim().Equals(string.Empty))
                     {
                         Debuger.LogError("head_img: " + UrlManager.GetMallImageUrl(data.data.headimg));
-                        m_ImageLoader.loadImage(UrlManager.GetMallImageUrl(data.data.headimg));
+                        imageLoader.loadImage(UrlManager.GetMallImageUrl(data.data.headimg));
                     }
                     else if (data.data.default_img != null && !data.data.default_img.Trim().Equals(string.Empty))
                     {
-                        m_ImageLoader.loadImage(UrlManager.GetImageUrl(data.data.default_img));
+                        imageLoader.loadImage(UrlManager.GetImageUrl(data.data.default_img));
                     }
                 }
 
