@@ -532,8 +532,8 @@ namespace ElraNix
         /// </summary>
         public bool updateModel(ModelDownloadState _state)
         {
-            ModelDownloadState _state2 = db.SelectKey<ModelDownloadState>("ModelDownloadState", _state.modelName);
-            if (_state2 == null)
+            ModelDownloadState _stored = db.SelectKey<ModelDownloadState>("ModelDownloadState", _state.modelName);
+            if (_stored == null)
             {
                 db.Insert("ModelDownloadState", _state);
             }
