@@ -24,11 +24,11 @@ namespace ElraNix {
 			if (_data is SomeData) {
 				SomeData data = _data as SomeData;
 
-				int item_count = galbevel_view_list.Count;
+				int view_count = galbevel_view_list.Count;
 				int data_count = data.data_list.Count;
 				// With 3 views and 5 items only the first 3 show; with 5 views and 3 items views 3
 				// and 4 are hidden.
-				for (int i = 0; i < item_count; i++) {
+				for (int i = 0; i < view_count; i++) {
 					if (i < data_count) {
 						galbevel_view_list[i].gameObject.SetActive(true);
 						galbevel_view_list[i].SetData(data.data_list[i]);
