@@ -532,7 +532,7 @@ namespace ElraNix
                 return;
             }
             int size = selectedGameObjects.Count;
-            List<string> _out = new List<string>();
+            List<string> _ids = new List<string>();
             // Walks backward because RemoveAt(i) shrinks the list during the loop.
             for (int i = size - 1; i >= 0; i--)
             {
@@ -548,7 +548,7 @@ namespace ElraNix
                 UIInterface _item = selectedGameObjects[i].GetComponent<UIInterface>();
                 // Assumes every selected item is a BriefMyDesignInfoView; other types give null
                 // here.
-                _out.Add((_item as BriefMyDesignInfoView).basedata.house_id);
+                _ids.Add((_item as BriefMyDesignInfoView).basedata.house_id);
                 
                 uis.Remove(_item);
                 //直接将他们塞回列表的尾巴
@@ -558,7 +558,7 @@ namespace ElraNix
 
             }
             //从APIConnection中删除
-            StartCoroutine(RemoveAndRefresh(_out));
+            StartCoroutine(RemoveAndRefresh(_ids));
 
         }
 
@@ -587,16 +587,16 @@ namespace ElraNix
         /// </summary>
         protected int GetActiveGameObjectNum()
         {
-            int _out = 0;
+            int _activeNum = 0;
             int _size = uis.Count;
             for (int i = 0; i < _size; i++)
             {
                 if (uis[i].gameObject.activeSelf)
                 {
-                    _out++;
+                    _activeNum++;
                 }
             }
-            return _out;
+            return _activeNum;
         }
 
         /// <summary>
