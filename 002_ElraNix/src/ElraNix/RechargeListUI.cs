@@ -35,7 +35,7 @@ namespace ElraNix
                 {
                     uis[i].gameObject.SetActive(false);
                 }
-                // This checks page 0, while ProductListUI checks page 1 for the same case.
+                // As in ProductListUI, the page control is hidden only on the first page (0).
                 if (currentPage == 0)
                 {
                     m_UITurnPage.gameObject.SetActive(false);
