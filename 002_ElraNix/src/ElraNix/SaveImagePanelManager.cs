@@ -163,18 +163,18 @@ namespace ElraNix
 
         public void SetSelectEffectImage()
         {
-            var toggleGrad = m_SaveEffectImageButton.GetComponent<GradientColor>();
-            toggleGrad.colorTop = m_SelectedTopColor;
-            toggleGrad.colorBottom = m_SelectedBottomColor;
-            toggleGrad.enabled = false;
-            toggleGrad.enabled = true;
+            var selectedGrad = m_SaveEffectImageButton.GetComponent<GradientColor>();
+            selectedGrad.colorTop = m_SelectedTopColor;
+            selectedGrad.colorBottom = m_SelectedBottomColor;
+            selectedGrad.enabled = false;
+            selectedGrad.enabled = true;
 
 
-            var imageGrad = m_SaveVRImageButton.GetComponent<GradientColor>();
-            imageGrad.colorTop = m_NotSelectedTopColor;
-            imageGrad.colorBottom = m_NotSelectedBottomColor;
-            imageGrad.enabled = false;
-            imageGrad.enabled = true;
+            var unselectedGrad = m_SaveVRImageButton.GetComponent<GradientColor>();
+            unselectedGrad.colorTop = m_NotSelectedTopColor;
+            unselectedGrad.colorBottom = m_NotSelectedBottomColor;
+            unselectedGrad.enabled = false;
+            unselectedGrad.enabled = true;
 
             m_IsSaveEffectImage = true;
 
@@ -194,18 +194,18 @@ namespace ElraNix
         public void SetSelectVRImage()
         {
             Debuger.Log("SetSelectVRImage");
-            var toggleGrad = m_SaveVRImageButton.GetComponent<GradientColor>();
-            toggleGrad.colorTop = m_SelectedTopColor;
-            toggleGrad.colorBottom = m_SelectedBottomColor;
-            toggleGrad.enabled = false;
-            toggleGrad.enabled = true;
+            var selectedGrad = m_SaveVRImageButton.GetComponent<GradientColor>();
+            selectedGrad.colorTop = m_SelectedTopColor;
+            selectedGrad.colorBottom = m_SelectedBottomColor;
+            selectedGrad.enabled = false;
+            selectedGrad.enabled = true;
 
 
-            var imageGrad = m_SaveEffectImageButton.GetComponent<GradientColor>();
-            imageGrad.colorTop = m_NotSelectedTopColor;
-            imageGrad.colorBottom = m_NotSelectedBottomColor;
-            imageGrad.enabled = false;
-            imageGrad.enabled = true;
+            var unselectedGrad = m_SaveEffectImageButton.GetComponent<GradientColor>();
+            unselectedGrad.colorTop = m_NotSelectedTopColor;
+            unselectedGrad.colorBottom = m_NotSelectedBottomColor;
+            unselectedGrad.enabled = false;
+            unselectedGrad.enabled = true;
 
             m_IsSaveEffectImage = false;
 
