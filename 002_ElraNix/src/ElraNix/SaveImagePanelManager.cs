@@ -163,18 +163,18 @@ namespace ElraNix
 
         public void SetSelectEffectImage()
         {
-            var toggleGrad = m_SaveEffectImageButton.GetComponent<GradientColor>();
-            toggleGrad.colorTop = m_SelectedTopColor;
-            toggleGrad.colorBottom = m_SelectedBottomColor;
-            toggleGrad.enabled = false;
-            toggleGrad.enabled = true;
+            var selectedGrad = m_SaveEffectImageButton.GetComponent<GradientColor>();
+            selectedGrad.colorTop = m_SelectedTopColor;
+            selectedGrad.colorBottom = m_SelectedBottomColor;
+            selectedGrad.enabled = false;
+            selectedGrad.enabled = true;
 
 
-            var imageGrad = m_SaveVRImageButton.GetComponent<GradientColor>();
-            imageGrad.colorTop = m_NotSelectedTopColor;
-            imageGrad.colorBottom = m_NotSelectedBottomColor;
-            imageGrad.enabled = false;
-            imageGrad.enabled = true;
+            var unselectedGrad = m_SaveVRImageButton.GetComponent<GradientColor>();
+            unselectedGrad.colorTop = m_NotSelectedTopColor;
+            unselectedGrad.colorBottom = m_NotSelectedBottomColor;
+            unselectedGrad.enabled = false;
+            unselectedGrad.enabled = true;
 
             m_IsSaveEffectImage = true;
 
@@ -194,18 +194,18 @@ namespace ElraNix
         public void SetSelectVRImage()
         {
             Debuger.Log("SetSelectVRImage");
-            var toggleGrad = m_SaveVRImageButton.GetComponent<GradientColor>();
-            toggleGrad.colorTop = m_SelectedTopColor;
-            toggleGrad.colorBottom = m_SelectedBottomColor;
-            toggleGrad.enabled = false;
-            toggleGrad.enabled = true;
+            var selectedGrad = m_SaveVRImageButton.GetComponent<GradientColor>();
+            selectedGrad.colorTop = m_SelectedTopColor;
+            selectedGrad.colorBottom = m_SelectedBottomColor;
+            selectedGrad.enabled = false;
+            selectedGrad.enabled = true;
 
 
-            var imageGrad = m_SaveEffectImageButton.GetComponent<GradientColor>();
-            imageGrad.colorTop = m_NotSelectedTopColor;
-            imageGrad.colorBottom = m_NotSelectedBottomColor;
-            imageGrad.enabled = false;
-            imageGrad.enabled = true;
+            var unselectedGrad = m_SaveEffectImageButton.GetComponent<GradientColor>();
+            unselectedGrad.colorTop = m_NotSelectedTopColor;
+            unselectedGrad.colorBottom = m_NotSelectedBottomColor;
+            unselectedGrad.enabled = false;
+            unselectedGrad.enabled = true;
 
             m_IsSaveEffectImage = false;
 
@@ -303,26 +303,26 @@ namespace ElraNix
             }
             // Recaptures at the chosen save resolution, e.g. a size of 1920x1080 gives a 1920x1080
             // PNG, replacing the preview-sized texture.
-            var Rect = new Rect(0, 0, SelectedSaveImageType.m_SelectedSaveImageType.m_ResolutionSize.x, SelectedSaveImageType.m_SelectedSaveImageType.m_ResolutionSize.y);
+            var rect = new Rect(0, 0, SelectedSaveImageType.m_SelectedSaveImageType.m_ResolutionSize.x, SelectedSaveImageType.m_SelectedSaveImageType.m_ResolutionSize.y);
 
             if (SViewManage.instance)
                 Debuger.LogError("当前的视角是:" + (SViewManage.instance.GetViewMode().ToString()));
 
             if (!SViewManage.instance)
             {
-                yield return StartCoroutine(CaptureCameraThread(Camera.main, Rect, m_EffectImageUrl));
+                yield return StartCoroutine(CaptureCameraThread(Camera.main, rect, m_EffectImageUrl));
             }
             else
             {
                 if (SViewManage.instance.GetViewMode() == SViewManage.view.D3)
                 {
-                    yield return StartCoroutine(CaptureCameraThread(Camera.main, Rect, m_EffectImageUrl));
+                    yield return StartCoroutine(CaptureCameraThread(Camera.main, rect, m_EffectImageUrl));
                 }
                 else
                 {
                     // Outside the D3 view the bird-view camera is captured instead of the main
                     // camera.
-                    yield return StartCoroutine(CaptureCameraThread(mBirdViewCamera, Rect, m_EffectImageUrl));
+                    yield return StartCoroutine(CaptureCameraThread(mBirdViewCamera, rect, m_EffectImageUrl));
                 }
             }
             // CaptureCameraThread sets the texture before it yields, so this loop usually exits
@@ -343,7 +343,7 @@ namespace ElraNix
 
         IEnumerator AddVRImageThread()
         {
-            var oldCamRoat = Camera.main.transform.rotation;
+            var oldCamRotation = Camera.main.transform.rotation;
             // Levels the main camera so it looks at the horizon in its current heading before the
             // panorama is taken; the old rotation is saved to restore afterwards.
             Camera.main.transform.LookAt(Camera.main.transform.position + Vector3.ProjectOnPlane(Camera.main.transform.forward, Vector3.up).normalized * 3f);
@@ -382,7 +382,7 @@ namespace ElraNix
 
             // The rotation is restored only after both captures are finished, so the panorama uses
             // the levelled view.
-            Camera.main.transform.rotation = oldCamRoat;
+            Camera.main.transform.rotation = oldCamRotation;
 
             // m_EffectImageUrl may still be the preview path; it is sent along with the panorama.
             yield return StartCoroutine(APIConnection.instance.AddVRImage(m_EffectImageTexture, m_EffectImageUrl, m_VRImageTexture, m_VRImageUrl));
@@ -502,9 +502,8 @@ namespace ElraNix
             m_DisplayCaptureResult.sprite = Sprite.Create(m_EffectImageTexture, new Rect(0, 0, m_EffectImageTexture.width, m_EffectImageTexture.height), new Vector2(0.5f, 0.5f));
             
             byte[] bytes = m_EffectImageTexture.EncodeToPNG();
-            string filename = path;
             // Overwrites any existing file at path.
-            File.WriteAllBytes(filename, bytes);
+            File.WriteAllBytes(path, bytes);
 
             dialog.Hide();
             yield return null;
