@@ -15,12 +15,12 @@ public class UIManage : MonoBehaviour
     /// All static members below go through this field, so an UIManage Awake must have run before
     /// they are used.
     /// </summary>
-    private static UIManage instantiate;
+    private static UIManage instance;
 
 
     void Awake()
     {
-        instantiate = this;
+        instance = this;
     }
 
     void Start()
@@ -48,49 +48,49 @@ public class UIManage : MonoBehaviour
     {
         get
         {
-            return instantiate.m_pFurnitureInfo.show;
+            return instance.m_pFurnitureInfo.show;
         }
         set
         {
-            instantiate.m_pFurnitureInfo.show = value;
+            instance.m_pFurnitureInfo.show = value;
         }
     }
     public static void ShowFurnitureInfo(Sprite info, Vector3 pos)
     {
-        instantiate.CloseBeforeShow();
+        instance.CloseBeforeShow();
 
-        instantiate.m_pFurnitureInfo.show = true;
-        instantiate.m_pFurnitureInfo.ShowInfo(info);
-        instantiate.m_pFurnitureInfo.ShowOnPos(pos);
+        instance.m_pFurnitureInfo.show = true;
+        instance.m_pFurnitureInfo.ShowInfo(info);
+        instance.m_pFurnitureInfo.ShowOnPos(pos);
 
-        instantiate.m_pBeforeShow = instantiate.m_pFurnitureInfo.gameObject;
+        instance.m_pBeforeShow = instance.m_pFurnitureInfo.gameObject;
     }
 
     public static bool FurnitureDetailedInfoShow
     {
 	    get
 	    {
-	        return instantiate.m_pFurnitureDetailedInfo.show;
+	        return instance.m_pFurnitureDetailedInfo.show;
 	    }
 	    set
 	    {
 	        // This closes another open panel first but leaves m_pBeforeShow unchanged.
-	        if (instantiate.m_pBeforeShow != instantiate.m_pFurnitureDetailedInfo.gameObject)
+	        if (instance.m_pBeforeShow != instance.m_pFurnitureDetailedInfo.gameObject)
 	        {
-	            instantiate.CloseBeforeShow();
+	            instance.CloseBeforeShow();
 	            
 	        }
-            instantiate.m_pFurnitureDetailedInfo.show = value;
+            instance.m_pFurnitureDetailedInfo.show = value;
         }
     }
     public static void ShowFurnitureDetailedInfo(FurnitureData furniture)
     {
-        instantiate.CloseBeforeShow();
+        instance.CloseBeforeShow();
 
-        instantiate.m_pFurnitureDetailedInfo.show = true;
-        instantiate.m_pFurnitureDetailedInfo.Show(furniture);
+        instance.m_pFurnitureDetailedInfo.show = true;
+        instance.m_pFurnitureDetailedInfo.Show(furniture);
         
-        instantiate.m_pBeforeShow = instantiate.m_pFurnitureDetailedInfo.gameObject;
+        instance.m_pBeforeShow = instance.m_pFurnitureDetailedInfo.gameObject;
     }
 
 
