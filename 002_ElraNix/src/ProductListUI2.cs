@@ -135,25 +135,25 @@ public class ProductListUI2 : VirtualListUI2<ProductListDataJson>
         {
             // Favourites report the total as the string total_num, the catalogue as the integer
             // count; a bad string throws and the pager is left as it was.
-            int _totle_total = 0;
+            int _total_count = 0;
             if (m_DisplayFavorList)
             {
-                _totle_total = int.Parse(_data.data.total_num);
+                _total_count = int.Parse(_data.data.total_num);
             }
             else
             {
-                _totle_total = _data.data.count;
+                _total_count = _data.data.count;
             }
-            if (_totle_total == 0)
+            if (_total_count == 0)
             {
                 return;
             }
             // Pages are rounded up: 45 items with page_num 20 give 45/20 = 2, plus 1 for the
             // remainder, so 3 pages.
-            int _total_page = _totle_total / page_num;
+            int _total_page = _total_count / page_num;
 
-            Debuger.Log("total_num: " + _totle_total + " , page_num:" + page_num + " , _total_page:" + _total_page);
-            if ((_totle_total) % page_num != 0)
+            Debuger.Log("total_num: " + _total_count + " , page_num:" + page_num + " , _total_page:" + _total_page);
+            if ((_total_count) % page_num != 0)
             {
                 _total_page++;
             }
@@ -269,16 +269,16 @@ public class ProductListUI2 : VirtualListUI2<ProductListDataJson>
         }
         try
         {
-            int _totle_total = 0;
-            _totle_total = int.Parse(_data.data.total_num);
-            if (_totle_total == 0)
+            int _total_count = 0;
+            _total_count = int.Parse(_data.data.total_num);
+            if (_total_count == 0)
             {
                 return;
             }
-            int _total_page = _totle_total / page_num;
+            int _total_page = _total_count / page_num;
 
-            Debuger.Log("total_num: " + _totle_total + " , page_num:" + page_num + " , _total_page:" + _total_page);
-            if ((_totle_total) % page_num != 0)
+            Debuger.Log("total_num: " + _total_count + " , page_num:" + page_num + " , _total_page:" + _total_page);
+            if ((_total_count) % page_num != 0)
             {
                 _total_page++;
             }
