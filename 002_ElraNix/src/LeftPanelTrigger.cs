@@ -12,11 +12,11 @@ public class LeftPanelTrigger : MonoBehaviour
     /// </summary>
     [SerializeField]
     private DOTweenAnimation mDoTweenAnimation;
-    private bool m_bIsTrggerWork=false;
+    private bool m_bIsTriggerWork=false;
     /// <summary>
     /// Turning the trigger on or off also shows or hides the trigger image.
     /// </summary>
-    public bool mIsTriggerWork { get { return m_bIsTrggerWork; } set { m_bIsTrggerWork = value; if (m_bIsTrggerWork) { m_pImage.gameObject.SetActive(true); } else { m_pImage.gameObject.SetActive(false); } } }
+    public bool mIsTriggerWork { get { return m_bIsTriggerWork; } set { m_bIsTriggerWork = value; if (m_bIsTriggerWork) { m_pImage.gameObject.SetActive(true); } else { m_pImage.gameObject.SetActive(false); } } }
 
     [SerializeField]
     private Image m_pImage;
