@@ -111,11 +111,11 @@ public class SViewManage : MonoBehaviour
             }
 
             // Ceilings hidden for the overhead views are shown again on the way out.
-            foreach (var iter in PreSceneManager.instance.birdViewTops)
+            foreach (var top in PreSceneManager.instance.birdViewTops)
             {
-                if (iter != null)
+                if (top != null)
                 {
-                    iter.SetActive(true);
+                    top.SetActive(true);
                     Debuger.Log("set top wall true! Maybe error here!");
                 }
             }
@@ -158,9 +158,9 @@ public class SViewManage : MonoBehaviour
             }
 
             // Ceilings are hidden so the overhead cameras can see inside.
-            foreach (GameObject iteor in PreSceneManager.instance.birdViewTops)
+            foreach (GameObject top in PreSceneManager.instance.birdViewTops)
             {
-                iteor.SetActive(false);
+                top.SetActive(false);
             }
 
             //如果上次设置的是3D--关闭3d
