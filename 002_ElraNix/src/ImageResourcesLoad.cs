@@ -23,10 +23,10 @@ public class ImageResourcesLoad : MonoBehaviour {
     /// </summary>
     public void OnDisable()
     {
-        Sprite item = m_Image.sprite;
+        Sprite sprite = m_Image.sprite;
 
         m_Image.sprite = null;
-        Resources.UnloadAsset(item);
+        Resources.UnloadAsset(sprite);
     }
 
     public void OnEnable()
