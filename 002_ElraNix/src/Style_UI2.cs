@@ -19,8 +19,8 @@ public static class Style_UI2
     public static Color getHtmlColor(string color_str)
     {
         Color _color;
-        bool _bool = ColorUtility.TryParseHtmlString(color_str, out _color);
-        if (_bool)
+        bool _parsed = ColorUtility.TryParseHtmlString(color_str, out _color);
+        if (_parsed)
         {
             return _color;
         }
