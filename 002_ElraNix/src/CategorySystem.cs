@@ -91,8 +91,8 @@ public class CategorySystem
     {
         s_ShowingProducts_changed = false;
 
-        var tmpl = new List<CategoryItem>();
-        var tmpl2 = new List<CategoryItem>();
+        var products = new List<CategoryItem>();
+        var matches = new List<CategoryItem>();
 
         // With no category chosen, all products from all roots are shown, two levels down.
         if (root == null)
@@ -105,7 +105,7 @@ public class CategorySystem
                     {
                         foreach (var product in ss.cat_id)
                         {
-                            tmpl.Add(product);
+                            products.Add(product);
                         }
                     }
                 }
@@ -117,7 +117,7 @@ public class CategorySystem
             {
                 foreach (var ss in s.cat_id)
                 {
-                    tmpl.Add(ss);
+                    products.Add(ss);
                 }
             }
         }
@@ -125,7 +125,7 @@ public class CategorySystem
         {
             foreach (var ss in root.cat_id)
             {
-                tmpl.Add(ss);
+                products.Add(ss);
             }
         }
 
@@ -133,21 +133,21 @@ public class CategorySystem
         // name matches.
         if (searchKey == string.Empty || searchKey == null)
         {
-            tmpl2 = tmpl;
+            matches = products;
         }
         else
         {
-            foreach (var tt in tmpl)
+            foreach (var product in products)
             {
                 // Matching is an exact, case-sensitive equality on the name. It is not a substring
                 // search.
-                if (tt.name == searchKey)
+                if (product.name == searchKey)
                 {
-                    tmpl2.Add(tt);
+                    matches.Add(product);
                 }
             }
         }
-        s_ShowingProducts = tmpl2;
+        s_ShowingProducts = matches;
 
         s_ShowingProducts_changed = true;
     }
