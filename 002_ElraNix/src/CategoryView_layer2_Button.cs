@@ -32,18 +32,18 @@ public class CategoryView_layer2_Button : MonoBehaviour {
     /// </summary>
     public float getMyWidth()
     {
-        string result =  categoryData.name;
+        string categoryName =  categoryData.name;
 
-        m_Text.text = result;
+        m_Text.text = categoryName;
 
-        m_Text.font.RequestCharactersInTexture(result, m_Text.fontSize, FontStyle.Normal);
+        m_Text.font.RequestCharactersInTexture(categoryName, m_Text.fontSize, FontStyle.Normal);
 
         CharacterInfo characterInfo;
         float width = 0;
-        for (int n = 0; n < result.Length; n++)
+        for (int n = 0; n < categoryName.Length; n++)
         {
             //每个字符的info信息
-            m_Text.font.GetCharacterInfo(result[n], out characterInfo, m_Text.fontSize);
+            m_Text.font.GetCharacterInfo(categoryName[n], out characterInfo, m_Text.fontSize);
 
             //将宽度递增
             width += characterInfo.advance;
