@@ -37,20 +37,20 @@ public class DTabFurniture : MonoBehaviour
     public static List<FurnitureData> s_szFurniture = new List<FurnitureData>();
     public static FurnitureData GetFurnitureDataWithID(string id)
     {
-        FurnitureData error = new FurnitureData();
+        FurnitureData furniture = new FurnitureData();
         // An empty table, including before loading finishes, returns a default record.
         if (s_szFurniture.Count <= 0)
         {
             Debuger.LogError("没有数据");
-            return error;
+            return furniture;
         }
         // The first match wins; with no match, Find returns a default struct whose ID is null.
-        error = s_szFurniture.Find(p => { return p.ID == id; });
-        if(string.IsNullOrEmpty(error.ID))
+        furniture = s_szFurniture.Find(p => { return p.ID == id; });
+        if(string.IsNullOrEmpty(furniture.ID))
         {
             Debuger.LogError("Error: no find furnitur " + id);
         }
-        return error;
+        return furniture;
     }
 
     System.Collections.IEnumerator ReadTabFurniture()
