@@ -28,15 +28,15 @@ public class RecentSearchKeyWord : MonoBehaviour
     void OnClickSearch()
     {
         string text=mText.text;
-        string[] tList=  text.Split('/');
-        if (tList.Length >= 2)
+        string[] keywords=  text.Split('/');
+        if (keywords.Length >= 2)
         {
             // Anything after a second '/' is ignored.
-            mHouseSearchUI.ChangeSearchKeyword(tList[0], tList[1]);
+            mHouseSearchUI.ChangeSearchKeyword(keywords[0], keywords[1]);
         }
-        else if(tList.Length==1)
+        else if(keywords.Length==1)
         {
-            mHouseSearchUI.ChangeSearchKeyword(tList[0], string.Empty);
+            mHouseSearchUI.ChangeSearchKeyword(keywords[0], string.Empty);
         }
     }
 }
