@@ -26,14 +26,14 @@ public class GalbevelNotice : MonoBehaviour
             GameObject _item = PelteVio.GalbevelUIManager.Instance.LoadUI("NoticePrefab", _parent);
 
             _item.SetActive(true);
-            GalbevelNotice _Com = _item.GetComponent<GalbevelNotice>();
+            GalbevelNotice _notice = _item.GetComponent<GalbevelNotice>();
             // A prefab without this component is hidden and never scheduled for destruction.
-            if (_Com == null)
+            if (_notice == null)
             {
                 _item.SetActive(false);
                 return;
             }
-            _Com.SetNoticesText(_str);
+            _notice.SetNoticesText(_str);
 
             PelteVio.GalbevelUIManager.Instance.DestoryUI("NoticePrefab", _time);
         }
