@@ -28,16 +28,16 @@ public class CategoryView_layer1 : MonoBehaviour {
 
 
             // A null list leaves the root empty.
-            List<CategoryItem> root = CategorySystem.s_categorys;
+            List<CategoryItem> roots = CategorySystem.s_categorys;
 
-            if(root != null)
+            if(roots != null)
             {
-                for (int i = 0; i < root.Count; i++)
+                for (int i = 0; i < roots.Count; i++)
                 {
                     CategoryView_layer1_Button view = Instantiate(CategoryRootPrfab);
                     view.transform.SetParent(CategoryRootUI);
 
-                    view.setCategoryData(root[i]);
+                    view.setCategoryData(roots[i]);
                 }
             }
 
