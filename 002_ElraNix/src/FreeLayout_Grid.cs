@@ -19,12 +19,12 @@ public class FreeLayout_Grid : MonoBehaviour {
 	public void FreeLayout()
 	{
 		// The search includes nested descendants, and the results are ordered by the hierarchy.
-		FreeLayout_Child[] child = this.GetComponentsInChildren<FreeLayout_Child>();
+		FreeLayout_Child[] children = this.GetComponentsInChildren<FreeLayout_Child>();
 		RectTransform textrt;
 		float lastheight = -1;
-		for(int i =0;i<child.Length;i++)
+		for(int i =0;i<children.Length;i++)
 		{
-			textrt = child[i].GetComponent<RectTransform>();
+			textrt = children[i].GetComponent<RectTransform>();
 			textrt.anchoredPosition = new Vector2(0,lastheight);
 			lastheight = lastheight - (textrt.sizeDelta.y+1);
 		}
