@@ -134,7 +134,7 @@ public class SViewManage : MonoBehaviour
             }
 
             m_pVRInput = _es.gameObject.AddComponent<LaserPointerInputModule>(); //添加事件处理器
-            m_pVRView = Instantiate(m_preVRView) as GameObject;
+            m_pVRView = Instantiate(m_preVRView);
             m_pVRView.transform.position = Vector3.zero;
 
 

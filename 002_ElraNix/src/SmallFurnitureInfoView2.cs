@@ -62,8 +62,8 @@ public class SmallFurnitureInfoView2 : MonoBehaviour
             // String concatenation runs before ==, so this prints False, not whether _data is
             // null.
             print("小窗体显示数据" + _data == null);
-            name.text = (_data as ProductBaseData).goods_name;
-            size.text = (_data as ProductBaseData).specifications;
+            name.text = _data.goods_name;
+            size.text = _data.specifications;
             print("Images=" + UrlManager.GetMallImageUrl(_data.goods_thumb));
             ImageLoader _image_loader =
                 image.GetComponent<ImageLoader>();
