@@ -98,7 +98,7 @@ public class BriefProductInfoView2 : UIInterface, IPointerUpHandler, IPointerDow
     {
         // Flips the button's local state first, then sends the new isFavor value, so the request
         // always carries the state now shown.
-        if (!(m_ProductBaseData == null) && !(m_ProductBaseData.goods_id == null))
+        if (m_ProductBaseData != null && m_ProductBaseData.goods_id != null)
         {
             m_FavorButton.GetComponent<FavorStateSetting2>().setFavorState();
             // true收藏
