@@ -111,11 +111,11 @@ public class SViewManage : MonoBehaviour
             }
 
             // Ceilings hidden for the overhead views are shown again on the way out.
-            foreach (var iter in PreSceneManager.instance.birdViewTops)
+            foreach (var top in PreSceneManager.instance.birdViewTops)
             {
-                if (iter != null)
+                if (top != null)
                 {
-                    iter.SetActive(true);
+                    top.SetActive(true);
                     Debuger.Log("set top wall true! Maybe error here!");
                 }
             }
@@ -134,7 +134,7 @@ public class SViewManage : MonoBehaviour
             }
 
             m_pVRInput = _es.gameObject.AddComponent<LaserPointerInputModule>(); //添加事件处理器
-            m_pVRView = Instantiate(m_preVRView) as GameObject;
+            m_pVRView = Instantiate(m_preVRView);
             m_pVRView.transform.position = Vector3.zero;
 
 
@@ -158,9 +158,9 @@ public class SViewManage : MonoBehaviour
             }
 
             // Ceilings are hidden so the overhead cameras can see inside.
-            foreach (GameObject iteor in PreSceneManager.instance.birdViewTops)
+            foreach (GameObject top in PreSceneManager.instance.birdViewTops)
             {
-                iteor.SetActive(false);
+                top.SetActive(false);
             }
 
             //如果上次设置的是3D--关闭3d
