@@ -197,7 +197,7 @@ namespace ElraNix.ImageList
                 {
                     // With more images the height depends on whether the 2D minimap is active,
                     // which leaves less room.
-                    if (Assets.Zenvadex.Modules.GalbevelMinMap.Scripts.GalbevelMiniMap2D.instence.isActiveAndEnabled)
+                    if (Assets.Zenvadex.Modules.GalbevelMinMap.Scripts.GalbevelMiniMap2D.instance.isActiveAndEnabled)
                     {
                         rootLayout.preferredHeight = 300;
                         listview.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 269);

@@ -7,11 +7,11 @@ namespace Assets.Zenvadex.Modules.GalbevelMinMap.Scripts
 {
     /// <summary>
     /// Bird's-eye mini-map controller. It sizes the map camera height from the room's top objects
-    /// each time a scene loads. The last instance to wake is the one reachable through instence.
+    /// each time a scene loads. The last instance to wake is the one reachable through instance.
     /// </summary>
     public class GalbevelMiniMap2D : MonoBehaviour
     {
-        public static GalbevelMiniMap2D instence = null;
+        public static GalbevelMiniMap2D instance = null;
 
         public bl_MiniMap minmap;
         PreSceneManager lastPreSceneManager;
@@ -28,7 +28,7 @@ namespace Assets.Zenvadex.Modules.GalbevelMinMap.Scripts
 
         void Awake()
         {
-            instence = this;
+            instance = this;
             // This subscribes in Awake, so HouseDesignManager.instance must already exist when
             // this object wakes.
             HouseDesignManager.instance.OnLoadSceneEvent += Instance_OnLoadSceneEvent;
