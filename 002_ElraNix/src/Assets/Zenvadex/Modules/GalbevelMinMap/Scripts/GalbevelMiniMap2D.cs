@@ -74,16 +74,16 @@ namespace Assets.Zenvadex.Modules.GalbevelMinMap.Scripts
             {
                 lastPreSceneManager = PreSceneManager.instance;
 
-                float Counter = 0;
+                float maxExtent = 0;
                 foreach (var item in PreSceneManager.instance.birdViewTops)
                 {
                     item.ForEach(t =>
                     {
                         t.layer = LayerMask.NameToLayer("Top");
                         var size = t.GetBoundsIncludeChildren().size;
-                        // Counter ends as the largest single extent across all tops, e.g. tops of
+                        // maxExtent ends as the largest single extent across all tops, e.g. tops of
                         // 6x3x4 and 8x3x5 give 8.
-                        Counter = Mathf.Max(Counter, size.x, size.y, size.z);
+                        maxExtent = Mathf.Max(maxExtent, size.x, size.y, size.z);
 
                         Debuger.Log("包围盒 尺寸=" + size);
                     });
@@ -106,8 +106,8 @@ namespace Assets.Zenvadex.Modules.GalbevelMinMap.Scripts
                 {
                     // Height is 80% of the largest extent, e.g. 8 gives 6.4, then clamped into
                     // [minHeight, maxHeight].
-                    minmap.DefaultHeight = Counter * 0.8f;
-                    Debuger.Log("设置小地图 摄像机  高度（取景范围）=" + Counter * 0.8f);
+                    minmap.DefaultHeight = maxExtent * 0.8f;
+                    Debuger.Log("设置小地图 摄像机  高度（取景范围）=" + maxExtent * 0.8f);
 
                     if (minmap.DefaultHeight < minmap.minHeight)
                     {
