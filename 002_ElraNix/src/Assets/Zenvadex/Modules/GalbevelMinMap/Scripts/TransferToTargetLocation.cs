@@ -41,13 +41,13 @@ namespace Assets.Zenvadex.Modules.GalbevelMinMap.Scripts
                     // The press position is fed straight into InverseTransformPoint. This matches
                     // the image only when its canvas maps screen pixels to world units, as in
                     // Screen Space Overlay.
-                    Vector2 posScreen = this.rectTransform.InverseTransformPoint(new Vector3(mousePoint.x, mousePoint.y));
+                    Vector2 localPoint = this.rectTransform.InverseTransformPoint(new Vector3(mousePoint.x, mousePoint.y));
                     Vector2 size = rectTransform.rect.size;
                     print("size=" + size);
                     // This gives the local position as a fraction of the rect size. With a centred
                     // pivot a corner gives ±0.5, e.g. (100,50) in a 400x200 rect gives
                     // (0.25,0.25).
-                    var mousePoint2 = new Vector3(posScreen.x / size.x, posScreen.y / size.y);
+                    var mousePoint2 = new Vector3(localPoint.x / size.x, localPoint.y / size.y);
 
                     print("mousePoint2=" + mousePoint2);
 
