@@ -27,10 +27,10 @@ namespace Assets.Zenvadex.Modules.GalbevelModelLoder.Scripts
         public static GalbevelModelLoderAgent CreateOne(Vector3 size, ProductBaseData productData)
         {
             var prefab = Resources.Load<GalbevelModelLoderAgent>("GalbevelModelLoderAgent");
-            var instence = Instantiate<GalbevelModelLoderAgent>(prefab);
-            instence.transform.rotation = Quaternion.Euler(0, 0, 0);
-            instence.Init(size, productData);
-            return instence;
+            var agent = Instantiate<GalbevelModelLoderAgent>(prefab);
+            agent.transform.rotation = Quaternion.Euler(0, 0, 0);
+            agent.Init(size, productData);
+            return agent;
         }
 
         public void Init(Vector3 size, ProductBaseData productData)
