@@ -138,7 +138,7 @@ namespace Assets.Zenvadex.Modules.GalbevelModelLoder.Scripts
                     yield return new WaitForSeconds(0.1f);
                     model.transform.rotation = this.transform.rotation;
                 }
-                while (!stoptFirstDrag);
+                while (!firstDragStopped);
 
                 // The model is unparented before the agent is destroyed, so that Destroy does not
                 // take the model with it.
@@ -157,7 +157,7 @@ namespace Assets.Zenvadex.Modules.GalbevelModelLoder.Scripts
             }
         }
 
-        bool stoptFirstDrag=false;
+        bool firstDragStopped=false;
 
         public IEnumerator StartDraging()
         {
@@ -235,7 +235,7 @@ namespace Assets.Zenvadex.Modules.GalbevelModelLoder.Scripts
                 }
             }
             Debuger.Log("停止第一次拖动 ");
-            stoptFirstDrag = true;
+            firstDragStopped = true;
         }
 
         public void StartFirstDrag()
