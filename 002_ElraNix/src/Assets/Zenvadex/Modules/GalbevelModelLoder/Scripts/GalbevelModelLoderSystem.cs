@@ -14,18 +14,18 @@ namespace Assets.Zenvadex.Modules.GalbevelModelLoder.Scripts
     /// </summary>
     public class GalbevelModelLoderSystem : MonoBehaviour
     {
-        private static GalbevelModelLoderSystem instence = null;
+        private static GalbevelModelLoderSystem instance = null;
 
         [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.AfterSceneLoad)]
         static void Init()
         {
-            if (instence == null)
+            if (instance == null)
             {
-                instence = new GameObject("GalbevelModelLoderSystem").AddComponent<GalbevelModelLoderSystem>();
-                DontDestroyOnLoad(instence.gameObject);
+                instance = new GameObject("GalbevelModelLoderSystem").AddComponent<GalbevelModelLoderSystem>();
+                DontDestroyOnLoad(instance.gameObject);
                 // HideAndDontSave hides the object from the hierarchy and keeps it from being
                 // saved.
-                instence.gameObject.hideFlags = HideFlags.HideAndDontSave;
+                instance.gameObject.hideFlags = HideFlags.HideAndDontSave;
 
                 BriefProductInfoView2.OnAnyPointerDownEvent += BriefProductInfoView2_OnAnyPointerDownEvent;
                 BriefProductInfoView2.OnAnyPointerUpEvent += BriefProductInfoView2_OnAnyPointerUpEvent;
@@ -160,7 +160,7 @@ namespace Assets.Zenvadex.Modules.GalbevelModelLoder.Scripts
 
             // Each press starts a new coroutine. An earlier one that is still waiting is not
             // stopped.
-            coroutineDragProduct= GalbevelModelLoderSystem.instence.StartCoroutine(DragProduct(selectedView));
+            coroutineDragProduct= GalbevelModelLoderSystem.instance.StartCoroutine(DragProduct(selectedView));
 
             lastAgent = null;
         }
