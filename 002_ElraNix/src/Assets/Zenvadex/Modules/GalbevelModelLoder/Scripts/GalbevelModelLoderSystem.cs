@@ -76,7 +76,7 @@ namespace Assets.Zenvadex.Modules.GalbevelModelLoder.Scripts
 
         private static int isOnUI = 0;//大于0表示在UI面板之上
 
-        private static Coroutine drogCoroutine;
+        private static Coroutine dragCoroutine;
 
         private static GalbevelModelLoderAgent lastAgent = null;
 
