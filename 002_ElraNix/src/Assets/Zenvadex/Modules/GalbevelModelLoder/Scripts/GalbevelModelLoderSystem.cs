@@ -102,7 +102,7 @@ namespace Assets.Zenvadex.Modules.GalbevelModelLoder.Scripts
                 if(!Input.GetMouseButton(0))
                 {
                     Debuger.Log("鼠标左键抬起，终止创建物体");
-                    yield break; ;
+                    yield break;
                 }
             }
 
