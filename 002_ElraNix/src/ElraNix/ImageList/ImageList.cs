@@ -99,8 +99,8 @@ namespace ElraNix.ImageList
                 {
                     if (HouseDesignManager.instance != null)
                     {
-                        int cont = HouseDesignManager.instance.m_EffectImage_Dict.Count;
-                        if (cont != listview.Count)
+                        int imageCount = HouseDesignManager.instance.m_EffectImage_Dict.Count;
+                        if (imageCount != listview.Count)
                         {
                             GetEffectImageDataList();
                         }
