@@ -65,7 +65,7 @@ namespace ElraNix.ImageList
 					Debuger.Log ("displayImage2");
 					HomeDetailsUI.instance.setDisplayImage ((data as ImageData).imageUrl , (data as ImageData).id );
 				}
-			} else if (data is ProductListImageData && data is ProductListImageData && ProductDetailsUI.instance != null) {
+			} else if (data is ProductListImageData && ProductDetailsUI.instance != null) {
 				Debuger.Log ("displayImage with ProductDetails.UI");
 				ProductDetailsUI.instance.setDisplayImage ((data as ProductListImageData).imageUrl);
 			}
