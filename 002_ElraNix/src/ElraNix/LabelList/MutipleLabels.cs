@@ -323,7 +323,7 @@ namespace ElraNix.LabelList
             {
                 var _listui = m_UIInterface as HouseListUI;
                 _listui.setSearchStyle(m_currentSelectedData.id);
-                (m_UIInterface as HouseListUI).loadData(0);
+                _listui.loadData(0);
             }
             else if (m_UIInterface is DesignListUI)
             {
