@@ -75,7 +75,7 @@ namespace ElraNix.LabelList
 				}
 			}
 			if (item == null) {
-				item = GameObject.Instantiate (m_LabelInstance) as GameObject;
+				item = GameObject.Instantiate (m_LabelInstance);
 
 				item.SetActive (true);
 				m_LabelViews.Add (item.GetComponent<AdaptiveLabelView> ());
@@ -117,7 +117,7 @@ namespace ElraNix.LabelList
 		/// </summary>
 		public bool addText(string _str){
 			LabelData data = new LabelData () { isSeleted = false, content =  _str , id =  "0"  };
-			GameObject item = GameObject.Instantiate (m_LabelInstance) as GameObject;
+			GameObject item = GameObject.Instantiate (m_LabelInstance);
 			AdaptiveLabelView view = item.GetComponent<AdaptiveLabelView> ();
 			if (view == null) {
 				Debuger.Log ("Str: " + _str +  " view is null!!! " );
