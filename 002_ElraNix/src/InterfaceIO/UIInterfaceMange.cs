@@ -45,12 +45,12 @@ namespace InterfaceIO
 		public void playBackUI(GameObject current_ui)
 		{
 			// ui list is 0;
-			int last_index = ui_list.Count;
-			if (last_index==0) 
+			int count = ui_list.Count;
+			if (count==0) 
 			{
 				return;
 			}
-			if (last_index==1) 
+			if (count==1) 
 			{
 				current_ui.SetActive (false);
 				ui_list.Remove (current_ui);
@@ -59,7 +59,7 @@ namespace InterfaceIO
 			{
 				// set the previous gameobject active;
 				current_ui.SetActive (false);
-				ui_list [last_index-2].gameObject.SetActive (true);
+				ui_list [count-2].gameObject.SetActive (true);
 				ui_list.Remove (current_ui);
 			}
 		}
