@@ -5,7 +5,7 @@ namespace UIMange
 {
     public class UIFurnitureDetailedInfo : UI
     {
-        public static UIFurnitureDetailedInfo obj;
+        public static UIFurnitureDetailedInfo instance;
         public RawImage u_imgFurnitureIcon;        // 缩略图
         public Text u_txtName;                     // 名称
         public Text u_txtModelNumber;              // 型号
@@ -32,7 +32,7 @@ namespace UIMange
 
         void Awake()
         {
-            obj = this;
+            instance = this;
             gameObject.SetActive(false);
         }
 
