@@ -9,12 +9,12 @@ namespace UIMange
     /// </summary>
     public class UIFurnitureInfo : UI
     {
-        public static UIFurnitureInfo instantiate;
+        public static UIFurnitureInfo instance;
         public Image m_ImgInfo;
 
         void Awake()
         {
-            instantiate = this;
+            instance = this;
             gameObject.SetActive(false);
         }
         void Update()
