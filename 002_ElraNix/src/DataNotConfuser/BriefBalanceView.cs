@@ -55,12 +55,12 @@ namespace DataNotConfuser
             }
             catch (System.Exception e)
             {
-                string ss = "---";
-                m_ConIdText.text = ss;
-                m_MoneyText.text = ss;
-                m_CostTypeText.text =ss;
-                m_CostDescText.text =ss;
-                m_CostTimeText.text =ss;
+                string defaultContent = "---";
+                m_ConIdText.text = defaultContent;
+                m_MoneyText.text = defaultContent;
+                m_CostTypeText.text =defaultContent;
+                m_CostDescText.text =defaultContent;
+                m_CostTimeText.text =defaultContent;
                 Debuger.Log(e.ToString());
             }
         }
