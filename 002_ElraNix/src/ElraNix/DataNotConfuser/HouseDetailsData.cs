@@ -51,10 +51,10 @@ namespace ElraNix.DataNotConfuser
 
     public class HouseDetailsData2 : UIData
     {
+        public HouseMessage house_mes;
         /// <summary>
         /// if_collect is a string flag, unlike the bool isfavorite in HouseDetailsData.
         /// </summary>
-        public HouseMessage house_mes;
         public string if_collect;
         public List<EffectImage> house_img_effect;
         public List<PanoramaImage> house_img_panorama;
