@@ -9,10 +9,10 @@ namespace ElraNix.LabelList
 	using ElraNix.DataNotConfuser;
 
 	//在改标签父物体上挂此组件，排列标签
+	/// <summary>
+	/// Lays labels out in a single row, adding them only while the remaining width allows.
+	/// </summary>
 	public class AdaptiveLabelContainer : MonoBehaviour {
-		/// <summary>
-		/// Lays labels out in a single row, adding them only while the remaining width allows.
-		/// </summary>
 		public GameObject m_LabelInstance;
 
 		public HorizontalLayoutGroup m_HorizontalLayoutGroup;
