@@ -9,10 +9,10 @@ namespace ElraNix.LabelList
 	using ElraNix.DataNotConfuser;
 
 	//在改标签父物体上挂此组件，排列标签
+	/// <summary>
+	/// Lays labels out in a single row, adding them only while the remaining width allows.
+	/// </summary>
 	public class AdaptiveLabelContainer : MonoBehaviour {
-		/// <summary>
-		/// Lays labels out in a single row, adding them only while the remaining width allows.
-		/// </summary>
 		public GameObject m_LabelInstance;
 
 		public HorizontalLayoutGroup m_HorizontalLayoutGroup;
@@ -75,7 +75,7 @@ namespace ElraNix.LabelList
 				}
 			}
 			if (item == null) {
-				item = GameObject.Instantiate (m_LabelInstance) as GameObject;
+				item = GameObject.Instantiate (m_LabelInstance);
 
 				item.SetActive (true);
 				m_LabelViews.Add (item.GetComponent<AdaptiveLabelView> ());
@@ -117,7 +117,7 @@ namespace ElraNix.LabelList
 		/// </summary>
 		public bool addText(string _str){
 			LabelData data = new LabelData () { isSeleted = false, content =  _str , id =  "0"  };
-			GameObject item = GameObject.Instantiate (m_LabelInstance) as GameObject;
+			GameObject item = GameObject.Instantiate (m_LabelInstance);
 			AdaptiveLabelView view = item.GetComponent<AdaptiveLabelView> ();
 			if (view == null) {
 				Debuger.Log ("Str: " + _str +  " view is null!!! " );

@@ -14,18 +14,18 @@ namespace Assets.Zenvadex.Modules.GalbevelModelLoder.Scripts
     /// </summary>
     public class GalbevelModelLoderSystem : MonoBehaviour
     {
-        private static GalbevelModelLoderSystem instence = null;
+        private static GalbevelModelLoderSystem instance = null;
 
         [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.AfterSceneLoad)]
         static void Init()
         {
-            if (instence == null)
+            if (instance == null)
             {
-                instence = new GameObject("GalbevelModelLoderSystem").AddComponent<GalbevelModelLoderSystem>();
-                DontDestroyOnLoad(instence.gameObject);
+                instance = new GameObject("GalbevelModelLoderSystem").AddComponent<GalbevelModelLoderSystem>();
+                DontDestroyOnLoad(instance.gameObject);
                 // HideAndDontSave hides the object from the hierarchy and keeps it from being
                 // saved.
-                instence.gameObject.hideFlags = HideFlags.HideAndDontSave;
+                instance.gameObject.hideFlags = HideFlags.HideAndDontSave;
 
                 BriefProductInfoView2.OnAnyPointerDownEvent += BriefProductInfoView2_OnAnyPointerDownEvent;
                 BriefProductInfoView2.OnAnyPointerUpEvent += BriefProductInfoView2_OnAnyPointerUpEvent;
@@ -76,7 +76,7 @@ namespace Assets.Zenvadex.Modules.GalbevelModelLoder.Scripts
 
         private static int isOnUI = 0;//大于0表示在UI面板之上
 
-        private static Coroutine drogCoroutine;
+        private static Coroutine dragCoroutine;
 
         private static GalbevelModelLoderAgent lastAgent = null;
 
@@ -102,7 +102,7 @@ namespace Assets.Zenvadex.Modules.GalbevelModelLoder.Scripts
                 if(!Input.GetMouseButton(0))
                 {
                     Debuger.Log("鼠标左键抬起，终止创建物体");
-                    yield break; ;
+                    yield break;
                 }
             }
 
@@ -160,7 +160,7 @@ namespace Assets.Zenvadex.Modules.GalbevelModelLoder.Scripts
 
             // Each press starts a new coroutine. An earlier one that is still waiting is not
             // stopped.
-            coroutineDragProduct= GalbevelModelLoderSystem.instence.StartCoroutine(DragProduct(selectedView));
+            coroutineDragProduct= GalbevelModelLoderSystem.instance.StartCoroutine(DragProduct(selectedView));
 
             lastAgent = null;
         }
