@@ -710,7 +710,7 @@ namespace ElraNix
 
             // This call has no null check; the sidebar instance must exist by the time loading
             // ends.
-            Assets.Zenvadex.Modules.GalbevelUI2.Scripts.GalbevelUI2_Sidebar_Right.instence.InitForSceneLoaded();
+            Assets.Zenvadex.Modules.GalbevelUI2.Scripts.GalbevelUI2_Sidebar_Right.instance.InitForSceneLoaded();
             yield return null;
         }
 

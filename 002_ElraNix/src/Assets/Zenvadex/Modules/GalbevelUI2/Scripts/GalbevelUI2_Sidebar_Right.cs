@@ -14,7 +14,7 @@ namespace Assets.Zenvadex.Modules.GalbevelUI2.Scripts
     /// </summary>
     public class GalbevelUI2_Sidebar_Right : MonoBehaviour
     {
-        public static GalbevelUI2_Sidebar_Right instence = null;
+        public static GalbevelUI2_Sidebar_Right instance = null;
 
         public UnityEngine.UI.Button button_exit;
 
@@ -30,9 +30,9 @@ namespace Assets.Zenvadex.Modules.GalbevelUI2.Scripts
         // Use this for initialization
         void Start()
         {
-            // instence is set in Start, so other scripts reading it before the first frame see
+            // instance is set in Start, so other scripts reading it before the first frame see
             // null.
-            instence = this;
+            instance = this;
 
             // The sidebar starts in the exited state, with every panel and open button hidden.
             InitForSceneExited();
