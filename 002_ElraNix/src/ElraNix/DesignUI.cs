@@ -48,7 +48,7 @@ namespace ElraNix {
 
 
             m_SaveAsNewButton.onClick.AddListener(OnClickSaveAsNewSceneButton);
-            m_OverwriteSaveButton.onClick.AddListener(OnClikcOverriteSaveButton);
+            m_OverwriteSaveButton.onClick.AddListener(OnClickOverwriteSaveButton);
 
             m_SaveWorkDesignButton.onClick.AddListener(OnClickSaveWorkDesign);
         }
@@ -151,7 +151,7 @@ namespace ElraNix {
             m_SaveScenePanel.SetActive(!m_SaveScenePanel.activeSelf);
         }
 
-        public void OnClikcOverriteSaveButton() {
+        public void OnClickOverwriteSaveButton() {
             m_DesignSave.m_SaveType = SaveType.OverwriteSaveHouseDesign;
             m_SaveAsNewButton.gameObject.SetActive(false);
             m_OverwriteSaveButton.gameObject.SetActive(false);
