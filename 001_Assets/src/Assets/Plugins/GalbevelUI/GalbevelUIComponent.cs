@@ -6,15 +6,15 @@ using UnityEngine.EventSystems;
 namespace Assets.Plugins.GalbevelUI
 {
 
+    /// <summary>
+    /// Base for panels: visibility is driven through CanvasGroup alpha and raycast blocking,
+    /// not by deactivating the object.
+    /// </summary>
     [AddComponentMenu("GalbevelUI/GalbevelUIComponent")]
     [RequireComponent(typeof(CanvasRenderer))]
     [RequireComponent(typeof(CanvasGroup))]
     public class GalbevelUIComponent : GalbevelUI, IGalbevelUIComponent, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler
     {
-        /// <summary>
-        /// Base for panels: visibility is driven through CanvasGroup alpha and raycast blocking,
-        /// not by deactivating the object.
-        /// </summary>
         [NonSerialized]
         private GalbevelUIComponent father;
 
