@@ -505,7 +505,7 @@ namespace ElraNix
             {
 
                 yield return StartCoroutine(SetCoverImage(save_img_id));
-            };
+            }
             yield return null;
         }
 

@@ -774,7 +774,7 @@ namespace ElraNix
                                  {
                                      Debuger.Log("Action clicked");
                                  });
-                    return false; ;
+                    return false;
                 }
             }
             if (m_DesignContentStr == null)
